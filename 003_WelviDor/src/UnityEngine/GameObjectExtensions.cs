@@ -1,0 +1,74 @@
+using UnityEngine;
+
+namespace UnityEngine
+{
+	/// <summary>
+	/// Extension methods for GameObjects
+	/// </summary>
+	public static class GameObjectExtensions
+	{
+		/// <summary>
+		/// Gets a component of a given type, or adds it if it is inexistent.
+		/// </summary>
+		/// <typeparam name="T">The type of component being looked for.</typeparam>
+		/// <param name="gameObject">The gameObject being searched.</param>
+		/// <returns>The found or added component.</returns>
+		public static T TryGetComponent<T>(this GameObject gameObject) where T : Component
+		{
+			// This shares its name with Unity's built-in GameObject.TryGetComponent, but this
+			// version adds the component when it is missing instead of returning false.
+			T result = gameObject.GetComponent<T>();
+			if (result)
+				return result;
+			return gameObject.AddComponent<T>();
+		}
+
+		/// <summary>
+		/// Gets a component of a given type, or adds it if it is inexistent.
+		/// A child type can be specified to allow the script to add a given type.
+		/// If child types are not used enough to warrant several method overloads.
+		/// </summary>
+		/// <typeparam name="TParent">The type of component being parsed.</typeparam>
+		/// <typeparam name="TChild">The type of component being added if one is not found.</typeparam>
+		/// <param name="gameObject">The gameObject being searched.</param>
+		/// <returns>The found or added component.</returns>
+		public static TParent TryGetComponent<TParent, TChild>(this GameObject gameObject)
+			where TParent : Component
+			where TChild : TParent
+		{
+			TParent result = gameObject.GetComponent<TParent>();
+			if (result)
+				return result;
+			// When TParent is missing, the TChild component is added. The where clause guarantees
+			// the cast succeeds.
+			return (TParent)gameObject.AddComponent<TChild>();
+		}
+
+		/// <summary>
+		/// Attempts to get a component of a given type, if it is directly inexistent attempts to get a component of the type to be checked.
+		/// That component is then replaced to the provided replacement type.
+		/// </summary>
+		/// <typeparam name="TReplace">The clean type of component desired.</typeparam>
+		/// <typeparam name="TCheck">The dirty type of component.</typeparam>
+		/// <param name="gameObject">The gameObject being parsed.</param>
+		/// <returns>Returns the component of the replace type.</returns>
+		public static TReplace TryReplaceComponent<TReplace, TCheck>(this GameObject gameObject)
+			where TReplace : Component
+			where TCheck : Component
+		{
+			TCheck check = gameObject.GetComponent<TCheck>();
+			if (check)
+			{
+				// If the found component is already a TReplace, it is returned unchanged.
+				if (check is TReplace)
+					return gameObject.GetComponent<TReplace>();
+				// Destroy is deferred to the end of the frame, so the old component still exists
+				// while the new one is added. Add fails when both types disallow multiple
+				// instances.
+				GameObject.Destroy(check);
+				return gameObject.AddComponent<TReplace>();
+			}
+			return gameObject.AddComponent<TReplace>();
+		}
+	}
+}

@@ -1,0 +1,54 @@
+using UnityEngine;
+using DG.Tweening;
+using Newtonsoft.Json;
+using WelviDor.ControlSystem;
+
+namespace WelviDor.ActionSystem.Component
+{
+    [System.Serializable]
+    public class MoveRightComponent : MoveComponent
+    {
+        /// <summary>
+        /// Speed scales the transform's right axis, so one tween loop (one second) covers speed
+        /// units along it.
+        /// </summary>
+        protected override Vector3 GetDirection()
+        {
+            return control.transform.right * speed;
+        }
+
+        protected override void ReturnToOrigin()
+        {
+            isReturning = true;
+            tweener?.Pause();
+            // With zero speed the return time would divide by zero, so the object snaps back and
+            // completes at once.
+            if (Mathf.Approximately(speed, 0f))
+            {
+                control.transform.localPosition = origin;
+                Complete();
+            }
+            else
+            {
+                Vector3 toOrigin;
+                if (Is2DControl())
+                {
+                    toOrigin = -w2DControl.rectTransform.anchoredPosition;
+                    w2DControl.rectTransform.anchoredPosition = toOrigin;
+                }
+                else
+                {
+                    toOrigin = -control.transform.localPosition;
+                    control.transform.localPosition = toOrigin;
+                }
+
+                // Return time keeps the move speed, e.g. 6 units at speed 2 takes 3 seconds.
+                var duration = toOrigin.magnitude / speed;
+
+                returnTweener = Is2DControl() ? (Tweener)w2DControl.rectTransform.DOAnchorPos(origin, duration) : control.transform.DOLocalMove(origin, duration);
+                returnTweener.SetDelay(delay).SetUp(Ease.Linear).SetAutoKill();
+                returnTweener.OnComplete(Complete);
+            }
+        }
+    }
+}

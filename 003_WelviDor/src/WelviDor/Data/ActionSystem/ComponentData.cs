@@ -1,0 +1,29 @@
+using System;
+using WelviDor.ControlSystem;
+using WelviDor.Data.Asset;
+
+namespace WelviDor.Data.ActionSystem
+{
+    [Serializable]
+    public class ComponentData
+    {
+        [DefaultValue(typeof(Guid), "00000000-0000-0000-0000-000000000000")]
+        public Guid actionId;
+        [DefaultValue(typeof(Guid), "00000000-0000-0000-0000-000000000000")]
+        public Guid stateId;
+        [DefaultValue(typeof(Guid), "00000000-0000-0000-0000-000000000000")]
+        public Guid componentId;
+
+        /// <summary>
+        /// Runtime link only; it is null after deserialization and must be set again.
+        /// </summary>
+        [Newtonsoft.Json.JsonIgnore]
+        public ObjectControl control;
+
+        /// <summary>
+        /// Both stay null when missing from the JSON.
+        /// </summary>
+        public string    typeName  = null;
+        public AssetData assetData = null;
+    }
+}

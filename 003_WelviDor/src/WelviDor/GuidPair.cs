@@ -1,0 +1,54 @@
+using Newtonsoft.Json;
+using System;
+using System.ComponentModel;
+
+namespace WelviDor
+{
+    [Serializable]
+    public struct GuidPair : IEquatable<GuidPair>
+    {
+        [DefaultValue(typeof(Guid), "00000000-0000-0000-0000-000000000000")]
+        public Guid a;
+        [DefaultValue(typeof(Guid), "00000000-0000-0000-0000-000000000000")]
+        public Guid b;
+
+        public GuidPair(Guid a, Guid b)
+        {
+            this.a = a;
+            this.b = b;
+        }
+
+        public bool Contains(Guid value)
+        {
+            return a == value || b == value;
+        }
+
+        public override int GetHashCode()
+        {
+            return a.GetHashCode() ^ (b.GetHashCode() << 2);
+        }
+
+        public override bool Equals(object obj)
+        {
+            if (!(obj is GuidPair))
+                return false;
+
+            return Equals((GuidPair)obj);
+        }
+
+        public bool Equals(GuidPair other)
+        {
+            return (a == other.a && b == other.b) || (a == other.b && b == other.a);
+        }
+
+        public static bool operator ==(GuidPair lhs, GuidPair rhs)
+        {
+            return (lhs.a == rhs.a && lhs.b == rhs.b) || (lhs.a == rhs.b && lhs.b == rhs.a);
+        }
+
+        public static bool operator !=(GuidPair lhs, GuidPair rhs)
+        {
+            return (lhs.a != rhs.a || lhs.b != rhs.b) && (lhs.a != rhs.b || lhs.b != rhs.a);
+        }
+    }
+}
