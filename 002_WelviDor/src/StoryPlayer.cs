@@ -3,8 +3,7 @@ using WelviDor.ControlSystem;
 using WelviDor.Data.Asset;
 using WelviDor.Data.Backend;
 using WelviDor.Data.Properties;
-using WelviDor.Loading;
-using WelviDor.Object.Checkerboard;
+using static WelviDor.Object.Checkerboard;
 using WelviDor.Services;
 using WelviDor.UI;
 using System;
@@ -464,7 +463,7 @@ namespace WelviDor
             for (int s = 0; s < storyProps.scenes.Count; s++)
             {
                 SceneProperties props = storyProps.scenes[s];
-                SceneControl scene = ControlFactory.Instance.CreateScene(storyControl, props, playing: true, synced: true);
+                SceneControl scene = ControlFactory.Instance.CreateScene(storyControl, props, hide: true);
                 // The scene is registered before its coroutine starts, so it counts as loading
                 // even when it has no objects. Audios are built before controls.
                 scenesInLoading.Add(scene.id);
@@ -488,7 +487,7 @@ namespace WelviDor
             {
                 for (int c = 0; c < controls.Count; c++)
                 {
-                    ObjectControl control = ControlFactory.Instance.CreateObjectControl(scene, controls[c], playing: true);
+                    ObjectControl control = ControlFactory.Instance.CreateObjectControl(scene, controls[c]);
 
                     switch (control)
                     {

@@ -70,5 +70,27 @@ namespace UnityEngine
 			}
 			return gameObject.AddComponent<TReplace>();
 		}
+
+		/// <summary>
+		/// Adds a new empty child named name under root and gives it a T.
+		/// </summary>
+		public static T Add<T>(this GameObject root, string name) where T : Component
+		{
+			var child = new GameObject(name);
+			child.transform.SetParent(root.transform, false);
+			return child.AddComponent<T>();
+		}
+
+		/// <summary>
+		/// Adds a copy of prefab named name under root and returns its T. With addIfMissing a
+		/// prefab without T gets one (see TryGetComponent); otherwise such a prefab gives null.
+		/// </summary>
+		public static T Add<T>(this GameObject root, GameObject prefab, string name, bool addIfMissing = false) where T : Component
+		{
+			var child = Object.Instantiate(prefab);
+			child.transform.SetParent(root.transform, false);
+			child.name = name;
+			return addIfMissing ? child.TryGetComponent<T>() : child.GetComponent<T>();
+		}
 	}
 }

@@ -11,5 +11,14 @@ namespace UnityEngine
 			angles.y = angles.y.WrapAngle();
 			return angles;
 		}
+
+		/// <summary>
+		/// Turns a RectTransform pivot (0 to 1) into the rect centre's offset from that pivot in
+		/// units of the rect size; pivot (0, 1) gives (0.5, -0.5).
+		/// </summary>
+		public static Vector2 ToCenterPivot(this Vector2 pivot)
+		{
+			return new Vector2(0.5f - pivot.x, 0.5f - pivot.y);
+		}
 	}
 }

@@ -13,7 +13,7 @@ namespace WelviDor
 		/// An empty or null src gives dst = null when nullable, otherwise an empty dst. A non-null
 		/// dst is reused, so other holders of that instance see the change.
 		/// </summary>
-		static public void Copy<T>(List<T> src, ref List<T> dst, bool nullable = false)
+		static public void Copy<T>(this List<T> src, ref List<T> dst, bool nullable = false)
 		{
 			if (src == null || src.Count <= 0)
 			{
@@ -96,6 +96,15 @@ namespace WelviDor
 				}
 			}
 		}
+
+		/// <summary>
+		/// The dictionary forms keep the concrete type, which a ref parameter cannot widen.
+		/// </summary>
+		static public void Copy(this StringDictionary src, ref StringDictionary dst, bool nullable = false)
+			=> Collection<string>.Copy(src, ref dst, nullable);
+
+		static public void Copy(this TimeContentDictionary src, ref TimeContentDictionary dst, bool nullable = false)
+			=> Collection<TimeContentList>.Copy(src, ref dst, nullable);
 	}
 
 	static public class Collection<T>

@@ -3,9 +3,12 @@ using UniRx.Toolkit;
 using UnityEngine;
 using Unity.Linq;
 
-namespace WelviDor
+namespace WelviDor.UI
 {
-    public class SceneUIFactory
+    /// <summary>
+    /// The pool part of the SceneUIFactory singleton (UI/SceneUIFactory.cs).
+    /// </summary>
+    public partial class SceneUIFactory
     {
         /// <summary>
         /// Pool of SceneUI instances created as children of parent from a single prefab.

@@ -10,6 +10,10 @@ namespace WelviDor
         {
         }
 
+        public StringKeyDictionary(IDictionary<string, T> dictionary) : base(dictionary)
+        {
+        }
+
         public T GetValue(string key, string defaultKey)
         {
             if (key != null && ContainsKey(key))

@@ -17,7 +17,7 @@ namespace WelviDor.ActionSystem
         // ActionState 이벤트실행이 종료되면 _OnComplete에 등록된 이벤트를 호출합니다.
         [JsonIgnore] protected System.Action onComplete;
 
-        [JsonProperty(Order = -2)] protected List<ActionComponent> components { get; private set; }
+        [JsonProperty(Order = -2)] public List<ActionComponent> components { get; private set; }
 
         public ActionComponent this[int index]
         {

@@ -77,7 +77,7 @@ namespace WelviDor.ActionSystem
             for (int i = 0; i < components.Count; i++)
             {
                 // Components get their list index, which is what OnComponentComplete receives.
-                components[i].Start(i);
+                components[i].Start(i, OnComponentComplete);
             }
         }
 
@@ -112,7 +112,7 @@ namespace WelviDor.ActionSystem
             {
                 if (components[i] is T)
                 {
-                    components[i].Start(i);
+                    components[i].Start(i, OnComponentComplete);
                 }
             }
         }

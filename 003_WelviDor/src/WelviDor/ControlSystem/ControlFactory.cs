@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using WelviDor.BackEnd;
 using WelviDor.Data.Asset;
 using WelviDor.Data.Properties;
-using WelviDor.Object.Checkerboard;
+using static WelviDor.Object.Checkerboard;
 using UnityEngine;
 
 namespace WelviDor.ControlSystem

@@ -6,7 +6,6 @@ using UniRx;
 
 using Lean.Touch;
 
-using WelviDor.Utils;
 using WelviDor.Data;
 using WelviDor.Data.Properties;
 using WelviDor.ActionSystem;

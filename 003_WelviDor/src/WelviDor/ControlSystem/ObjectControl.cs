@@ -4,7 +4,6 @@ using WelviDor.ActionSystem;
 using WelviDor.ActionSystem.Component;
 using WelviDor.Data.Asset;
 using WelviDor.Data.Properties;
-using WelviDor.Data.Services;
 using WelviDor.Data.ValueSets;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using WelviDor.Data;
 using WelviDor.Data.Asset;
 using WelviDor.Data.Properties;
-using WelviDor.Data.Services;
 using WelviDor.Data.ValueSets;
 using WelviDor.Object;
 using UnityEngine;

@@ -4,7 +4,6 @@ using WelviDor.ActionSystem;
 using WelviDor.Data;
 using WelviDor.Data.Asset;
 using WelviDor.Data.Properties;
-using WelviDor.Data.Services;
 using WelviDor.Object;
 using DG.Tweening;
 using UnityEngine;

@@ -3,7 +3,6 @@ using UnityEngine;
 using WelviDor.Data;
 using WelviDor.Data.Properties;
 using WelviDor.Data.ValueSets;
-using WelviDor.Data.Action;
 using WelviDor.Data.Asset;
 
 using WelviDor.Object;

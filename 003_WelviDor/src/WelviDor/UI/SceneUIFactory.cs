@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace WelviDor.UI
 {
-    public class SceneUIFactory : Singleton<SceneUIFactory>
+    public partial class SceneUIFactory : Singleton<SceneUIFactory>
     {
         [SerializeField]
         private Material textureMaterial;

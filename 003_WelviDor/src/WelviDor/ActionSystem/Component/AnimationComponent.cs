@@ -128,12 +128,11 @@ namespace WelviDor.ActionSystem.Component
         {
             if (!HasValidAnimation()) return;
 
-            // The looping modes restart the clip once its time reaches its length.
+            // Loop restarts the clip once its time reaches its length.
             if (animationState.time >= animationState.length)
             {
                 switch (playMode)
                 {
-                    case PlayMode.LoopOnce:
                     case PlayMode.Loop:
                         animationController.Stop(animationState.name);
                         animationController.Play(animationState.name);

@@ -5,6 +5,13 @@ using WelviDor.ActionSystem.Component;
 namespace WelviDor.ActionSystem.Trigger
 {
     /// <summary>
+    /// Base of the trigger interfaces a control can take part in (IMatch, IRunable, ...).
+    /// </summary>
+    public interface ITrigger
+    {
+    }
+
+    /// <summary>
     /// None is 0, the default when no trigger is set.
     /// </summary>
     public enum TriggerType

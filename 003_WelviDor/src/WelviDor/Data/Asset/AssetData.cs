@@ -1,5 +1,3 @@
-using DefaultValue = System.ComponentModel.DefaultValueAttribute;
-
 using System;
 
 using UnityEngine;

@@ -4,8 +4,6 @@ using UnityEngine;
 
 using Newtonsoft.Json;
 
-using DefaultValue = System.ComponentModel.DefaultValueAttribute;
-
 namespace WelviDor.Data.Asset
 {
     /// <summary>

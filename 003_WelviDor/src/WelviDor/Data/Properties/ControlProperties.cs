@@ -1,7 +1,5 @@
 using System;
 
-using DefaultValue = System.ComponentModel.DefaultValueAttribute;
-
 using Newtonsoft.Json;
 
 using UnityEngine;

@@ -1,5 +1,5 @@
 using WelviDor.ControlSystem;
-using WelviDor.Object.Checkerboard;
+using static WelviDor.Object.Checkerboard;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using WelviDor.ControlSystem;
-using WelviDor.Data.Enum;
 using WelviDor.TransitionSystem;
 using Newtonsoft.Json;
 using System;

@@ -1,0 +1,45 @@
+// Stand-in for Unity's Application: a Linux player that is always playing.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    public static class Application
+    {
+        public static bool isPlaying
+        {
+            get { return true; }
+        }
+
+        public static RuntimePlatform platform
+        {
+            get { return RuntimePlatform.LinuxPlayer; }
+        }
+
+        public static string version
+        {
+            get { return "1.0.0"; }
+        }
+
+        /// <summary>
+        /// Folder for the app's own files: UNITY_PERSISTENT_DATA_PATH, else ~/.config/unity3d/WelviDor;
+        /// the host may set it.
+        /// </summary>
+        public static string persistentDataPath { get; set; } =
+            Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH")
+            ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".config", "unity3d", "WelviDor");
+    }
+
+    public enum RuntimePlatform
+    {
+        OSXEditor = 0,
+        OSXPlayer = 1,
+        WindowsPlayer = 2,
+        WindowsEditor = 7,
+        IPhonePlayer = 8,
+        Android = 11,
+        LinuxPlayer = 13,
+        LinuxEditor = 16,
+        WebGLPlayer = 17
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in for the small Unity "NLog" logger's LogLevel (not NuGet NLog).
+namespace NLog
+{
+    public enum LogLevel
+    {
+        On,
+        Trace,
+        Debug,
+        Info,
+        Warn,
+        Error,
+        Fatal,
+        Off
+    }
+}

@@ -1,0 +1,37 @@
+// Stand-in for the small Unity "NLog" logger's Logger (not NuGet NLog).
+namespace NLog
+{
+    /// <summary>
+    /// A named logger. Each message goes, with its level, to every appender registered through
+    /// <see cref="LoggerFactory.AddAppender"/>.
+    /// </summary>
+    public class Logger
+    {
+        /// <summary>An appender: receives the logger, the level and the message.</summary>
+        public delegate void LogDelegate(Logger logger, LogLevel logLevel, string message);
+
+        internal Logger(string name)
+        {
+            this.name = name;
+        }
+
+        public string name { get; }
+
+        public void Trace(string message) => Log(LogLevel.Trace, message);
+
+        public void Debug(string message) => Log(LogLevel.Debug, message);
+
+        public void Info(string message) => Log(LogLevel.Info, message);
+
+        public void Warn(string message) => Log(LogLevel.Warn, message);
+
+        public void Error(string message) => Log(LogLevel.Error, message);
+
+        public void Fatal(string message) => Log(LogLevel.Fatal, message);
+
+        private void Log(LogLevel level, string message)
+        {
+            LoggerFactory.Dispatch(this, level, message);
+        }
+    }
+}
