@@ -1,8 +1,14 @@
 // Turns the player's typed lines into user actions delivered through the input paths the game listens to.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
+using Lean.Touch;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Networking;
+using WelviDor.ControlSystem;
 
 namespace WelviDor.Player
 {
@@ -32,13 +38,30 @@ namespace WelviDor.Player
                     case "quit":
                         return false;
                     case "wait":
-                        EngineLoop.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
+                        Wait(Number(words[1]));
                         break;
                     case "key":
                         Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
                         // Down on one frame, released on the next.
-                        EngineLoop.Step();
-                        EngineLoop.Step();
+                        Frames(2);
+                        break;
+                    case "click":
+                        Click(Rest(words, 1, 0));
+                        break;
+                    case "set":
+                        SetValue(Rest(words, 1, 1), words[words.Length - 1]);
+                        break;
+                    case "tap":
+                        Tap(Rest(words, 1, 0));
+                        break;
+                    case "drag":
+                        Drag(Rest(words, 1, 2), new Vector2(Number(words[words.Length - 2]), Number(words[words.Length - 1])));
+                        break;
+                    case "pinch":
+                        Pinch(Rest(words, 1, 1), Number(words[words.Length - 1]));
+                        break;
+                    case "show":
+                        new ScreenPrinter(output).Print(scene);
                         break;
                     default:
                         output.WriteLine($"unknown command: {words[0]}");
@@ -50,6 +73,200 @@ namespace WelviDor.Player
                 output.WriteLine($"bad command: {line.Trim()} ({e.Message})");
             }
             return true;
+        }
+
+        private static float Number(string word)
+        {
+            return float.Parse(word, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// The words between the command and the trailing arguments: a name may hold spaces.
+        /// </summary>
+        private static string Rest(string[] words, int from, int trailing)
+        {
+            if (words.Length - trailing <= from)
+                throw new IndexOutOfRangeException("missing name");
+            return string.Join(" ", words.Skip(from).Take(words.Length - from - trailing));
+        }
+
+        /// <summary>
+        /// Runs frames; web requests in flight get a moment to answer before each one, so a run
+        /// does not depend on the machine's speed.
+        /// </summary>
+        private static void Frames(int count)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                UnityWebRequest.WaitForPending(2000);
+                EngineLoop.Step();
+            }
+        }
+
+        private static void Wait(float seconds)
+        {
+            Frames(Math.Max(1, (int)Math.Ceiling(seconds / EngineLoop.frameTime - 1e-4)));
+        }
+
+        #region UI
+
+        private void Click(string name)
+        {
+            if (!SceneObjects.WithName(name).Any(UserInput.Click))
+                output.WriteLine($"cannot click: {name}");
+            Frames(1);
+        }
+
+        private void SetValue(string name, string value)
+        {
+            if (!SceneObjects.WithName(name).Any(target => UserInput.SetValue(target, value)))
+                output.WriteLine($"cannot set: {name}");
+            Frames(1);
+        }
+
+        #endregion
+
+        #region Touch
+
+        private void Tap(string name)
+        {
+            if (!ScreenPosition(name, out Vector2 position))
+                return;
+            LeanTouch.SimulateDown(0, position);
+            LeanTouch.SimulateUp(0);
+            Frames(3);
+        }
+
+        /// <summary>
+        /// A scene control is dragged with one finger; any other object gets a UI drag.
+        /// </summary>
+        private void Drag(string name, Vector2 delta)
+        {
+            GameObject control = SceneObjects.Control(name);
+            if (control == null)
+            {
+                DragUI(name, delta);
+                return;
+            }
+            if (!ScreenPosition(name, out Vector2 start))
+                return;
+            const int steps = 5;
+            LeanTouch.SimulateDown(0, start);
+            for (int i = 1; i <= steps; i++)
+                LeanTouch.SimulateMove(0, start + Vector2.Multiply(delta, i / (float)steps));
+            LeanTouch.SimulateUp(0);
+            Frames(steps + 3);
+        }
+
+        private void DragUI(string name, Vector2 delta)
+        {
+            foreach (GameObject target in SceneObjects.WithName(name))
+            {
+                PointerEventData pointer = UserInput.BeginDrag(target, Vector2.zero);
+                if (pointer == null)
+                    continue;
+                Frames(1);
+                UserInput.Drag(pointer, delta);
+                Frames(1);
+                UserInput.EndDrag(pointer);
+                Frames(2);
+                return;
+            }
+            output.WriteLine($"cannot drag: {name}");
+        }
+
+        /// <summary>
+        /// Two fingers around the control move apart (factor above 1) or together.
+        /// </summary>
+        private void Pinch(string name, float factor)
+        {
+            if (!ScreenPosition(name, out Vector2 center))
+                return;
+            const int steps = 5;
+            Vector2 half = new Vector2(50f, 0f);
+            LeanTouch.SimulateDown(0, center - half);
+            LeanTouch.SimulateDown(1, center + half);
+            for (int i = 1; i <= steps; i++)
+            {
+                float scale = 1f + (factor - 1f) * i / steps;
+                LeanTouch.SimulateMove(0, center - Vector2.Multiply(half, scale));
+                LeanTouch.SimulateMove(1, center + Vector2.Multiply(half, scale));
+            }
+            LeanTouch.SimulateUp(0);
+            LeanTouch.SimulateUp(1);
+            Frames(steps + 3);
+        }
+
+        /// <summary>
+        /// Where the control appears on screen through the current scene's camera.
+        /// </summary>
+        private bool ScreenPosition(string name, out Vector2 position)
+        {
+            position = Vector2.zero;
+            GameObject control = SceneObjects.Control(name);
+            Camera camera = SceneObjects.CurrentScene()?.mainCamera;
+            if (control == null || camera == null)
+            {
+                output.WriteLine($"cannot touch: {name}");
+                return false;
+            }
+            Collider collider = control.GetComponent<Collider>();
+            Vector3 world = collider != null ? collider.bounds.center : control.transform.position;
+            position = camera.WorldToScreenPoint(world);
+            return true;
+        }
+
+        #endregion
+    }
+
+    /// <summary>
+    /// Finds what the user names: scene objects by name, story controls by name or id.
+    /// </summary>
+    public static class SceneObjects
+    {
+        public static IEnumerable<GameObject> All()
+        {
+            Stack<Transform> pending = new Stack<Transform>(EngineLoop.GetRootGameObjects().Reverse().Select(g => g.transform));
+            while (pending.Count > 0)
+            {
+                Transform next = pending.Pop();
+                yield return next.gameObject;
+                for (int i = next.children.Count - 1; i >= 0; i--)
+                    pending.Push(next.children[i]);
+            }
+        }
+
+        public static IEnumerable<GameObject> WithName(string name)
+        {
+            return All().Where(g => g.activeInHierarchy && string.Equals(g.name, name, StringComparison.OrdinalIgnoreCase)).ToList();
+        }
+
+        public static StoryControl Story()
+        {
+            return (StoryControl)UnityEngine.Object.FindObjectOfType(typeof(StoryControl));
+        }
+
+        public static SceneControl CurrentScene()
+        {
+            StoryControl story = Story();
+            return story ? story.currentScene : null;
+        }
+
+        /// <summary>
+        /// A control of the current scene named by its properties' name or its id (its object name).
+        /// </summary>
+        public static GameObject Control(string name)
+        {
+            SceneControl current = CurrentScene();
+            if (!current)
+                return null;
+            foreach (ObjectControl control in current.GetControls<ObjectControl>())
+            {
+                if (string.Equals(control.name, name, StringComparison.OrdinalIgnoreCase)
+                    || string.Equals(control.properties?.name, name, StringComparison.OrdinalIgnoreCase))
+                    return control.gameObject;
+            }
+            return null;
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using WelviDor.Player;
 using Xunit;
@@ -38,6 +39,29 @@ namespace WelviDor.Tests
             foreach (string line in lines)
                 commands.Execute(line);
             return output.ToString().Substring(start);
+        }
+
+        /// <summary>
+        /// The active scene object with that name (the first when several share it).
+        /// </summary>
+        public static GameObject Find(string name)
+        {
+            return SceneObjects.WithName(name).First();
+        }
+
+        public static T Find<T>(string name)
+        {
+            return Find(name).GetComponent<T>();
+        }
+
+        /// <summary>
+        /// Steps frames until the condition holds; fails after the given number of frames.
+        /// </summary>
+        public static void Until(Func<bool> condition, int frames = 300)
+        {
+            for (int i = 0; i < frames && !condition(); i++)
+                EngineLoop.Step();
+            Assert.True(condition(), "condition not reached");
         }
 
         public void Dispose()

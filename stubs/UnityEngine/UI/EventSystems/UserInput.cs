@@ -89,11 +89,12 @@ namespace UnityEngine.EventSystems
         {
             if (!EventDispatch.CanReceivePointer(target))
                 return null;
-            ClearSelectionNotTouching(target);
-
+            // The press lands on what is usable when the finger goes down, before the old
+            // selection is cleared.
             Selectable selectable = EventDispatch.GetLiveComponent<Selectable>(EventDispatch.GetEventHandler<Selectable>(target));
             if (selectable == null || !selectable.CanBeUsed())
                 return null;
+            ClearSelectionNotTouching(target);
 
             EventSystem eventSystem = EventSystem.current;
             if (eventSystem)
