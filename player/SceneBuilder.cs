@@ -556,11 +556,14 @@ namespace WelviDor.Player
         /// </summary>
         public static string RepoFile(string relative)
         {
-            for (DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
+            foreach (string start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
             {
-                string path = Path.Combine(dir.FullName, relative);
-                if (File.Exists(path))
-                    return path;
+                for (DirectoryInfo dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
+                {
+                    string path = Path.Combine(dir.FullName, relative);
+                    if (File.Exists(path))
+                        return path;
+                }
             }
             throw new FileNotFoundException(relative);
         }

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Networking;
 using WelviDor.Player;
 using Xunit;
 
@@ -22,7 +23,10 @@ namespace WelviDor.Tests
 
         public TestApp(bool useSamples = true)
         {
-            Console.SetOut(output);
+            Console.SetOut(TextWriter.Synchronized(output));
+            // Without a story server fixture the story hosts point at a closed local port, so no
+            // test reaches out of this machine.
+            WebHosts.mappingOverride ??= "api.storyservice.example=127.0.0.1:9,assets.example:8081=127.0.0.1:9";
             scene = SceneBuilder.Build(useSamples);
             commands = new Commands(scene, output);
             EngineLoop.Step();
@@ -60,7 +64,10 @@ namespace WelviDor.Tests
         public static void Until(Func<bool> condition, int frames = 300)
         {
             for (int i = 0; i < frames && !condition(); i++)
+            {
+                UnityWebRequest.WaitForPending(2000);
                 EngineLoop.Step();
+            }
             Assert.True(condition(), "condition not reached");
         }
 
