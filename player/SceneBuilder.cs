@@ -30,6 +30,7 @@ namespace WelviDor.Player
         public Analytics analytics;
         public Samples samples;
         public GameObject debugPanel;
+        public SceneUI sceneA, sceneB;
     }
 
     public static class SceneBuilder
@@ -244,8 +245,8 @@ namespace WelviDor.Player
             GameObject view = Node("StoryView", scene.canvas);
             StoryUIController controller = view.AddComponent<StoryUIController>();
             Set(controller, "canvas", scene.canvas);
-            Set(controller, "sceneA", SceneSlot("SceneA", view.transform));
-            Set(controller, "sceneB", SceneSlot("SceneB", view.transform));
+            Set(controller, "sceneA", scene.sceneA = SceneSlot("SceneA", view.transform));
+            Set(controller, "sceneB", scene.sceneB = SceneSlot("SceneB", view.transform));
 
             SceneUIFactory factory = view.AddComponent<SceneUIFactory>();
             Set(factory, "textureMaterial", new Material("UI/SceneTexture", "_MainTex"));

@@ -5,6 +5,8 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.Networking;
 using WelviDor.Data.Asset;
+using WelviDor.Data.Backend;
+using WelviDor.Data.Properties;
 using WelviDor.StoryServer;
 using Xunit;
 
@@ -41,6 +43,18 @@ namespace WelviDor.Tests
                 server.Stop();
             WebHosts.mappingOverride = $"api.storyservice.example=127.0.0.1:{port},assets.example:8081=127.0.0.1:{port}";
             Application.persistentDataPath = cache;
+        }
+
+        /// <summary>
+        /// Serves a story made by the test, listed first (needs copyData).
+        /// </summary>
+        public void Publish(StoryProperties story)
+        {
+            File.WriteAllText(Path.Combine(data, "stories", story.id + ".json"), Json.Serialize(story));
+            string list = Path.Combine(data, "stories.json");
+            StoriesReturnData stories = Json.Deserialize<StoriesReturnData>(File.ReadAllText(list));
+            stories.list.Insert(0, new StoryData { id = story.id, name = story.name });
+            File.WriteAllText(list, Json.Serialize(stories));
         }
 
         public string Cached(string path)

@@ -46,11 +46,11 @@ namespace WelviDor.Tests
         }
 
         /// <summary>
-        /// The active scene object with that name (the first when several share it).
+        /// The scene object with that name, an active one first when several share it.
         /// </summary>
         public static GameObject Find(string name)
         {
-            return SceneObjects.WithName(name).First();
+            return SceneObjects.All().Where(g => g.name == name).OrderBy(g => !g.activeInHierarchy).First();
         }
 
         public static T Find<T>(string name)

@@ -246,13 +246,13 @@ namespace WelviDor.ControlSystem
 
 		public void ShowNextScene()
 		{
-			currentIndex = nextIndex;
+			currentIndex = GetNextPublicIndex();
 			ShowScene_INTERNAL();
 		}
 
 		public void ShowPreviousScene()
 		{
-			currentIndex = previousIndex;
+			currentIndex = GetPreviousPublicIndex();
 			ShowScene_INTERNAL();
 		}
 
