@@ -22,8 +22,14 @@ namespace WelviDor.Tests
         public readonly string cache = Path.Combine(Path.GetTempPath(), "welvidor-tests", Guid.NewGuid().ToString("N"));
         public readonly string data;
 
+        /// <summary>
+        /// The fixture in use; TestApp takes its cache folder.
+        /// </summary>
+        public static ServerFixture active;
+
         public ServerFixture(bool copyData = false, bool running = true)
         {
+            active = this;
             data = StoryServerHost.FindDataFolder();
             if (copyData)
             {
@@ -42,7 +48,6 @@ namespace WelviDor.Tests
             if (!running)
                 server.Stop();
             WebHosts.mappingOverride = $"api.storyservice.example=127.0.0.1:{port},assets.example:8081=127.0.0.1:{port}";
-            Application.persistentDataPath = cache;
         }
 
         /// <summary>
@@ -66,6 +71,7 @@ namespace WelviDor.Tests
         {
             server.Dispose();
             WebHosts.mappingOverride = null;
+            active = null;
             foreach (string folder in new[] { cache, cache + "-data" })
             {
                 if (Directory.Exists(folder))

@@ -191,5 +191,77 @@ namespace WelviDor.Tests
                 Assert.True(app.scene.screens.storyScreen.isHidden);
             }
         }
+
+        [Fact]
+        public void J9_SelectingAControlShowsTheDeselectButton()
+        {
+            using (TestApp app = new TestApp())
+            {
+                StoryControl story = Open(app, "Gestures");
+                GameObject deselect = TestApp.Find("Deselect");
+                Assert.False(deselect.activeSelf);
+                app.Run("tap Tiger");
+                Assert.True(story.currentScene.selectedControl);
+                Assert.True(deselect.activeSelf);
+                app.Run("click Deselect");
+                Assert.False(deselect.activeSelf);
+                Assert.False(story.currentScene.selectedControl);
+            }
+        }
+
+        [Fact]
+        public void J10_ResetCameraRestoresTheViewSavedAtBuild()
+        {
+            using (TestApp app = new TestApp())
+            {
+                WelviDor.Object.CameraObject camera = Open(app, "Gestures").currentScene.cameraControl.camera;
+                Vector3 position = camera.position;
+                float zoom = camera.zoom;
+                camera.position = new Vector3(3f, 2f, 0f);
+                camera.zoom = 9f;
+                app.Run("click ResetCamera");
+                Assert.Equal(position, camera.position);
+                Assert.Equal(zoom, camera.zoom);
+            }
+        }
+
+        [Fact]
+        public void J11_FocusMovesOnlyAControllableCameraUnlessForced()
+        {
+            using (TestApp app = new TestApp())
+            {
+                WelviDor.Object.CameraObject camera = Open(app, "No Audio").currentScene.cameraControl.camera;
+                Vector3 position = camera.position;
+                app.Run("click Focus");
+                Assert.Equal(position, camera.position);
+                StoryPlayer.Instance.ForceFocusOnControls();
+                // Bear at the origin and Bear 2 at x 4 turned 135 degrees: their boxes span x -0.5 to 4 + 0.5 * sqrt(2).
+                Assert.Equal((4.7071f - 0.5f) / 2f, camera.position.x, 3);
+                Assert.Equal(0f, camera.position.y, 3);
+            }
+        }
+
+        [Fact]
+        public void J15_StoryLanguageSwitchesTextsAndFallsBackToTheDefault()
+        {
+            using (ServerFixture server = new ServerFixture(copyData: true))
+            {
+                SceneProperties scene = new SceneProperties { name = "Words" };
+                scene.controls.Add(new TextProperties { name = "Hello", useContentDictionary = true, contentDictionary = new StringDictionary { { "English", "Hello" }, { "Vietnamese", "Xin chào" } } });
+                scene.controls.Add(new TextProperties { name = "Bye", useContentDictionary = true, contentDictionary = new StringDictionary { { "English", "Bye" } } });
+                server.Publish(Story("Words", scene));
+                using (TestApp app = new TestApp(false))
+                {
+                    StoryControl story = Open(app, "Words");
+                    Assert.Equal(Settings.SystemLanguage, story.language);
+                    app.Run("click Language");
+                    Assert.Contains("[analytics] ContentView Languages Screen", app.Output);
+                    app.Run("click Vietnamese");
+                    Assert.True(app.scene.screens.languageScreen.isHidden);
+                    Assert.Equal("Xin chào", SceneObjects.Control("Hello").GetComponent<WelviDor.Object.TextObject>().content);
+                    Assert.Equal("Bye", SceneObjects.Control("Bye").GetComponent<WelviDor.Object.TextObject>().content);
+                }
+            }
+        }
     }
 }

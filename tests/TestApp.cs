@@ -27,6 +27,7 @@ namespace WelviDor.Tests
             // Without a story server fixture the story hosts point at a closed local port, so no
             // test reaches out of this machine.
             WebHosts.mappingOverride ??= "api.storyservice.example=127.0.0.1:9,assets.example:8081=127.0.0.1:9";
+            Application.persistentDataPath = ServerFixture.active?.cache ?? Path.Combine(Path.GetTempPath(), "welvidor-tests", "empty");
             scene = SceneBuilder.Build(useSamples);
             commands = new Commands(scene, output);
             EngineLoop.Step();
