@@ -44,7 +44,7 @@ namespace WelviDor
 			{
 				// Models at or beyond maxClip are not updated, so they keep the last fade value
 				// they were given.
-				if (InRange(model, sqrdist.y))
+				if (InRange(model, maxClip))
 				{
 					// Blends on squared distance, so the fade is not linear in distance: at 1
 					// unit, (1 - 0.25) / (4 - 0.25) = 0.2.
