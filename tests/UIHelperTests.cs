@@ -58,71 +58,73 @@ namespace WelviDor.Tests
             }
         }
 
+        private static SwipePanel SwipePanel(TestApp app, bool horizontal, Vector2 min, Vector2 max)
+        {
+            GameObject node = Node(app, "Swipe");
+            SwipePanel panel = node.AddComponent<SwipePanel>();
+            SceneFields.Set(panel, "horizontal", horizontal);
+            SceneFields.Set(panel, "minPosition", min);
+            SceneFields.Set(panel, "maxPosition", max);
+            SceneFields.Set(panel, "duration", 0.5f);
+            SceneFields.Set(panel, "leanFingerDown", node.AddComponent<LeanFingerDown>());
+            SceneFields.Set(panel, "leanFingerUp", node.AddComponent<LeanFingerUp>());
+            node.SetActive(true);
+            return panel;
+        }
+
+        /// <summary>
+        /// A finger goes down, the panel is dragged to a position (by whatever drags it), the finger
+        /// goes up.
+        /// </summary>
+        private static void Swipe(SwipePanel panel, Vector2 to)
+        {
+            LeanTouch.SimulateDown(0, new Vector2(100f, 100f));
+            EngineLoop.Step();
+            panel.rectTransform.anchoredPosition = to;
+            LeanTouch.SimulateUp(0);
+            EngineLoop.Step();
+        }
+
         [Fact]
         public void J18_SwipePanelSnapsToTheSideTheFingerMovedItTowards()
         {
             using (TestApp app = new TestApp())
             {
-                GameObject node = Node(app, "Swipe");
-                SwipePanel panel = node.AddComponent<SwipePanel>();
-                SceneFields.Set(panel, "minPosition", new Vector2(0f, 0f));
-                SceneFields.Set(panel, "maxPosition", new Vector2(300f, 0f));
-                SceneFields.Set(panel, "duration", 0.5f);
-                SceneFields.Set(panel, "leanFingerDown", node.AddComponent<LeanFingerDown>());
-                SceneFields.Set(panel, "leanFingerUp", node.AddComponent<LeanFingerUp>());
-                node.SetActive(true);
-
-                void Swipe(float to)
-                {
-                    LeanTouch.SimulateDown(0, new Vector2(100f, 100f));
-                    EngineLoop.Step();
-                    panel.rectTransform.anchoredPosition = new Vector2(to, 0f);
-                    LeanTouch.SimulateUp(0);
-                    EngineLoop.Step();
-                }
-                Swipe(40f);
+                SwipePanel panel = SwipePanel(app, true, Vector2.zero, new Vector2(300f, 0f));
+                Swipe(panel, new Vector2(40f, 0f));
                 app.Run("wait 0.2");
-                float x = panel.rectTransform.anchoredPosition.x;
-                Assert.InRange(x, 41f, 299f);
+                Assert.InRange(panel.rectTransform.anchoredPosition.x, 41f, 299f);
                 app.Run("wait 0.4");
                 Assert.Equal(new Vector2(300f, 0f), panel.rectTransform.anchoredPosition);
-                Swipe(250f);
+                Swipe(panel, new Vector2(250f, 0f));
                 app.Run("wait 0.6");
                 Assert.Equal(Vector2.zero, panel.rectTransform.anchoredPosition);
+            }
+        }
 
-                // A tap leaves it where it is; a finger going down stops a snap on its way.
-                Swipe(0f);
+        [Fact]
+        public void SwipePanelStaysOnATapStopsOnAFingerAndMayRunVertically()
+        {
+            using (TestApp app = new TestApp())
+            {
+                SwipePanel panel = SwipePanel(app, true, Vector2.zero, new Vector2(300f, 0f));
+                Swipe(panel, new Vector2(0f, 50f));
                 app.Run("wait 0.6");
-                Assert.Equal(Vector2.zero, panel.rectTransform.anchoredPosition);
-                Swipe(10f);
+                Assert.Equal(new Vector2(0f, 50f), panel.rectTransform.anchoredPosition);
+                Swipe(panel, new Vector2(10f, 0f));
                 app.Run("wait 0.2");
                 LeanTouch.SimulateDown(0, Vector2.zero);
                 app.Run("wait 0.1");
                 Vector2 stopped = panel.rectTransform.anchoredPosition;
                 app.Run("wait 0.6");
                 Assert.Equal(stopped, panel.rectTransform.anchoredPosition);
-                Assert.True(stopped.x > 10f && stopped.x < 300f);
-            }
-        }
-
-        [Fact]
-        public void SwipePanelVerticalFollowsTheYAxis()
-        {
-            using (TestApp app = new TestApp())
-            {
-                GameObject node = Node(app, "Swipe");
-                SwipePanel panel = node.AddComponent<SwipePanel>();
-                SceneFields.Set(panel, "horizontal", false);
-                SceneFields.Set(panel, "minPosition", new Vector2(0f, -200f));
-                SceneFields.Set(panel, "maxPosition", new Vector2(0f, 200f));
-                SceneFields.Set(panel, "leanFingerDown", node.AddComponent<LeanFingerDown>());
-                SceneFields.Set(panel, "leanFingerUp", node.AddComponent<LeanFingerUp>());
-                node.SetActive(true);
-                LeanTouch.SimulateDown(0, Vector2.zero);
-                EngineLoop.Step();
-                panel.rectTransform.anchoredPosition = new Vector2(50f, -20f);
+                Assert.InRange(stopped.x, 11f, 299f);
                 LeanTouch.SimulateUp(0);
-                app.Run("wait 1.1");
+                EngineLoop.Step();
+
+                panel = SwipePanel(app, false, new Vector2(0f, -200f), new Vector2(0f, 200f));
+                Swipe(panel, new Vector2(50f, -20f));
+                app.Run("wait 0.6");
                 Assert.Equal(new Vector2(0f, -200f), panel.rectTransform.anchoredPosition);
             }
         }
