@@ -42,7 +42,7 @@ namespace WelviDor.Tests
         }
 
         [Fact]
-        public void J56_SetPropertyTakesKeyValueStringsAndPropertiesReadTheLiveState()
+        public void J56_SetPropertyTakesKeyValueStringsAndPropertiesFollowTheLiveState()
         {
             using (new ServerFixture())
             using (TestApp app = new TestApp())
@@ -67,6 +67,12 @@ namespace WelviDor.Tests
                 SceneProperties properties = (SceneProperties)scene.properties;
                 Assert.Equal(new Color(1f, 0f, 0f, 1f), properties.background.color);
                 Assert.Equal(7f, properties.camera.zoom);
+
+                // Properties set back are applied to the live control.
+                model = Json.Deserialize<ModelProperties>(Json.Serialize(model));
+                model.position = new Vector3(1f, 2f, 3f);
+                bear.properties = model;
+                Assert.Equal(new Vector3(1f, 2f, 3f), bear.transform.localPosition);
             }
         }
 

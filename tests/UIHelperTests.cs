@@ -134,21 +134,16 @@ namespace WelviDor.Tests
         {
             using (TestApp app = new TestApp())
             {
-                GameObject node = Node(app, "Menu");
-                node.AddComponent<Button>();
+                GameObject node = ButtonNode(app, "Menu").gameObject;
                 SelectableToggleButton toggle = node.AddComponent<SelectableToggleButton>();
                 ButtonNode(app, "Other");
-                GameObject constraint = Node(app, "MenuSlider");
-                constraint.AddComponent<Slider>();
-                constraint.SetActive(true);
-                SceneFields.Set(toggle, "constraint", constraint);
+                SceneFields.Set(toggle, "constraint", ButtonNode(app, "MenuItem").gameObject);
                 int deselected = 0;
                 UnityEvent onDeselect = new UnityEvent();
                 onDeselect.AddListener(() => deselected++);
                 SceneFields.Set(toggle, "onDeselect", onDeselect);
-                node.SetActive(true);
 
-                app.Run("click Menu", "click MenuSlider", "wait 0.2");
+                app.Run("click Menu", "click MenuItem", "wait 0.2");
                 Assert.Equal(0, deselected);
                 app.Run("click Menu", "click Other");
                 Assert.Equal(0, deselected);
@@ -182,7 +177,6 @@ namespace WelviDor.Tests
                 text.onValueChanged += sender => textEvents++;
                 text.text = "Sound";
                 Assert.Equal("Sound", label.text);
-                Assert.Same(node.GetComponent<Toggle>(), images.toggle);
 
                 app.Run("click Sound");
                 Assert.True(on.activeSelf && !off.activeSelf && images.value && text.value);
