@@ -9,6 +9,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Networking;
 using WelviDor.ControlSystem;
+using WelviDor.Object;
 
 namespace WelviDor.Player
 {
@@ -142,8 +143,7 @@ namespace WelviDor.Player
         /// </summary>
         private void Drag(string name, Vector2 delta)
         {
-            GameObject control = SceneObjects.Control(name);
-            if (control == null)
+            if (!ScreenPoint(name, out _) && SceneObjects.Control(name) == null)
             {
                 DragUI(name, delta);
                 return;
@@ -198,11 +198,13 @@ namespace WelviDor.Player
         }
 
         /// <summary>
-        /// Where the control appears on screen through the current scene's camera.
+        /// Where the control appears on screen through the current scene's camera; a name "X,Y"
+        /// is that screen point (pixels from the bottom left).
         /// </summary>
         private bool ScreenPosition(string name, out Vector2 position)
         {
-            position = Vector2.zero;
+            if (ScreenPoint(name, out position))
+                return true;
             GameObject control = SceneObjects.Control(name);
             Camera camera = SceneObjects.CurrentScene()?.mainCamera;
             if (control == null || camera == null)
@@ -213,6 +215,18 @@ namespace WelviDor.Player
             Collider collider = control.GetComponent<Collider>();
             Vector3 world = collider != null ? collider.bounds.center : control.transform.position;
             position = camera.WorldToScreenPoint(world);
+            return true;
+        }
+
+        private static bool ScreenPoint(string name, out Vector2 point)
+        {
+            point = Vector2.zero;
+            string[] parts = name.Split(',');
+            if (parts.Length != 2
+                || !float.TryParse(parts[0], NumberStyles.Float, CultureInfo.InvariantCulture, out float x)
+                || !float.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float y))
+                return false;
+            point = new Vector2(x, y);
             return true;
         }
 
@@ -253,20 +267,54 @@ namespace WelviDor.Player
         }
 
         /// <summary>
-        /// A control of the current scene named by its properties' name or its id (its object name).
+        /// A control of the current scene named by its properties' name, its object name or its id,
+        /// also one inside a flip card or on a matching board; "NAME#N" picks the Nth control with
+        /// that name, "BOARD ROW COLUMN" the card at that place (from 1) of the named board.
         /// </summary>
         public static GameObject Control(string name)
         {
             SceneControl current = CurrentScene();
             if (!current)
                 return null;
-            foreach (ObjectControl control in current.GetControls<ObjectControl>())
+            int nth = 1;
+            int hash = name.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(name.Substring(hash + 1), out int number))
             {
-                if (string.Equals(control.name, name, StringComparison.OrdinalIgnoreCase)
-                    || string.Equals(control.properties?.name, name, StringComparison.OrdinalIgnoreCase))
-                    return control.gameObject;
+                nth = number;
+                name = name.Substring(0, hash).TrimEnd();
             }
-            return null;
+            ObjectControl found = Controls(current).Where(c => Named(c, name)).Skip(nth - 1).FirstOrDefault();
+            if (found)
+                return found.gameObject;
+            return BoardCard(current, name);
+        }
+
+        /// <summary>
+        /// The scene's controls, then those inside them (flip card sides, board cards).
+        /// </summary>
+        private static IEnumerable<ObjectControl> Controls(SceneControl scene)
+        {
+            List<ObjectControl> controls = scene.GetControls<ObjectControl>();
+            return controls.Concat(controls.SelectMany(c => c.GetComponentsInChildren<ObjectControl>().Where(inner => inner != c)));
+        }
+
+        private static bool Named(ObjectControl control, string name)
+        {
+            // Control.name is the properties' name; reading properties would sync them first.
+            return string.Equals(control.gameObject.name, name, StringComparison.OrdinalIgnoreCase)
+                || string.Equals(control.name, name, StringComparison.OrdinalIgnoreCase)
+                || string.Equals(control.id.ToString(), name, StringComparison.OrdinalIgnoreCase);
+        }
+
+        private static GameObject BoardCard(SceneControl scene, string name)
+        {
+            string[] words = name.Split(' ');
+            if (words.Length < 3 || !int.TryParse(words[words.Length - 2], out int row) || !int.TryParse(words[words.Length - 1], out int column))
+                return null;
+            string boardName = string.Join(" ", words.Take(words.Length - 2));
+            MatchingBoardControl board = Controls(scene).OfType<MatchingBoardControl>().FirstOrDefault(b => Named(b, boardName));
+            Checkerpiece piece = board ? board.checkerboard.pieces.FirstOrDefault(p => p && p.location.row == row - 1 && p.location.column == column - 1) : null;
+            return piece ? piece.gameObject : null;
         }
     }
 }

@@ -222,12 +222,13 @@ namespace WelviDor.ActionSystem
         private static void InitializeComponentTypes()
         {
             var objectControlComponents = GetComponentTypeDictionary(null,
-                typeof(AudioComponent));
+                typeof(AudioComponent), typeof(ShowComponent), typeof(OpenSceneComponent));
 
             _componentTypes.Add(typeof(ObjectControl), objectControlComponents);
 
             var gameObjectControlComponents = GetComponentTypeDictionary(objectControlComponents,
-                typeof(MoveRightComponent), typeof(MoveUpComponent), typeof(MoveToComponent));
+                typeof(MoveForwardComponent), typeof(MoveRightComponent), typeof(MoveUpComponent), typeof(MoveToComponent),
+                typeof(RotateComponent), typeof(ScaleComponent));
 
             _componentTypes.Add(typeof(GameObjectControl), gameObjectControlComponents);
 
@@ -276,6 +277,14 @@ namespace WelviDor.ActionSystem
                     return new AudioComponent();
                 case "AnimationComponent":
                     return new AnimationComponent();
+                case "ShowComponent":
+                    return new ShowComponent();
+                case "OpenSceneComponent":
+                    return new OpenSceneComponent();
+                case "RotateComponent":
+                    return new RotateComponent();
+                case "ScaleComponent":
+                    return new ScaleComponent();
             }
 
             return null;

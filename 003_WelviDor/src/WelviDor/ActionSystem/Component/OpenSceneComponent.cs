@@ -37,8 +37,9 @@ namespace WelviDor.ActionSystem.Component
         public override void Initialize(ObjectControl control)
         {
             base.Initialize(control);
-            if (!this.control) return;
-            story = this.control.GetParent<StoryControl>();
+            // customTargetId names a scene, not a control, so the story comes from the own control.
+            if (!control) return;
+            story = control.GetParent<StoryControl>();
         }
 
         protected override void OnStart()
