@@ -346,6 +346,80 @@ namespace WelviDor.Tests
             }
         }
 
+        [Fact]
+        public void ABoardComparesTwoCardsAtATimeAndFlipsAMissBack()
+        {
+            TextProperties matched = Text("Matched"), missed = Text("Missed"), done = Text("Done");
+            FlipCardProperties Card(string name) => new FlipCardProperties { id = Guid.NewGuid(), name = name, flipOnTap = false };
+            List<FlipCardProperties> cards = new[] { "A1", "B1", "A2", "B2" }.Select(Card).ToList();
+            MatchingBoardProperties board = new MatchingBoardProperties
+            {
+                id = Guid.NewGuid(),
+                name = "Board",
+                size = new Checkerboard.Size(2, 2),
+                controls = cards,
+                matchingPairs = new List<GuidPair> { new GuidPair { a = cards[0].id, b = cards[2].id }, new GuidPair { a = cards[1].id, b = cards[3].id } },
+                actions = new List<ControlAction>
+                {
+                    new ControlAction(TriggerType.Match, new ActionState(Show(matched))),
+                    new ControlAction(TriggerType.NotMatch, new ActionState(Show(missed))),
+                    new ControlAction(TriggerType.MatchAll, new ActionState(Show(done))),
+                },
+            };
+            using (CachedStory opened = new CachedStory(CachedStory.Story(CachedStory.Scene("S", matched, missed, done, board))))
+            {
+                FlipCardControl a1 = Control<FlipCardControl>("A1"), a2 = Control<FlipCardControl>("A2"), b1 = Control<FlipCardControl>("B1");
+                // The same card twice counts once; a third card waits until the pair is compared.
+                opened.app.Run("tap A1", "tap A1", "tap B1", "tap A2", "wait 0.5");
+                Assert.False(Control<TextControl>("Missed").isHidden);
+                Assert.True(Control<TextControl>("Matched").isHidden);
+                Assert.True(a2.flipCard.isFlipped);
+                opened.app.Run("wait 0.6");
+                Assert.True(a1.flipCard.isFlipped && b1.flipCard.isFlipped);
+                opened.app.Run("tap A1", "tap A2", "wait 0.6");
+                Assert.True(a1.isHidden && a2.isHidden);
+                Assert.False(Control<TextControl>("Matched").isHidden);
+                Assert.True(Control<TextControl>("Done").isHidden);
+                opened.app.Run("tap B1", "tap B2", "wait 0.6");
+                Assert.False(Control<TextControl>("Done").isHidden);
+            }
+        }
+
         #endregion
+
+        [Fact]
+        public void J21_KaraokeLinesFollowTheClipAndALanguageChangeStartsOver()
+        {
+            AudioProperties audio = new AudioProperties { id = Guid.NewGuid(), assetObject = new WelviDor.Data.Asset.AssetObject { assetId = Samples.Assets.Audio.Elephant.id, type = SupportedObjects.GetTypeFromExtension(".mp3") } };
+            TimeContentList Lines(string first, string second) => new TimeContentList { new TimeContent(0f, first), new TimeContent(0.5f, second) };
+            SceneProperties scene = CachedStory.Scene("S", new TextAudioProperties
+            {
+                id = Guid.NewGuid(),
+                audio = audio,
+                text = new TextProperties { id = Guid.NewGuid(), name = "Lyrics", size = new Vector2(300, 50), useContentDictionary = false },
+                contentDictionary = new TimeContentDictionary { { "English", Lines("one", "two") }, { "Japanese", Lines("ichi", "ni") } },
+                // As in the Karaoke sample, the action targets the text-audio's own audio.
+                actions = new List<ControlAction> { new ControlAction(TriggerType.SceneStart, new ActionState(new AudioComponent { customTargetId = audio.id, main = true })) },
+            });
+            StoryProperties story = CachedStory.Story(scene);
+            story.languages.Add("Japanese");
+            story.assets.Add(Samples.Assets.Audio.Elephant);
+            using (CachedStory opened = new CachedStory(story, clipSeconds: 3f))
+            {
+                TextObject lyrics = Control<TextObject>("Lyrics");
+                opened.app.Run("wait 0.2");
+                Assert.Equal("one", lyrics.content);
+                opened.app.Run("wait 0.5");
+                Assert.Equal("two", lyrics.content);
+                opened.app.Run("click Language", "click Japanese");
+                List<string> shown = new List<string>();
+                for (int i = 0; i < 5; i++)
+                {
+                    shown.Add(lyrics.content);
+                    EngineLoop.Step();
+                }
+                Assert.Equal(new[] { "ichi", "ni" }, shown.Where(line => line.Length > 0).Distinct());
+            }
+        }
     }
 }

@@ -50,8 +50,10 @@ namespace WelviDor.ActionSystem.Component
 
             // Without a custom target there is no audio player and every playback call is skipped.
             if (customTargetId == null) return;
-            if (!this.control) return;
-            var target = this.control.GetParent<SceneControl, StoryControl>();
+            // The player may sit inside a scene control (a text-audio's audio), which the base
+            // lookup does not reach, so it is found from the own control's scene.
+            if (!control) return;
+            var target = control.GetParent<SceneControl, StoryControl>();
             if (!target) return;
             audioPlayer = target.Find(customTargetId.Value) as IAudioPlayer;
             if (audioPlayer == null) return;
