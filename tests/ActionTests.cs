@@ -12,7 +12,6 @@ using WelviDor.Object;
 using WelviDor.Player;
 using WelviDor.UI;
 using Xunit;
-using static WelviDor.Object.Checkerboard;
 
 namespace WelviDor.Tests
 {
