@@ -113,11 +113,18 @@ namespace WelviDor.Tests
         [Fact]
         public void J25_ParticlePlaysWhileItsSceneRuns()
         {
-            using (TestApp app = new TestApp())
+            using (ServerFixture server = new ServerFixture(copyData: true))
             {
-                Open(app, "Matching 2x2");
-                Assert.True(Control<ParticleSystem>("Magic Poof").isPlaying);
-                app.Run("click Back");
+                StoryProperties story = new StoryProperties { id = System.Guid.NewGuid(), name = "Sparks" };
+                story.scenes.Add(new SceneProperties { name = "Only", controls = { new ParticleProperties { name = "Spark" } } });
+                server.Publish(story);
+                using (TestApp app = new TestApp(false))
+                {
+                    ParticleSystem particle = Open(app, "Sparks").currentScene.GetControls<ParticleControl>().Single().GetComponent<ParticleSystem>();
+                    Assert.True(particle.isPlaying);
+                    app.Run("click Back");
+                    Assert.False(particle.isPlaying);
+                }
             }
         }
 

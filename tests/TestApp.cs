@@ -27,7 +27,12 @@ namespace WelviDor.Tests
             // Without a story server fixture the story hosts point at a closed local port, so no
             // test reaches out of this machine.
             WebHosts.mappingOverride ??= "api.storyservice.example=127.0.0.1:9,assets.example:8081=127.0.0.1:9";
-            Application.persistentDataPath = ServerFixture.active?.cache ?? Path.Combine(Path.GetTempPath(), "welvidor-tests", "empty");
+            // The cache is the fixture's, or one a test prepared, never the user's own.
+            string tests = Path.Combine(Path.GetTempPath(), "welvidor-tests");
+            if (ServerFixture.active != null)
+                Application.persistentDataPath = ServerFixture.active.cache;
+            else if (!Application.persistentDataPath.StartsWith(tests))
+                Application.persistentDataPath = Path.Combine(tests, "empty");
             scene = SceneBuilder.Build(useSamples);
             commands = new Commands(scene, output);
             EngineLoop.Step();
