@@ -95,18 +95,27 @@ namespace WelviDor.Player
             SceneControl current = story ? story.currentScene : null;
             if (!current)
                 return;
-            output.WriteLine($"scene {current.properties?.name} ({story.currentIndex + 1}/{story.count})");
+            output.WriteLine($"scene {current.name} ({story.currentIndex + 1}/{story.count})");
             foreach (ObjectControl control in current.GetControls<ObjectControl>())
                 PrintControl(control, 1);
         }
 
+        /// <summary>
+        /// A control, then those inside it (flip card sides, board cards) one level deeper. Names
+        /// come from Control.name: reading properties would first write the live state into them.
+        /// </summary>
         private void PrintControl(ObjectControl control, int depth)
         {
             Transform t = control.transform;
             string line = $"{new string(' ', depth * 2)}{control.GetType().Name.Replace("Control", string.Empty).ToLowerInvariant()} "
-                + $"{control.properties?.name ?? control.name} [{control.name}] "
+                + $"{control.name} [{control.id}] "
                 + $"position {Vector(t.position)} rotation {Vector(t.eulerAngles)} scale {Vector(t.localScale)} "
                 + (control.isHidden ? "hidden" : "visible");
+            Checkerpiece piece = control.GetComponent<Checkerpiece>();
+            if (piece)
+                line += $" at {piece.location.row + 1} {piece.location.column + 1}";
+            if (control is FlipCardControl card)
+                line += card.flipCard.isFlipped ? " flipped" : " face up";
             TextObject text = control.GetComponent<TextObject>();
             if (text)
                 line += $" text \"{text.content}\"";
@@ -114,6 +123,25 @@ namespace WelviDor.Player
             if (image && image.image.sprite)
                 line += $" image {image.image.sprite.name}";
             output.WriteLine(line);
+            foreach (ObjectControl inner in control.GetComponentsInChildren<ObjectControl>())
+            {
+                if (inner != control && Owner(inner) == control)
+                    PrintControl(inner, depth + 1);
+            }
+        }
+
+        /// <summary>
+        /// The nearest control above this one in the hierarchy.
+        /// </summary>
+        private static ObjectControl Owner(ObjectControl control)
+        {
+            for (Transform parent = control.transform.parent; parent; parent = parent.parent)
+            {
+                ObjectControl owner = parent.GetComponent<ObjectControl>();
+                if (owner)
+                    return owner;
+            }
+            return null;
         }
 
         private static string Number(float value)
