@@ -27,14 +27,6 @@ namespace WelviDor.Tests
             return SceneObjects.Control(model).GetComponentInChildren<Animation>().GetState(clip).enabled;
         }
 
-        private static StoryControl OpenSample(TestApp app, string name)
-        {
-            TestApp.Until(() => TestApp.Find("Stories").transform.children.Any(c => c.name == name) && TestApp.Find<InfoPanel>("InfoPanel").isHidden);
-            app.Run($"click {name}");
-            TestApp.Until(() => SceneObjects.CurrentScene() && SceneObjects.CurrentScene().isRunning);
-            return SceneObjects.Story();
-        }
-
         private static AudioProperties Audio(string name)
         {
             AssetData clip = Samples.Assets.Audio.Elephant;
@@ -125,7 +117,7 @@ namespace WelviDor.Tests
         {
             using (TestApp app = new TestApp())
             {
-                OpenSample(app, "No Audio");
+                app.Open("No Audio");
                 Assert.True(Playing("Bear", "idleSmell"));
                 app.Run("tap Bear", "wait 0.2");
                 Assert.True(Playing("Bear", "run"));
@@ -140,7 +132,7 @@ namespace WelviDor.Tests
         {
             using (TestApp app = new TestApp())
             {
-                OpenSample(app, "No Audio");
+                app.Open("No Audio");
                 ModelControl bear = Control<ModelControl>("Bear");
                 app.Run("tap Bear", "wait 0.5");
                 Assert.Equal(-5f, bear.transform.position.x, 0);

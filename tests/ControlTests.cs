@@ -16,14 +16,6 @@ namespace WelviDor.Tests
     /// </summary>
     public class ControlTests
     {
-        private static StoryControl Open(TestApp app, string name)
-        {
-            TestApp.Until(() => TestApp.Find("Stories").transform.children.Any(c => c.name == name) && TestApp.Find<WelviDor.UI.InfoPanel>("InfoPanel").isHidden);
-            app.Run($"click {name}");
-            TestApp.Until(() => !app.scene.screens.storyScreen.isHidden && (SceneObjects.Story().count == 0 || SceneObjects.Story().currentScene));
-            return SceneObjects.Story();
-        }
-
         private static T Control<T>(string name)
         {
             return SceneObjects.Control(name).GetComponent<T>();
@@ -35,7 +27,7 @@ namespace WelviDor.Tests
             using (new ServerFixture())
             using (TestApp app = new TestApp(false))
             {
-                SceneControl scene = Open(app, "Gestures").currentScene;
+                SceneControl scene = app.Open("Gestures").currentScene;
                 Assert.Equal(new Vector2(8f, 8f), Control<ImageObject>("Tiger").image.sprite.rect.size);
                 AudioControl audio = scene.GetControls<AudioControl>().Single();
                 Assert.Equal(0.5f, audio.audio.clip.length);
@@ -51,7 +43,7 @@ namespace WelviDor.Tests
         {
             using (TestApp app = new TestApp())
             {
-                Open(app, "Gestures");
+                app.Open("Gestures");
                 Assert.Contains(SceneObjects.Control("Bear 1").transform.children, c => c.name == "Mesh");
             }
         }
@@ -61,7 +53,7 @@ namespace WelviDor.Tests
         {
             using (TestApp app = new TestApp())
             {
-                Open(app, "Dog Dove Dragon");
+                app.Open("Dog Dove Dragon");
                 TextMeshProUGUI text = Control<TextObject>("Dog text").text;
                 Assert.Equal("Dog", text.text);
                 Assert.Equal(Color.white, text.color);
@@ -80,7 +72,7 @@ namespace WelviDor.Tests
         {
             using (TestApp app = new TestApp())
             {
-                SceneControl scene = Open(app, "Flip cards").currentScene;
+                SceneControl scene = app.Open("Flip cards").currentScene;
                 FlipCardControl card = scene.GetControls<FlipCardControl>()[0];
                 WorldSpace2DControl child = card.GetComponentsInChildren<WorldSpace2DControl>().First();
                 Assert.True(child.isWorldSpace);
@@ -100,7 +92,7 @@ namespace WelviDor.Tests
                 server.Publish(story);
                 using (TestApp app = new TestApp(false))
                 {
-                    Open(app, "Form");
+                    app.Open("Form");
                     TextInputObject input = Control<TextInputObject>("Answer");
                     Assert.Equal("Type here", input.placeholderText.text);
                     Assert.Equal(Color.black, input.background.color);
@@ -120,7 +112,7 @@ namespace WelviDor.Tests
                 server.Publish(story);
                 using (TestApp app = new TestApp(false))
                 {
-                    ParticleSystem particle = Open(app, "Sparks").currentScene.GetControls<ParticleControl>().Single().GetComponent<ParticleSystem>();
+                    ParticleSystem particle = app.Open("Sparks").currentScene.GetControls<ParticleControl>().Single().GetComponent<ParticleSystem>();
                     Assert.True(particle.isPlaying);
                     app.Run("click Back");
                     Assert.False(particle.isPlaying);
@@ -133,7 +125,7 @@ namespace WelviDor.Tests
         {
             using (TestApp app = new TestApp())
             {
-                CameraObject camera = Open(app, "No Audio").currentScene.cameraControl.camera;
+                CameraObject camera = app.Open("No Audio").currentScene.cameraControl.camera;
                 Assert.Equal(5f, camera.zoom);
                 Assert.Equal(5f, camera.camera.orthographicSize);
                 Assert.False(camera.controlable);
@@ -157,7 +149,7 @@ namespace WelviDor.Tests
                 server.Publish(story);
                 using (TestApp app = new TestApp(false))
                 {
-                    StoryControl opened = Open(app, "Walls");
+                    StoryControl opened = app.Open("Walls");
                     Assert.Equal(new Vector2(8f, 8f), opened.currentScene.backgroundControl.GetComponent<ImageObject>().image.sprite.rect.size);
                     app.Run("click Next");
                     ImageObject plain = opened.currentScene.backgroundControl.GetComponent<ImageObject>();
@@ -177,7 +169,7 @@ namespace WelviDor.Tests
                 server.Publish(story);
                 using (TestApp app = new TestApp(false))
                 {
-                    Open(app, "Mute");
+                    app.Open("Mute");
                     Assert.Contains("Japanese", TestApp.Find("Languages").transform.children.Select(c => c.name));
                     Assert.Equal("Mute", SceneObjects.Story().name);
                 }

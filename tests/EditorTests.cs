@@ -21,19 +21,6 @@ namespace WelviDor.Tests
         private static readonly Guid BearText = new Guid("ab21e42f-d957-452f-b7c1-16d32c12e535");
 
         /// <summary>
-        /// Opens a listed story through the player's clicks and waits until its first scene runs.
-        /// </summary>
-        internal static StoryControl OpenStory(TestApp app, string name)
-        {
-            TestApp.Until(() => TestApp.Find("Stories").transform.children.Count > 0 && TestApp.Find<WelviDor.UI.InfoPanel>("InfoPanel").isHidden);
-            app.Run($"click {name}");
-            TestApp.Until(() => !app.scene.screens.storyScreen.isHidden);
-            StoryControl story = Control<StoryControl>(name);
-            TestApp.Until(() => story.currentScene && story.currentScene.isRunning);
-            return story;
-        }
-
-        /// <summary>
         /// The live control of the open story with that name.
         /// </summary>
         internal static T Control<T>(string name) where T : Control
@@ -47,7 +34,7 @@ namespace WelviDor.Tests
             using (new ServerFixture())
             using (TestApp app = new TestApp())
             {
-                SceneControl scene = OpenStory(app, "No Audio").currentScene;
+                SceneControl scene = app.Open("No Audio").currentScene;
                 ModelControl bear = scene.GetControl<ModelControl>(Bear);
                 bear.SetProperty("position", "x:2");
                 bear.SetProperty("rotation", "y:45");
@@ -56,7 +43,7 @@ namespace WelviDor.Tests
                 scene.SetProperty("background", "color:#FF0000FF");
                 scene.SetProperty("camera", "zoom:7");
                 string shown = app.Run("show");
-                Assert.Contains("model Bear [Bear] position (2, 0, 0) rotation (0, 45, 0)", shown);
+                Assert.Contains($"model Bear [{Bear}] position (2, 0, 0) rotation (0, 45, 0)", shown);
                 Assert.Contains("text \"Big bear\"", shown);
 
                 bear.transform.localScale = new Vector3(3f, 3f, 3f);
@@ -82,7 +69,7 @@ namespace WelviDor.Tests
             using (new ServerFixture())
             using (TestApp app = new TestApp())
             {
-                SceneControl scene = OpenStory(app, "No Audio").currentScene;
+                SceneControl scene = app.Open("No Audio").currentScene;
                 ModelControl bear = scene.GetControl<ModelControl>(Bear);
                 bear.SetProperty("position", "2");
                 bear.SetProperty("position", "w:2");
@@ -102,7 +89,7 @@ namespace WelviDor.Tests
             using (new ServerFixture())
             using (TestApp app = new TestApp())
             {
-                SceneControl scene = OpenStory(app, "No Audio").currentScene;
+                SceneControl scene = app.Open("No Audio").currentScene;
                 ModelControl bear = scene.GetControl<ModelControl>(Bear);
                 TextControl text = scene.GetControl<TextControl>(BearText);
                 ObjectValueSets sets = (ObjectValueSets)bear.data.valueSets;
@@ -154,7 +141,7 @@ namespace WelviDor.Tests
             using (new ServerFixture())
             using (TestApp app = new TestApp())
             {
-                SceneControl scene = OpenStory(app, "No Audio").currentScene;
+                SceneControl scene = app.Open("No Audio").currentScene;
                 ModelControl bear = scene.GetControl<ModelControl>(Bear);
                 AudioControl audio = app.scene.controlFactory.CreateAudio(scene, new AudioProperties());
                 ControlAction action = ((ModelProperties)bear.properties).actions.Single();
@@ -180,7 +167,7 @@ namespace WelviDor.Tests
             using (new ServerFixture())
             using (TestApp app = new TestApp())
             {
-                StoryControl story = OpenStory(app, "No Audio");
+                StoryControl story = app.Open("No Audio");
                 SceneControl bearScene = story.GetScene(0), buffaloScene = story.GetScene(1);
                 story.AddAsset(Samples.Assets.Bundle.Bear);
                 story.AddAsset(Samples.Assets.Bundle.Buffalo);

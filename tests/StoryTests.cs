@@ -13,17 +13,6 @@ namespace WelviDor.Tests
 {
     public class StoryTests
     {
-        /// <summary>
-        /// Opens a listed story by its name and waits until its first scene is shown.
-        /// </summary>
-        private static StoryControl Open(TestApp app, string name)
-        {
-            TestApp.Until(() => TestApp.Find("Stories").transform.children.Any(c => c.name == name) && TestApp.Find<InfoPanel>("InfoPanel").isHidden);
-            app.Run($"click {name}");
-            TestApp.Until(() => !app.scene.screens.storyScreen.isHidden && (SceneObjects.Story().count == 0 || SceneObjects.Story().currentScene));
-            return SceneObjects.Story();
-        }
-
         private static SceneControl Scene(int index)
         {
             return SceneObjects.Story().GetScene(index);
@@ -81,7 +70,7 @@ namespace WelviDor.Tests
         {
             using (TestApp app = new TestApp())
             {
-                StoryControl story = Open(app, "Dog Dove Dragon");
+                StoryControl story = app.Open("Dog Dove Dragon");
                 GameObject previous = TestApp.Find("Previous"), next = TestApp.Find("Next");
                 Assert.False(previous.activeSelf);
                 app.Run("click Next");
@@ -102,7 +91,7 @@ namespace WelviDor.Tests
         {
             using (TestApp app = new TestApp())
             {
-                StoryControl story = Open(app, "No Audio");
+                StoryControl story = app.Open("No Audio");
                 Assert.Equal(0, story.currentIndex);
                 app.Run("click Next", "wait 0.5");
                 Vector2 halfway = app.scene.sceneB.rectTransform.anchoredPosition;
@@ -127,7 +116,7 @@ namespace WelviDor.Tests
                     new SceneProperties { name = "Three", transition = new FadeTransition { duration = 0.5f } }));
                 using (TestApp app = new TestApp(false))
                 {
-                    StoryControl story = Open(app, "Three");
+                    StoryControl story = app.Open("Three");
                     app.Run("click Next", "wait 1", "click Next", "click Previous", "wait 1");
                     Assert.Equal("One", story.currentScene.properties.name);
                 }
@@ -144,7 +133,7 @@ namespace WelviDor.Tests
                 server.Publish(Story("Slides", new SceneProperties { name = "First" }, hidden, last));
                 using (TestApp app = new TestApp(false))
                 {
-                    StoryControl story = Open(app, "Slides");
+                    StoryControl story = app.Open("Slides");
                     app.Run("click Next", "wait 0.5");
                     Assert.InRange(app.scene.sceneB.rectTransform.anchoredPosition.y, 1f, app.scene.canvas.sizeDelta.y - 1f);
                     Assert.Equal(Vector2.zero, app.scene.sceneA.rectTransform.anchoredPosition);
@@ -165,7 +154,7 @@ namespace WelviDor.Tests
                 server.Publish(Story("Empty"));
                 using (TestApp app = new TestApp(false))
                 {
-                    StoryControl story = Open(app, "Empty");
+                    StoryControl story = app.Open("Empty");
                     Assert.True(Shown("Menu"));
                     Assert.False(Shown("Scenes"));
                     app.Run("click Next");
@@ -180,7 +169,7 @@ namespace WelviDor.Tests
             using (ServerFixture server = new ServerFixture())
             using (TestApp app = new TestApp(false))
             {
-                StoryControl story = Open(app, "Gestures");
+                StoryControl story = app.Open("Gestures");
                 Assert.NotEmpty(AssetBundle.loadedBundles);
                 app.Run("click Back");
                 Assert.Contains("[analytics] LevelEnd 37f19951-97ef-4b08-acf4-bcde53689532 {type=story", app.Output);
@@ -197,7 +186,7 @@ namespace WelviDor.Tests
         {
             using (TestApp app = new TestApp())
             {
-                StoryControl story = Open(app, "Gestures");
+                StoryControl story = app.Open("Gestures");
                 GameObject deselect = TestApp.Find("Deselect");
                 Assert.False(deselect.activeSelf);
                 app.Run("tap Tiger");
@@ -214,7 +203,7 @@ namespace WelviDor.Tests
         {
             using (TestApp app = new TestApp())
             {
-                WelviDor.Object.CameraObject camera = Open(app, "Gestures").currentScene.cameraControl.camera;
+                WelviDor.Object.CameraObject camera = app.Open("Gestures").currentScene.cameraControl.camera;
                 Vector3 position = camera.position;
                 float zoom = camera.zoom;
                 camera.position = new Vector3(3f, 2f, 0f);
@@ -230,7 +219,7 @@ namespace WelviDor.Tests
         {
             using (TestApp app = new TestApp())
             {
-                WelviDor.Object.CameraObject camera = Open(app, "No Audio").currentScene.cameraControl.camera;
+                WelviDor.Object.CameraObject camera = app.Open("No Audio").currentScene.cameraControl.camera;
                 Vector3 position = camera.position;
                 app.Run("click Focus");
                 Assert.Equal(position, camera.position);
@@ -252,7 +241,7 @@ namespace WelviDor.Tests
                 server.Publish(Story("Words", scene));
                 using (TestApp app = new TestApp(false))
                 {
-                    StoryControl story = Open(app, "Words");
+                    StoryControl story = app.Open("Words");
                     Assert.Equal(Settings.SystemLanguage, story.language);
                     app.Run("click Language");
                     Assert.Contains("[analytics] ContentView Languages Screen", app.Output);

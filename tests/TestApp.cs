@@ -3,7 +3,9 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Networking;
+using WelviDor.ControlSystem;
 using WelviDor.Player;
+using WelviDor.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -75,6 +77,18 @@ namespace WelviDor.Tests
                 EngineLoop.Step();
             }
             Assert.True(condition(), "condition not reached");
+        }
+
+        /// <summary>
+        /// Clicks a story in the list once the list takes clicks, and waits until its first scene
+        /// runs (or, with no scenes, until the story screen shows).
+        /// </summary>
+        public StoryControl Open(string name)
+        {
+            Until(() => Find("Stories").transform.children.Any(c => c.name == name) && Find<InfoPanel>("InfoPanel").isHidden);
+            Run($"click {name}");
+            Until(() => !scene.screens.storyScreen.isHidden && (SceneObjects.Story().count == 0 || (SceneObjects.CurrentScene() && SceneObjects.CurrentScene().isRunning)));
+            return SceneObjects.Story();
         }
 
         public void Dispose()

@@ -100,14 +100,6 @@ namespace WelviDor.Tests
             return SceneObjects.Control(name).GetComponent<T>();
         }
 
-        private static StoryControl OpenSample(TestApp app, string name)
-        {
-            TestApp.Until(() => TestApp.Find("Stories").transform.children.Any(c => c.name == name) && TestApp.Find<InfoPanel>("InfoPanel").isHidden);
-            app.Run($"click {name}");
-            TestApp.Until(() => SceneObjects.CurrentScene() && SceneObjects.CurrentScene().isRunning);
-            return SceneObjects.Story();
-        }
-
         private static TextProperties Text(string name)
         {
             return new TextProperties { id = Guid.NewGuid(), name = name, size = new Vector2(100, 30), position = new Vector3(0, 200, 0), content = name };
@@ -141,7 +133,7 @@ namespace WelviDor.Tests
         {
             using (TestApp app = new TestApp())
             {
-                OpenSample(app, "No Audio");
+                app.Open("No Audio");
                 Transform bear = SceneObjects.Control("Bear").transform;
                 app.Run("wait 0.5");
                 Assert.Equal(Vector3.zero, bear.position);
@@ -167,7 +159,7 @@ namespace WelviDor.Tests
         {
             using (TestApp app = new TestApp())
             {
-                OpenSample(app, "Gestures");
+                app.Open("Gestures");
                 ImageControl tiger = Control<ImageControl>("Tiger");
                 Vector2 start = tiger.rectTransform.anchoredPosition;
                 app.Run("tap Tiger", "wait 0.5");
@@ -202,7 +194,7 @@ namespace WelviDor.Tests
         {
             using (TestApp app = new TestApp())
             {
-                OpenSample(app, "Gestures");
+                app.Open("Gestures");
                 Transform tiger = SceneObjects.Control("Tiger").transform;
                 app.Run("tap Tiger");
                 Vector3 before = SceneObjects.CurrentScene().mainCamera.WorldToScreenPoint(tiger.position);
@@ -218,7 +210,7 @@ namespace WelviDor.Tests
         {
             using (TestApp app = new TestApp())
             {
-                OpenSample(app, "Gestures");
+                app.Open("Gestures");
                 Transform tiger = SceneObjects.Control("Tiger").transform;
                 Transform parent = tiger.parent;
                 app.Run("tap Tiger", "drag 640,100 90 0");
@@ -232,7 +224,7 @@ namespace WelviDor.Tests
         {
             using (TestApp app = new TestApp())
             {
-                OpenSample(app, "Gestures");
+                app.Open("Gestures");
                 Transform tiger = SceneObjects.Control("Tiger").transform;
                 app.Run("tap Tiger", "pinch Tiger 2");
                 Assert.True(tiger.localScale.x > 1.5f);
@@ -246,7 +238,7 @@ namespace WelviDor.Tests
         {
             using (TestApp app = new TestApp())
             {
-                OpenSample(app, "Gestures");
+                app.Open("Gestures");
                 Transform tiger = SceneObjects.Control("Tiger").transform;
                 app.Run("tap Tiger");
                 Assert.True(TestApp.Find("Deselect").activeSelf);
@@ -305,7 +297,7 @@ namespace WelviDor.Tests
         {
             using (TestApp app = new TestApp())
             {
-                OpenSample(app, "Flip cards");
+                app.Open("Flip cards");
                 FlipCardControl card = SceneObjects.Control("Tiger").GetComponent<ObjectControl>().GetParent<FlipCardControl>();
                 Assert.True(Control<ObjectControl>("Tiger").isRunning);
                 app.Run("tap Tiger", "wait 0.15");
@@ -324,7 +316,7 @@ namespace WelviDor.Tests
         {
             using (TestApp app = new TestApp())
             {
-                OpenSample(app, "Matching 3x4");
+                app.Open("Matching 3x4");
                 MatchingBoardControl board = Control<MatchingBoardControl>("Matching board");
                 List<Checkerpiece> pieces = board.checkerboard.pieces;
                 Assert.Equal(12, pieces.Count);

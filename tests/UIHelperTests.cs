@@ -43,7 +43,7 @@ namespace WelviDor.Tests
             using (new ServerFixture())
             using (TestApp app = new TestApp())
             {
-                EditorTests.OpenStory(app, "No Audio");
+                app.Open("No Audio");
                 ModelControl bear = EditorTests.Control<ModelControl>("Bear"), bear2 = EditorTests.Control<ModelControl>("Bear 2");
                 GameObject fader = new GameObject("Fader");
                 fader.transform.position = bear.transform.position + new Vector3(1f, 0f, 0f);
