@@ -114,8 +114,8 @@ namespace WelviDor.Player
             Checkerpiece piece = control.GetComponent<Checkerpiece>();
             if (piece)
                 line += $" at {piece.location.row + 1} {piece.location.column + 1}";
-            if (control is FlipCardControl card)
-                line += card.flipCard.isFlipped ? " flipped" : " face up";
+            if (control is FlipCardControl card && card.flipCard.isFlipped)
+                line += " flipped";
             TextObject text = control.GetComponent<TextObject>();
             if (text)
                 line += $" text \"{text.content}\"";
