@@ -30,7 +30,7 @@ namespace UnityEngine
         /// Length of every frame in seconds (also the fixed step).
         /// </summary>
         public static float frameTime = 1f / 30f;
-        public static int frameCount { get; private set; }
+        internal static int frameCount { get; private set; }
         internal static float time { get; private set; }
         internal static event Action Resetting;
 

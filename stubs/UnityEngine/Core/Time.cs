@@ -12,10 +12,5 @@ namespace UnityEngine
         {
             get { return EngineLoop.frameTime; }
         }
-
-        internal static float time
-        {
-            get { return EngineLoop.time; }
-        }
     }
 }

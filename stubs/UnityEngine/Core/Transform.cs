@@ -63,7 +63,7 @@ namespace UnityEngine
         public Quaternion rotation
         {
             get { return ReferenceEquals(m_parent, null) ? m_LocalRotation : Quaternion.Multiply(m_parent.rotation, m_LocalRotation); }
-            set { m_LocalRotation = ReferenceEquals(m_parent, null) ? value : Quaternion.Multiply(Quaternion.Inverse(m_parent.rotation), value); }
+            internal set { m_LocalRotation = ReferenceEquals(m_parent, null) ? value : Quaternion.Multiply(Quaternion.Inverse(m_parent.rotation), value); }
         }
 
         public Vector3 eulerAngles

@@ -9,7 +9,6 @@ namespace UnityEngine
     public enum WrapMode
     {
         Default = 0,
-        Once = 1,
         Loop = 2,
         PingPong = 4,
         ClampForever = 8,
@@ -98,11 +97,6 @@ namespace UnityEngine
             get { return m_Clip ? m_Clip.length : 0f; }
         }
 
-        internal float normalizedTime
-        {
-            get { return length > 0f ? m_Time / length : 0f; }
-        }
-
         internal WrapMode wrapMode
         {
             get { return m_Clip ? m_Clip.wrapMode : WrapMode.Default; }
@@ -184,11 +178,6 @@ namespace UnityEngine
         internal void RemoveClip(AnimationClip clip)
         {
             m_States.RemoveAll(s => ReferenceEquals(s.clip, clip));
-        }
-
-        internal void RemoveState(string name)
-        {
-            m_States.RemoveAll(s => s.name == name);
         }
 
         internal bool isPlaying

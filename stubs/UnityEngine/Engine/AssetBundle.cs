@@ -46,21 +46,6 @@ namespace UnityEngine
             s_Loaded.Add(this);
         }
 
-        /// <summary>Host factory: a loaded bundle from the bytes of a bundle file, or null when unreadable.</summary>
-        internal static AssetBundle LoadFromMemory(byte[] bytes, string name = "")
-        {
-            AssetBundleContent content = AssetBundleContent.Parse(bytes, out _);
-            return content == null ? null : new AssetBundle(content, name);
-        }
-
-        /// <summary>Host factory: a loaded bundle from a bundle file, or null when missing or unreadable.</summary>
-        internal static AssetBundle LoadFromFile(string path)
-        {
-            if (!File.Exists(path))
-                return null;
-            return LoadFromMemory(File.ReadAllBytes(path), Path.GetFileNameWithoutExtension(path));
-        }
-
         /// <summary>Makes the bundle object of content parsed elsewhere (on the main thread).</summary>
         internal static AssetBundle FromContent(AssetBundleContent content, string name)
         {
@@ -172,7 +157,7 @@ namespace UnityEngine
             if (type == typeof(AudioClip))
                 return AudioClip.Create(shortName, 44100, 1, 44100);
             if (type == typeof(TextAsset))
-                return new TextAsset("", shortName);
+                return new TextAsset(shortName);
             if (type == typeof(Material))
                 return new Material(shortName, "_Color", "_MainTex");
             if (type == typeof(Mesh))

@@ -27,11 +27,6 @@ namespace UnityEngine
             get { return m_IsDone ? 1f : m_Progress; }
         }
 
-        internal void SetProgress(float value)
-        {
-            m_Progress = Mathf.Clamp01(value);
-        }
-
         internal void Complete()
         {
             m_Progress = 1f;

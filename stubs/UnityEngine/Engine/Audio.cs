@@ -15,7 +15,6 @@ namespace UnityEngine
     public sealed class AudioClip : Object
     {
         private int m_Samples;
-        private int m_Channels;
         private int m_Frequency;
 
         private AudioClip()
@@ -27,18 +26,7 @@ namespace UnityEngine
         {
             if (lengthSamples < 0 || channels <= 0 || frequency <= 0)
                 throw new ArgumentException("Invalid clip format.");
-            return new AudioClip { name = name ?? "", m_Samples = lengthSamples, m_Channels = channels, m_Frequency = frequency };
-        }
-
-        /// <summary>
-        /// Host factory: a clip sized from WAV, Ogg Vorbis or MP3 bytes (headers only are read;
-        /// the content decides, not the type asked for), or null when they are none of these.
-        /// </summary>
-        internal static AudioClip FromBytes(byte[] bytes, string name = "")
-        {
-            if (!AudioHeader.TryRead(bytes, out int samples, out int channels, out int frequency))
-                return null;
-            return Create(name, samples, channels, frequency);
+            return new AudioClip { name = name ?? "", m_Samples = lengthSamples, m_Frequency = frequency };
         }
 
         /// <summary>Length in seconds.</summary>
@@ -57,11 +45,6 @@ namespace UnityEngine
         public int frequency
         {
             get { return m_Frequency; }
-        }
-
-        internal int channels
-        {
-            get { return m_Channels; }
         }
 
         /// <summary>The data is always there.</summary>
@@ -85,8 +68,6 @@ namespace UnityEngine
         private double m_Time;
         [NonSerialized]
         private bool m_Playing;
-        [NonSerialized]
-        private bool m_Paused;
 
         public AudioClip clip
         {
@@ -97,7 +78,6 @@ namespace UnityEngine
                     return;
                 m_Clip = value;
                 m_Playing = false;
-                m_Paused = false;
                 m_Time = 0;
             }
         }
@@ -118,18 +98,6 @@ namespace UnityEngine
         public bool isPlaying
         {
             get { return m_Playing && !m_destroyed; }
-        }
-
-        internal bool isPaused
-        {
-            get { return m_Paused; }
-        }
-
-        /// <summary>Playback position in seconds.</summary>
-        internal float time
-        {
-            get { return (float)m_Time; }
-            set { m_Time = ClampToClip(value); }
         }
 
         /// <summary>Playback position in samples (time × clip.frequency); ignored without a clip.</summary>
@@ -161,7 +129,6 @@ namespace UnityEngine
             if (m_Time >= m_Clip.length)
                 m_Time = 0;
             m_Playing = true;
-            m_Paused = false;
             EngineComponents.Add(this);
         }
 
@@ -171,14 +138,12 @@ namespace UnityEngine
             if (!m_Playing)
                 return;
             m_Playing = false;
-            m_Paused = true;
         }
 
         /// <summary>Stops and rewinds to 0.</summary>
         public void Stop()
         {
             m_Playing = false;
-            m_Paused = false;
             m_Time = 0;
         }
 

@@ -14,7 +14,6 @@ namespace UnityEngine
         private bool m_Orthographic;
         private float m_OrthographicSize = 5f;
         private float m_NearClipPlane = 0.3f;
-        private float m_FarClipPlane = 1000f;
         private int m_CullingMask = -1;
         private RenderTexture m_TargetTexture;
 
@@ -48,12 +47,6 @@ namespace UnityEngine
             internal set { m_NearClipPlane = value; }
         }
 
-        internal float farClipPlane
-        {
-            get { return m_FarClipPlane; }
-            set { m_FarClipPlane = value; }
-        }
-
         public int cullingMask
         {
             internal get { return m_CullingMask; }
@@ -79,24 +72,6 @@ namespace UnityEngine
         internal float aspect
         {
             get { return pixelHeight == 0 ? 1f : (float)pixelWidth / pixelHeight; }
-        }
-
-        /// <summary>
-        /// The first enabled camera on an active object (Unity picks the one tagged MainCamera;
-        /// there are no tags here).
-        /// </summary>
-        internal static Camera main
-        {
-            get
-            {
-                foreach (Object found in FindObjectsOfType(typeof(Camera)))
-                {
-                    Camera camera = (Camera)found;
-                    if (camera.isActiveAndEnabled)
-                        return camera;
-                }
-                return null;
-            }
         }
 
         /// <summary>Half width and half height of the view at distance z along forward.</summary>

@@ -52,58 +52,6 @@ namespace UnityEngine
             }
             return result;
         }
-
-        /// <summary>
-        /// Ray test against the shape (for input stand-ins that pick colliders under a finger).
-        /// Distance is along the (normalised) direction from origin. Disabled or inactive colliders
-        /// are never hit.
-        /// </summary>
-        internal bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, out float distance)
-        {
-            distance = 0f;
-            if (!m_Enabled || m_destroyed || !gameObject.activeInHierarchy)
-                return false;
-            GetLocalBox(out Vector3 center, out Vector3 size);
-            Transform t = transform;
-            Vector3 localOrigin = t.InverseTransformPoint(origin);
-            Vector3 localAhead = t.InverseTransformPoint(origin + direction);
-            Vector3 localDir = localAhead - localOrigin;
-            Vector3 min = center - size * 0.5f;
-            Vector3 max = center + size * 0.5f;
-            float tMin = float.NegativeInfinity, tMax = float.PositiveInfinity;
-            if (!Slab(localOrigin.x, localDir.x, min.x, max.x, ref tMin, ref tMax)
-                || !Slab(localOrigin.y, localDir.y, min.y, max.y, ref tMin, ref tMax)
-                || !Slab(localOrigin.z, localDir.z, min.z, max.z, ref tMin, ref tMax))
-                return false;
-            if (tMax < 0f)
-                return false;
-            // The local parameter t matches world distance along a unit world direction, since
-            // localAhead is the image of the point one unit along the ray.
-            float hit = tMin >= 0f ? tMin : 0f;
-            if (hit > maxDistance)
-                return false;
-            distance = hit;
-            return true;
-        }
-
-        private static bool Slab(float origin, float dir, float min, float max, ref float tMin, ref float tMax)
-        {
-            if (dir == 0f)
-                return origin >= min && origin <= max;
-            float t1 = (min - origin) / dir;
-            float t2 = (max - origin) / dir;
-            if (t1 > t2)
-            {
-                float swap = t1;
-                t1 = t2;
-                t2 = swap;
-            }
-            if (t1 > tMin)
-                tMin = t1;
-            if (t2 < tMax)
-                tMax = t2;
-            return tMin <= tMax;
-        }
     }
 
     public class BoxCollider : Collider

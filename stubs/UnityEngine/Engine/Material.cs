@@ -80,16 +80,6 @@ namespace UnityEngine
             return Get(name) is float value ? value : 0f;
         }
 
-        internal int GetInt(string name)
-        {
-            return (int)GetFloat(name);
-        }
-
-        internal Texture GetTexture(string name)
-        {
-            return Get(name) as Texture;
-        }
-
         /// <summary>Names of the properties that were given a value (host read-back).</summary>
         internal IEnumerable<string> propertiesSet
         {

@@ -18,11 +18,6 @@ namespace UnityEngine
             internal set { m_Vertices = value == null ? new Vector3[0] : (Vector3[])value.Clone(); }
         }
 
-        internal int vertexCount
-        {
-            get { return m_Vertices.Length; }
-        }
-
         /// <summary>Local AABB of the vertices (empty box at the origin when there are none).</summary>
         internal Bounds bounds
         {

@@ -96,7 +96,6 @@ namespace UnityEngine
 
     public class SkinnedMeshRenderer : Renderer
     {
-        private Mesh m_SharedMesh;
         private Transform[] m_Bones = new Transform[0];
 
         /// <summary>A copy of the bone list, as Unity returns.</summary>
@@ -106,34 +105,21 @@ namespace UnityEngine
             internal set { m_Bones = value == null ? new Transform[0] : (Transform[])value.Clone(); }
         }
 
-        /// <summary>Host-settable: the skinned mesh asset.</summary>
-        internal Mesh sharedMesh
-        {
-            get { return m_SharedMesh; }
-            set { m_SharedMesh = value; }
-        }
-
         /// <summary>
-        /// Snapshot of the current pose into mesh. No skinning is simulated, so the snapshot is
-        /// the shared mesh's vertices (none when there is no mesh).
+        /// Snapshot of the current pose into mesh. No skinning is simulated and no skinned mesh
+        /// is set here, so the snapshot has no vertices.
         /// </summary>
         public void BakeMesh(Mesh mesh)
         {
             if (ReferenceEquals(mesh, null))
                 throw new ArgumentNullException(nameof(mesh));
-            mesh.vertices = m_SharedMesh ? m_SharedMesh.vertices : new Vector3[0];
-        }
-
-        internal override void GetLocalBounds(out Vector3 center, out Vector3 size)
-        {
-            MeshBounds(m_SharedMesh, out center, out size);
+            mesh.vertices = new Vector3[0];
         }
     }
 
     public class SpriteRenderer : Renderer
     {
         private Color m_Color = Color.white;
-        private Sprite m_Sprite;
 
         public Color color
         {
@@ -141,26 +127,11 @@ namespace UnityEngine
             set { m_Color = value; }
         }
 
-        internal Sprite sprite
-        {
-            get { return m_Sprite; }
-            set { m_Sprite = value; }
-        }
-
-        /// <summary>The sprite's rectangle in units (pixels / pixelsPerUnit) around its pivot; flat in z.</summary>
+        /// <summary>No sprite is set here, so the shape is an empty box at the origin.</summary>
         internal override void GetLocalBounds(out Vector3 center, out Vector3 size)
         {
-            if (!m_Sprite)
-            {
-                center = Vector3.zero;
-                size = Vector3.zero;
-                return;
-            }
-            float ppu = m_Sprite.pixelsPerUnit <= 0f ? 100f : m_Sprite.pixelsPerUnit;
-            Rect rect = m_Sprite.rect;
-            size = new Vector3(rect.width / ppu, rect.height / ppu, 0f);
-            Vector2 pivot = m_Sprite.normalizedPivot;
-            center = new Vector3((0.5f - pivot.x) * size.x, (0.5f - pivot.y) * size.y, 0f);
+            center = Vector3.zero;
+            size = Vector3.zero;
         }
     }
 }

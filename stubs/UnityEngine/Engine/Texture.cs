@@ -28,83 +28,35 @@ namespace UnityEngine
         internal Texture2D(int width, int height) : base(width, height)
         {
         }
-
-        /// <summary>
-        /// Host factory: a texture sized from PNG or JPEG bytes (the header only is read), or null
-        /// when the bytes are neither.
-        /// </summary>
-        internal static Texture2D FromImage(byte[] bytes, string name = "")
-        {
-            if (!ImageHeader.TryRead(bytes, out int width, out int height))
-                return null;
-            return new Texture2D(width, height) { name = name ?? "" };
-        }
     }
 
     public class RenderTexture : Texture
     {
-        private readonly int m_Depth;
-
         public RenderTexture(int width, int height, int depth) : base(width, height)
         {
-            m_Depth = depth;
-        }
-
-        internal int depth
-        {
-            get { return m_Depth; }
         }
     }
 
     public sealed class Sprite : Object
     {
-        private Texture2D m_Texture;
         private Rect m_Rect;
-        private Vector2 m_Pivot;
-        private float m_PixelsPerUnit;
 
         private Sprite()
         {
         }
 
-        /// <summary>pivot is relative to the rect (0..1).</summary>
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
         {
             return new Sprite
             {
                 name = texture ? texture.name : "",
-                m_Texture = texture,
                 m_Rect = rect,
-                m_Pivot = pivot,
-                m_PixelsPerUnit = pixelsPerUnit,
             };
         }
 
         public Rect rect
         {
             get { return m_Rect; }
-        }
-
-        internal Texture2D texture
-        {
-            get { return m_Texture; }
-        }
-
-        /// <summary>The pivot as given to Create (relative to the rect).</summary>
-        internal Vector2 normalizedPivot
-        {
-            get { return m_Pivot; }
-        }
-
-        /// <summary>The pivot in pixels from the rect's corner (Unity's Sprite.pivot).</summary>
-        internal Vector2 pivot
-        {
-            get { return new Vector2(m_Pivot.x * m_Rect.width, m_Pivot.y * m_Rect.height); }
-        }
-
-        internal float pixelsPerUnit
-        {
-            get { return m_PixelsPerUnit; }
         }
     }
 

@@ -45,9 +45,6 @@ namespace Lean.Touch
         /// <summary>Movement since the last frame, in pixels.</summary>
         internal Vector2 ScreenDelta => ScreenPosition - LastScreenPosition;
 
-        /// <summary>Movement since the last frame, scaled by LeanTouch.ScalingFactor.</summary>
-        internal Vector2 ScaledDelta => Vector2.Multiply(ScreenDelta, LeanTouch.ScalingFactor);
-
         /// <summary>Movement since the finger went down, in pixels.</summary>
         internal Vector2 SwipeScreenDelta => ScreenPosition - StartScreenPosition;
 

@@ -9,8 +9,6 @@ namespace Unity.Linq
         /// <summary>Local position, rotation and scale copied from the new parent's.</summary>
         FollowParent,
         /// <summary>Local position zero, rotation identity, scale one.</summary>
-        Origin,
-        /// <summary>Local values left as the clone had them before parenting.</summary>
-        DoNothing
+        Origin
     }
 }

@@ -81,18 +81,6 @@ namespace UnityEngine
 
         internal static float Sqrt(float f) => (float)Math.Sqrt(f);
 
-        internal static float Sin(float f) => (float)Math.Sin(f);
-
-        internal static float Cos(float f) => (float)Math.Cos(f);
-
-        internal static float Acos(float f) => (float)Math.Acos(f);
-
-        internal static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
-
-        internal static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-
-        internal static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
-
         /// <summary>Wraps t into [0, length).</summary>
         internal static float Repeat(float t, float length)
         {

@@ -134,66 +134,11 @@ namespace UnityEngine
 
         internal static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
 
-        /// <summary>Angle in degrees between two rotations.</summary>
-        internal static float Angle(Quaternion a, Quaternion b)
-        {
-            float dot = Mathf.Min(Math.Abs(Dot(a, b)), 1f);
-            return dot > 1f - 0.000001f ? 0f : Mathf.Acos(dot) * 2f * Mathf.Rad2Deg;
-        }
-
         internal static Quaternion Normalize(Quaternion q)
         {
             float mag = Mathf.Sqrt(Dot(q, q));
             return mag < Mathf.Epsilon ? identity : new Quaternion(q.x / mag, q.y / mag, q.z / mag, q.w / mag);
         }
-
-        /// <summary>Rotation by angle degrees around axis; identity for a zero axis.</summary>
-        internal static Quaternion AngleAxis(float angle, Vector3 axis)
-        {
-            float mag = axis.magnitude;
-            if (mag <= 0.000001f)
-            {
-                return identity;
-            }
-            float half = angle * Mathf.Deg2Rad * 0.5f;
-            float s = MathF.Sin(half) / mag;
-            return new Quaternion(axis.x * s, axis.y * s, axis.z * s, MathF.Cos(half));
-        }
-
-        /// <summary>Normalised linear blend along the shorter arc; t clamped to [0, 1].</summary>
-        internal static Quaternion Lerp(Quaternion a, Quaternion b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            if (Dot(a, b) < 0f)
-            {
-                b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-            }
-            return Normalize(new Quaternion(
-                a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
-        }
-
-        /// <summary>Spherical blend along the shorter arc; t clamped to [0, 1].</summary>
-        internal static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            float dot = Dot(a, b);
-            if (dot < 0f)
-            {
-                dot = -dot;
-                b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-            }
-            if (dot >= 0.95f)
-            {
-                return Lerp(a, b, t);
-            }
-            float angle = Mathf.Acos(dot);
-            float sa = 1f / MathF.Sin(angle);
-            float sb = MathF.Sin(angle * t) * sa;
-            float sc = MathF.Sin(angle * (1f - t)) * sa;
-            return new Quaternion(a.x * sc + b.x * sb, a.y * sc + b.y * sb, a.z * sc + b.z * sb, a.w * sc + b.w * sb);
-        }
-
-        internal static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
 
         /// <summary>
         /// Rotation whose z axis points along forward and y axis towards upwards. As Unity: identity

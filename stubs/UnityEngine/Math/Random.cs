@@ -3,7 +3,7 @@ namespace UnityEngine
 {
     public static class Random
     {
-        private static System.Random s_Random = new System.Random();
+        private static readonly System.Random s_Random = new System.Random();
 
         /// <summary>Integer in [min, max); min when equal; in (max, min] when min &gt; max, as Unity.</summary>
         public static int Range(int min, int max)
@@ -17,12 +17,6 @@ namespace UnityEngine
                 return (int)(min - s_Random.NextInt64((long)min - max));
             }
             return min;
-        }
-
-        /// <summary>Reseeds the generator so a run or test repeats.</summary>
-        internal static void InitState(int seed)
-        {
-            s_Random = new System.Random(seed);
         }
     }
 }

@@ -25,7 +25,6 @@ namespace UnityEngine
         public float width => m_Width;
         public float height => m_Height;
         public Vector2 size => new Vector2(m_Width, m_Height);
-        internal Vector2 center => new Vector2(m_XMin + m_Width / 2f, m_YMin + m_Height / 2f);
 
         public override string ToString()
         {

@@ -25,8 +25,6 @@ namespace UnityEngine
 
         public static Vector2 zero => new Vector2(0f, 0f);
         public static Vector2 one => new Vector2(1f, 1f);
-        internal static Vector2 up => new Vector2(0f, 1f);
-        internal static Vector2 right => new Vector2(1f, 0f);
 
         public float magnitude => (float)Math.Sqrt(x * x + y * y);
 
@@ -38,15 +36,6 @@ namespace UnityEngine
                 float mag = magnitude;
                 return mag > kEpsilon ? new Vector2(x / mag, y / mag) : zero;
             }
-        }
-
-        internal static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
-
-        /// <summary>t is clamped to [0, 1].</summary>
-        internal static Vector2 Lerp(Vector2 a, Vector2 b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
         }
 
         /// <summary>Stands for Unity's Vector2 * float and float * Vector2 (operators cannot be internal).</summary>

@@ -36,16 +36,12 @@ namespace UnityEngine
         public static Vector3 one => new Vector3(1f, 1f, 1f);
         public static Vector3 up => new Vector3(0f, 1f, 0f);
         public static Vector3 back => new Vector3(0f, 0f, -1f);
-        internal static Vector3 down => new Vector3(0f, -1f, 0f);
         internal static Vector3 forward => new Vector3(0f, 0f, 1f);
         internal static Vector3 right => new Vector3(1f, 0f, 0f);
-        internal static Vector3 left => new Vector3(-1f, 0f, 0f);
 
         public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
 
         public float sqrMagnitude => x * x + y * y + z * z;
-
-        internal Vector3 normalized => Normalize(this);
 
         public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
 
@@ -91,14 +87,6 @@ namespace UnityEngine
         internal static Vector3 Min(Vector3 a, Vector3 b) => new Vector3(Mathf.Min(a.x, b.x), Mathf.Min(a.y, b.y), Mathf.Min(a.z, b.z));
 
         internal static Vector3 Max(Vector3 a, Vector3 b) => new Vector3(Mathf.Max(a.x, b.x), Mathf.Max(a.y, b.y), Mathf.Max(a.z, b.z));
-
-        /// <summary>t is clamped to [0, 1].</summary>
-        internal static Vector3 Lerp(Vector3 a, Vector3 b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
-
-        internal static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t)
-        {
-            return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
-        }
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
 

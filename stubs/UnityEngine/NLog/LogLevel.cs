@@ -3,13 +3,8 @@ namespace NLog
 {
     public enum LogLevel
     {
-        On,
-        Trace,
-        Debug,
-        Info,
         Warn,
         Error,
-        Fatal,
-        Off
+        Fatal
     }
 }

@@ -15,19 +15,13 @@ namespace NLog
             this.name = name;
         }
 
-        public string name { get; }
+        internal string name { get; }
 
-        public void Trace(string message) => Log(LogLevel.Trace, message);
+        internal void Warn(string message) => Log(LogLevel.Warn, message);
 
-        public void Debug(string message) => Log(LogLevel.Debug, message);
+        internal void Error(string message) => Log(LogLevel.Error, message);
 
-        public void Info(string message) => Log(LogLevel.Info, message);
-
-        public void Warn(string message) => Log(LogLevel.Warn, message);
-
-        public void Error(string message) => Log(LogLevel.Error, message);
-
-        public void Fatal(string message) => Log(LogLevel.Fatal, message);
+        internal void Fatal(string message) => Log(LogLevel.Fatal, message);
 
         private void Log(LogLevel level, string message)
         {

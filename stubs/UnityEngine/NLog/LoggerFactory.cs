@@ -23,7 +23,7 @@ namespace NLog
         }
 
         /// <summary>The logger of that name, made on first request.</summary>
-        public static Logger GetLogger(string name)
+        internal static Logger GetLogger(string name)
         {
             string key = name ?? string.Empty;
             if (!loggers.TryGetValue(key, out Logger logger))

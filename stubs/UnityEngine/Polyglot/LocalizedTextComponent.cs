@@ -27,13 +27,13 @@ namespace Polyglot
 
         protected abstract void UpdateAlignment(T component, LanguageDirection direction);
 
-        protected virtual void OnEnable()
+        private void OnEnable()
         {
             Localization.LanguageChanged += OnLocalize;
             OnLocalize();
         }
 
-        protected virtual void OnDisable()
+        private void OnDisable()
         {
             Localization.LanguageChanged -= OnLocalize;
         }

@@ -19,6 +19,6 @@ namespace UnityEngine
         /// <summary>
         /// Set by the host as a scene file would; the game only reads it.
         /// </summary>
-        public Camera worldCamera { get; set; }
+        public Camera worldCamera { get; internal set; }
     }
 }

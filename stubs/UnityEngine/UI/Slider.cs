@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI.Slider: value clamped to minValue..maxValue, raising onValueChanged when it changes.
+// Stand-in for UnityEngine.UI.Slider: value clamped to 0..1, raising onValueChanged when it changes.
 using System;
 using System.Globalization;
 using UnityEngine.Events;
@@ -13,10 +13,6 @@ namespace UnityEngine.UI
         }
 
         [SerializeField]
-        private float m_MinValue;
-        [SerializeField]
-        private float m_MaxValue = 1f;
-        [SerializeField]
         private float m_Value;
         [SerializeField]
         private SliderEvent m_OnValueChanged = new SliderEvent();
@@ -27,7 +23,7 @@ namespace UnityEngine.UI
         }
 
         /// <summary>
-        /// Clamped to minValue..maxValue; a changed value raises onValueChanged.
+        /// Clamped to 0..1; a changed value raises onValueChanged.
         /// </summary>
         public float value
         {
@@ -35,29 +31,9 @@ namespace UnityEngine.UI
             set { Set(value); }
         }
 
-        internal float minValue
-        {
-            get { return m_MinValue; }
-            set
-            {
-                m_MinValue = value;
-                Set(m_Value);
-            }
-        }
-
-        internal float maxValue
-        {
-            get { return m_MaxValue; }
-            set
-            {
-                m_MaxValue = value;
-                Set(m_Value);
-            }
-        }
-
         private void Set(float input)
         {
-            float newValue = Mathf.Clamp(input, m_MinValue, m_MaxValue);
+            float newValue = Mathf.Clamp01(input);
             if (m_Value == newValue)
                 return;
             m_Value = newValue;

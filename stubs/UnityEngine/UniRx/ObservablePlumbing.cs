@@ -46,8 +46,6 @@ namespace UniRx
             this.downstream = downstream;
         }
 
-        internal bool IsStopped => stopped;
-
         internal void SetUpstream(IDisposable resource)
         {
             if (disposed)

@@ -124,7 +124,7 @@ namespace UnityEngine.Networking
         {
             if (m_Operation != null)
                 return m_Operation;
-            m_Operation = new UnityWebRequestAsyncOperation(this);
+            m_Operation = new UnityWebRequestAsyncOperation();
             DownloadHandler handler = m_DownloadHandler;
             lock (s_Lock)
                 s_InFlight.Add(this);
@@ -360,16 +360,8 @@ namespace UnityEngine.Networking
     /// <summary>Done when its request is done.</summary>
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {
-        private readonly UnityWebRequest m_Request;
-
-        internal UnityWebRequestAsyncOperation(UnityWebRequest request)
+        internal UnityWebRequestAsyncOperation()
         {
-            m_Request = request;
-        }
-
-        internal UnityWebRequest webRequest
-        {
-            get { return m_Request; }
         }
     }
 

@@ -25,11 +25,11 @@ namespace UnityEngine.EventSystems
         /// <summary>
         /// Current screen position of the pointer.
         /// </summary>
-        public Vector2 position { get; set; }
+        internal Vector2 position { get; set; }
 
         /// <summary>
         /// Pointer movement since the last event.
         /// </summary>
-        public Vector2 delta { get; set; }
+        internal Vector2 delta { get; set; }
     }
 }

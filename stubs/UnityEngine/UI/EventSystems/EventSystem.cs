@@ -61,13 +61,13 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        protected virtual void OnEnable()
+        private void OnEnable()
         {
             if (!s_enabled.Contains(this))
                 s_enabled.Add(this);
         }
 
-        protected virtual void OnDisable()
+        private void OnDisable()
         {
             s_enabled.Remove(this);
         }

@@ -18,14 +18,6 @@ namespace UnityEngine.Events
         [NonSerialized]
         private List<Delegate> m_Listeners;
 
-        /// <summary>
-        /// Read-back for the host: how many runtime listeners are attached.
-        /// </summary>
-        internal int listenerCount
-        {
-            get { return m_Listeners == null ? 0 : m_Listeners.Count; }
-        }
-
         public void RemoveAllListeners()
         {
             m_Listeners?.Clear();
@@ -87,7 +79,7 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
-        public UnityEvent()
+        internal UnityEvent()
         {
         }
 
@@ -101,7 +93,7 @@ namespace UnityEngine.Events
             RemoveDelegate(call);
         }
 
-        public void Invoke(T0 arg0)
+        internal void Invoke(T0 arg0)
         {
             foreach (Delegate listener in Snapshot())
                 ((UnityAction<T0>)listener)(arg0);
