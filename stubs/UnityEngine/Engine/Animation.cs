@@ -193,7 +193,11 @@ namespace UnityEngine
             }
         }
 
-        internal bool Play(string name)
+        /// <summary>
+        /// Plays the named state and puts owner on the frame tick; false (with a warning) when
+        /// there is no state of that name.
+        /// </summary>
+        internal bool Play(string name, EngineComponents.ITicking owner)
         {
             AnimationState target = Find(name);
             if (target == null)
@@ -210,6 +214,7 @@ namespace UnityEngine
                 }
             }
             target.enabled = true;
+            EngineComponents.Add(owner);
             return true;
         }
 
@@ -231,9 +236,16 @@ namespace UnityEngine
             state.Rewind();
         }
 
-        /// <summary>Advances the playing states; false once none plays.</summary>
-        internal bool Tick(float dt)
+        /// <summary>
+        /// The owner's frame tick: advances the playing states while the owner is active and
+        /// enabled; false once the owner is destroyed or none plays.
+        /// </summary>
+        internal bool Tick(Behaviour owner, float dt)
         {
+            if (owner.m_destroyed)
+                return false;
+            if (!owner.isActiveAndEnabled)
+                return isPlaying;
             foreach (AnimationState state in m_States.ToArray())
                 state.Advance(dt);
             return isPlaying;
@@ -278,16 +290,12 @@ namespace UnityEngine
         /// <summary>False (with a warning) when there is no state of that name.</summary>
         public bool Play(string animation)
         {
-            if (!m_Playback.Play(animation))
-                return false;
-            EngineComponents.Add(this);
-            return true;
+            return m_Playback.Play(animation, this);
         }
 
         public void CrossFade(string animation, float fadeLength)
         {
-            if (m_Playback.Play(animation))
-                EngineComponents.Add(this);
+            m_Playback.Play(animation, this);
         }
 
         public void Stop()
@@ -327,11 +335,7 @@ namespace UnityEngine
 
         bool EngineComponents.ITicking.Tick(float dt)
         {
-            if (m_destroyed)
-                return false;
-            if (!isActiveAndEnabled)
-                return m_Playback.isPlaying;
-            return m_Playback.Tick(dt);
+            return m_Playback.Tick(this, dt);
         }
     }
 }

@@ -87,16 +87,12 @@ public class SimpleAnimation : MonoBehaviour, EngineComponents.ITicking
     /// <summary>False (with a warning) when there is no state of that name.</summary>
     public bool Play(string stateName)
     {
-        if (!m_Playback.Play(stateName))
-            return false;
-        EngineComponents.Add(this);
-        return true;
+        return m_Playback.Play(stateName, this);
     }
 
     public void CrossFade(string stateName, float fadeLength)
     {
-        if (m_Playback.Play(stateName))
-            EngineComponents.Add(this);
+        m_Playback.Play(stateName, this);
     }
 
     public void Stop()
@@ -111,10 +107,6 @@ public class SimpleAnimation : MonoBehaviour, EngineComponents.ITicking
 
     bool EngineComponents.ITicking.Tick(float dt)
     {
-        if (m_destroyed)
-            return false;
-        if (!isActiveAndEnabled)
-            return m_Playback.isPlaying;
-        return m_Playback.Tick(dt);
+        return m_Playback.Tick(this, dt);
     }
 }

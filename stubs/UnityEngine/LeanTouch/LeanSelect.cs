@@ -10,19 +10,12 @@ namespace Lean.Touch
     /// ray hits; every other selected LeanSelectable is deselected first. A finger down on nothing
     /// deselects all. Without a Camera this does nothing.
     /// </summary>
-    public class LeanSelect : MonoBehaviour
+    public class LeanSelect : LeanComponent<LeanSelect>
     {
-        internal static readonly List<LeanSelect> Instances = new List<LeanSelect>();
-
         /// <summary>When true (default), a finger down that hits nothing deselects every selectable.</summary>
         internal bool AutoDeselect = true;
 
         public Camera Camera { get; set; }
-
-        static LeanSelect()
-        {
-            LeanTouch.EnsureSystem();
-        }
 
         /// <summary>
         /// Selection for a finger that went down: the first enabled LeanSelect (in enable order)
@@ -123,22 +116,6 @@ namespace Lean.Touch
             }
             distance = enter;
             return true;
-        }
-
-        private void OnEnable()
-        {
-            if (!Instances.Contains(this))
-                Instances.Add(this);
-        }
-
-        private void OnDisable()
-        {
-            Instances.Remove(this);
-        }
-
-        private void OnDestroy()
-        {
-            Instances.Remove(this);
         }
     }
 }

@@ -12,10 +12,10 @@ namespace Lean.Touch
     /// OnSelectUp(finger) when a selecting finger goes up (then, with DeselectOnUp, deselects),
     /// and OnDeselect when deselected. Disabling keeps the selected state.
     /// </summary>
-    public class LeanSelectable : MonoBehaviour
+    public class LeanSelectable : LeanComponent<LeanSelectable>
     {
         /// <summary>The enabled selectables.</summary>
-        public static readonly List<LeanSelectable> Instances = new List<LeanSelectable>();
+        public static new readonly List<LeanSelectable> Instances = LeanComponent<LeanSelectable>.Instances;
 
         /// <summary>When true, only a LeanSelect whose camera's cullingMask holds this GameObject's layer can select it.</summary>
         public bool CheckLayer;
@@ -40,11 +40,6 @@ namespace Lean.Touch
 
         [NonSerialized]
         private bool isSelected;
-
-        static LeanSelectable()
-        {
-            LeanTouch.EnsureSystem();
-        }
 
         public LeanFingerEvent OnSelect => onSelect ??= new LeanFingerEvent();
 
@@ -107,22 +102,6 @@ namespace Lean.Touch
                 if (selectable.DeselectOnUp && selectable.isSelected)
                     selectable.Deselect();
             }
-        }
-
-        private void OnEnable()
-        {
-            if (!Instances.Contains(this))
-                Instances.Add(this);
-        }
-
-        private void OnDisable()
-        {
-            Instances.Remove(this);
-        }
-
-        private void OnDestroy()
-        {
-            Instances.Remove(this);
         }
     }
 }

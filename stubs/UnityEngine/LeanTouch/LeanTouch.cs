@@ -13,7 +13,7 @@ namespace Lean.Touch
     /// for fingers that went up: OnFingerTap and LeanMultiFingerTap.OnTap (taps only),
     /// LeanSelectable.OnSelectUp (and the DeselectOnUp deselect), OnFingerUp, LeanFingerUp.OnUp.
     /// </summary>
-    public class LeanTouch : MonoBehaviour
+    public class LeanTouch : LeanComponent<LeanTouch>
     {
         public static event Action<LeanFinger> OnFingerDown;
         public static event Action<LeanFinger> OnFingerUp;
@@ -21,8 +21,6 @@ namespace Lean.Touch
 
         /// <summary>Fingers touching the screen, plus those that went up this frame.</summary>
         internal static readonly List<LeanFinger> Fingers = new List<LeanFinger>();
-
-        internal static readonly List<LeanTouch> Instances = new List<LeanTouch>();
 
         /// <summary>Factor from screen pixels to "scaled" deltas (1: scaled deltas are pixels).</summary>
         internal static float ScalingFactor = 1f;
@@ -125,22 +123,6 @@ namespace Lean.Touch
             return result;
         }
 
-        private void OnEnable()
-        {
-            if (!Instances.Contains(this))
-                Instances.Add(this);
-        }
-
-        private void OnDisable()
-        {
-            Instances.Remove(this);
-        }
-
-        private void OnDestroy()
-        {
-            Instances.Remove(this);
-        }
-
         private static void Enqueue(Kind kind, int index, Vector2 position)
         {
             queue.Add(new Command { kind = kind, index = index, position = position });
@@ -207,7 +189,7 @@ namespace Lean.Touch
                 if (finger.Tap)
                 {
                     Raise(OnFingerTap, finger);
-                    LeanMultiFingerTap.RaiseAll(finger);
+                    LeanMultiFingerTap.RaiseAll();
                 }
                 LeanSelectable.FingerUp(finger);
                 Raise(OnFingerUp, finger);
