@@ -9,7 +9,6 @@ namespace UnityEngine
     public enum WrapMode
     {
         Default = 0,
-        Once = 1,
         Loop = 2,
         PingPong = 4,
         ClampForever = 8,
@@ -98,11 +97,6 @@ namespace UnityEngine
             get { return m_Clip ? m_Clip.length : 0f; }
         }
 
-        internal float normalizedTime
-        {
-            get { return length > 0f ? m_Time / length : 0f; }
-        }
-
         internal WrapMode wrapMode
         {
             get { return m_Clip ? m_Clip.wrapMode : WrapMode.Default; }
@@ -186,11 +180,6 @@ namespace UnityEngine
             m_States.RemoveAll(s => ReferenceEquals(s.clip, clip));
         }
 
-        internal void RemoveState(string name)
-        {
-            m_States.RemoveAll(s => s.name == name);
-        }
-
         internal bool isPlaying
         {
             get
@@ -204,7 +193,11 @@ namespace UnityEngine
             }
         }
 
-        internal bool Play(string name)
+        /// <summary>
+        /// Plays the named state and puts owner on the frame tick; false (with a warning) when
+        /// there is no state of that name.
+        /// </summary>
+        internal bool Play(string name, EngineComponents.ITicking owner)
         {
             AnimationState target = Find(name);
             if (target == null)
@@ -221,6 +214,7 @@ namespace UnityEngine
                 }
             }
             target.enabled = true;
+            EngineComponents.Add(owner);
             return true;
         }
 
@@ -242,9 +236,16 @@ namespace UnityEngine
             state.Rewind();
         }
 
-        /// <summary>Advances the playing states; false once none plays.</summary>
-        internal bool Tick(float dt)
+        /// <summary>
+        /// The owner's frame tick: advances the playing states while the owner is active and
+        /// enabled; false once the owner is destroyed or none plays.
+        /// </summary>
+        internal bool Tick(Behaviour owner, float dt)
         {
+            if (owner.m_destroyed)
+                return false;
+            if (!owner.isActiveAndEnabled)
+                return isPlaying;
             foreach (AnimationState state in m_States.ToArray())
                 state.Advance(dt);
             return isPlaying;
@@ -289,16 +290,12 @@ namespace UnityEngine
         /// <summary>False (with a warning) when there is no state of that name.</summary>
         public bool Play(string animation)
         {
-            if (!m_Playback.Play(animation))
-                return false;
-            EngineComponents.Add(this);
-            return true;
+            return m_Playback.Play(animation, this);
         }
 
         public void CrossFade(string animation, float fadeLength)
         {
-            if (m_Playback.Play(animation))
-                EngineComponents.Add(this);
+            m_Playback.Play(animation, this);
         }
 
         public void Stop()
@@ -338,11 +335,7 @@ namespace UnityEngine
 
         bool EngineComponents.ITicking.Tick(float dt)
         {
-            if (m_destroyed)
-                return false;
-            if (!isActiveAndEnabled)
-                return m_Playback.isPlaying;
-            return m_Playback.Tick(dt);
+            return m_Playback.Tick(this, dt);
         }
     }
 }
