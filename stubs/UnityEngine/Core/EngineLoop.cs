@@ -72,16 +72,6 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Runs frames until the given game time has passed (at least one frame).
-        /// </summary>
-        public static void Run(float seconds)
-        {
-            int frames = Math.Max(1, (int)Math.Ceiling(seconds / frameTime - 1e-4));
-            for (int i = 0; i < frames; i++)
-                Step();
-        }
-
-        /// <summary>
         /// Drops every object without messages and lets every subsystem clear its state, so a
         /// new scene starts from nothing.
         /// </summary>

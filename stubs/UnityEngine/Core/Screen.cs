@@ -1,9 +1,9 @@
-// Stand-in for Unity's Screen: a fixed window size the host may change.
+// Stand-in for Unity's Screen: a fixed window size.
 namespace UnityEngine
 {
     public static class Screen
     {
-        public static int width { get; set; } = 1280;
-        public static int height { get; set; } = 720;
+        public static int width { get; } = 1280;
+        public static int height { get; } = 720;
     }
 }
