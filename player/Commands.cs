@@ -98,10 +98,16 @@ namespace WelviDor.Player
         private static void Frames(int count)
         {
             for (int i = 0; i < count; i++)
-            {
-                UnityWebRequest.WaitForPending(2000);
-                EngineLoop.Step();
-            }
+                Step();
+        }
+
+        /// <summary>
+        /// One frame, once the web requests in flight have had a moment to answer.
+        /// </summary>
+        public static void Step()
+        {
+            UnityWebRequest.WaitForPending(2000);
+            EngineLoop.Step();
         }
 
         private static void Wait(float seconds)
@@ -143,13 +149,11 @@ namespace WelviDor.Player
         /// </summary>
         private void Drag(string name, Vector2 delta)
         {
-            if (!ScreenPoint(name, out _) && SceneObjects.Control(name) == null)
+            if (!TryScreenPosition(name, out Vector2 start))
             {
                 DragUI(name, delta);
                 return;
             }
-            if (!ScreenPosition(name, out Vector2 start))
-                return;
             const int steps = 5;
             LeanTouch.SimulateDown(0, start);
             for (int i = 1; i <= steps; i++)
@@ -203,15 +207,20 @@ namespace WelviDor.Player
         /// </summary>
         private bool ScreenPosition(string name, out Vector2 position)
         {
+            if (TryScreenPosition(name, out position))
+                return true;
+            output.WriteLine($"cannot touch: {name}");
+            return false;
+        }
+
+        private static bool TryScreenPosition(string name, out Vector2 position)
+        {
             if (ScreenPoint(name, out position))
                 return true;
             GameObject control = SceneObjects.Control(name);
             Camera camera = SceneObjects.CurrentScene()?.mainCamera;
             if (control == null || camera == null)
-            {
-                output.WriteLine($"cannot touch: {name}");
                 return false;
-            }
             Collider collider = control.GetComponent<Collider>();
             Vector3 world = collider != null ? collider.bounds.center : control.transform.position;
             position = camera.WorldToScreenPoint(world);

@@ -1,7 +1,6 @@
 // Builds in code the scene objects and prefabs a Unity scene file would hold, with their serialized fields set.
 using System;
 using System.IO;
-using System.Reflection;
 using Lean.Touch;
 using TMPro;
 using UnityEngine;
@@ -143,7 +142,7 @@ namespace WelviDor.Player
             Set(pull, "from", 0f);
             Set(pull, "to", -100f);
             Set(pull, "progressImage", indicator.gameObject.AddComponent<Image>());
-            Get<UnityEvent>(pull, "onRefresh").AddListener(start.ForceReloadStories);
+            SceneFields.Get<UnityEvent>(pull, "onRefresh").AddListener(start.ForceReloadStories);
 
             StoryList list = listPanel.gameObject.AddComponent<StoryList>();
             Button itemButton = ButtonNode("StoryListItem", prefabs, null);
@@ -229,7 +228,7 @@ namespace WelviDor.Player
             Set(toggle, "image", button.gameObject.AddComponent<RawImage>());
             Set(toggle, "hideSize", new Vector2(60f, 60f));
             Set(toggle, "showSize", new Vector2(60f, 260f));
-            Get<UnityEvent>(toggle, "onShow").AddListener(onShow);
+            SceneFields.Get<UnityEvent>(toggle, "onShow").AddListener(onShow);
             return toggle;
         }
 
@@ -480,20 +479,6 @@ namespace WelviDor.Player
         private static T Set<T>(T target, string field, object value)
         {
             return SceneFields.Set(target, field, value);
-        }
-
-        /// <summary>
-        /// A serialized event of a component, to hook a listener as the scene file would.
-        /// </summary>
-        private static T Get<T>(object target, string field)
-        {
-            for (Type type = target.GetType(); type != null; type = type.BaseType)
-            {
-                FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (info != null)
-                    return (T)info.GetValue(target);
-            }
-            throw new MissingFieldException(target.GetType().FullName, field);
         }
 
         private static GameObject Child(string name, Transform parent, bool rect)

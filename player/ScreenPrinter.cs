@@ -75,8 +75,8 @@ namespace WelviDor.Player
 
         private static string Describe(GameObject go)
         {
-            Slider slider = go.GetComponentInChildren<Slider>();
-            if (go.GetComponent<VolumeSliderToggle>() && slider)
+            Slider slider = go.GetComponent<VolumeSliderToggle>() ? go.GetComponentInChildren<Slider>() : null;
+            if (slider)
                 return $"button {go.name} (volume {Number(slider.value)}{(Hidden(slider.transform.parent.gameObject) ? string.Empty : ", slider shown")})";
             if (go.GetComponent<Button>())
                 return $"button {go.name}";

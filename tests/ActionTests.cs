@@ -17,11 +17,6 @@ namespace WelviDor.Tests
 {
     public class ActionTests
     {
-        private static T Control<T>(string name) where T : Component
-        {
-            return SceneObjects.Control(name).GetComponent<T>();
-        }
-
         private static bool Playing(string model, string clip)
         {
             return SceneObjects.Control(model).GetComponentInChildren<Animation>().GetState(clip).enabled;
@@ -58,7 +53,7 @@ namespace WelviDor.Tests
             {
                 using (CachedStory opened = new CachedStory(WithClip(CachedStory.Story(scene)), clipSeconds: 1f))
                 {
-                    AudioObject a = Control<AudioObject>("Once"), b = Control<AudioObject>("Loop"), c = Control<AudioObject>("Custom");
+                    AudioObject a = TestApp.Control<AudioObject>("Once"), b = TestApp.Control<AudioObject>("Loop"), c = TestApp.Control<AudioObject>("Custom");
                     opened.app.Run("wait 0.5");
                     Assert.True(a.isPlaying && b.isPlaying && c.isPlaying);
                     Assert.Equal(0.25f, a.volume);
@@ -102,7 +97,7 @@ namespace WelviDor.Tests
             SceneProperties scene = CachedStory.Scene("S", note, CachedStory.Image("Button", TriggerType.Tap, new ShowComponent { customTargetId = note.id, hideOnStop = true, duration = 1 }));
             using (CachedStory opened = new CachedStory(CachedStory.Story(scene)))
             {
-                TextControl text = Control<TextControl>("Note");
+                TextControl text = TestApp.Control<TextControl>("Note");
                 Assert.True(text.isHidden);
                 opened.app.Run("tap Button", "wait 0.5");
                 Assert.False(text.isHidden);
@@ -133,7 +128,7 @@ namespace WelviDor.Tests
             using (TestApp app = new TestApp())
             {
                 app.Open("No Audio");
-                ModelControl bear = Control<ModelControl>("Bear");
+                ModelControl bear = TestApp.Control<ModelControl>("Bear");
                 app.Run("tap Bear", "wait 0.5");
                 Assert.Equal(-5f, bear.transform.position.x, 0);
                 TestApp.Until(() => !bear.IsVisible(), 60);
@@ -148,7 +143,7 @@ namespace WelviDor.Tests
             SceneProperties scene = CachedStory.Scene("S", new ModelProperties { id = Guid.NewGuid(), name = "Box" });
             using (CachedStory opened = new CachedStory(CachedStory.Story(scene)))
             {
-                ModelControl box = Control<ModelControl>("Box");
+                ModelControl box = TestApp.Control<ModelControl>("Box");
                 bool At(float x, float z)
                 {
                     box.transform.position = new Vector3(x, 0, z);
@@ -169,7 +164,7 @@ namespace WelviDor.Tests
             SceneProperties scene = CachedStory.Scene("S", CachedStory.Image("Button", TriggerType.Tap, new MoveToComponent { toPosition = new Vector3(200, 100, 0), duration = 1 }));
             using (CachedStory opened = new CachedStory(CachedStory.Story(scene)))
             {
-                ImageControl button = Control<ImageControl>("Button");
+                ImageControl button = TestApp.Control<ImageControl>("Button");
                 opened.app.Run("tap Button", "wait 0.4");
                 Assert.InRange(button.rectTransform.anchoredPosition.x, 60f, 140f);
                 opened.app.Run("wait 0.8");
@@ -203,7 +198,7 @@ namespace WelviDor.Tests
             image.actions = new List<ControlAction> { action };
             using (CachedStory opened = new CachedStory(CachedStory.Story(CachedStory.Scene("S", image))))
             {
-                ImageControl button = Control<ImageControl>("Button");
+                ImageControl button = TestApp.Control<ImageControl>("Button");
                 opened.app.Run("tap Button", "wait 0.5");
                 float angle = button.transform.eulerAngles.z;
                 Assert.NotEqual(0f, angle);

@@ -16,11 +16,6 @@ namespace WelviDor.Tests
     /// </summary>
     public class ControlTests
     {
-        private static T Control<T>(string name)
-        {
-            return SceneObjects.Control(name).GetComponent<T>();
-        }
-
         [Fact]
         public void J19_J23_J24_ServedAssetsBecomeSpriteClipAndBundleModel()
         {
@@ -28,7 +23,7 @@ namespace WelviDor.Tests
             using (TestApp app = new TestApp(false))
             {
                 SceneControl scene = app.Open("Gestures").currentScene;
-                Assert.Equal(new Vector2(8f, 8f), Control<ImageObject>("Tiger").image.sprite.rect.size);
+                Assert.Equal(new Vector2(8f, 8f), TestApp.Control<ImageObject>("Tiger").image.sprite.rect.size);
                 AudioControl audio = scene.GetControls<AudioControl>().Single();
                 Assert.Equal(0.5f, audio.audio.clip.length);
                 Assert.DoesNotContain(audio.transform.children, c => c.name == "Icon");
@@ -54,11 +49,11 @@ namespace WelviDor.Tests
             using (TestApp app = new TestApp())
             {
                 app.Open("Dog Dove Dragon");
-                TextMeshProUGUI text = Control<TextObject>("Dog text").text;
+                TextMeshProUGUI text = TestApp.Control<TextObject>("Dog text").text;
                 Assert.Equal("Dog", text.text);
                 Assert.Equal(Color.white, text.color);
                 Assert.Equal(TextAlignmentOptions.Center, text.alignment);
-                TextControl control = Control<TextControl>("Dog text");
+                TextControl control = TestApp.Control<TextControl>("Dog text");
                 Assert.False(control.isWorldSpace);
                 Assert.Equal("Canvas2D", control.transform.parent.name);
                 Assert.Equal(0f, control.transform.localPosition.z);
@@ -93,7 +88,7 @@ namespace WelviDor.Tests
                 using (TestApp app = new TestApp(false))
                 {
                     app.Open("Form");
-                    TextInputObject input = Control<TextInputObject>("Answer");
+                    TextInputObject input = TestApp.Control<TextInputObject>("Answer");
                     Assert.Equal("Type here", input.placeholderText.text);
                     Assert.Equal(Color.black, input.background.color);
                     Assert.Equal(20f, input.inputField.pointSize);

@@ -61,6 +61,14 @@ namespace WelviDor.Tests
             return SceneObjects.All().Where(g => g.name == name).OrderBy(g => !g.activeInHierarchy).First();
         }
 
+        /// <summary>
+        /// A component of the open scene's control with that name (as the touch commands find it).
+        /// </summary>
+        public static T Control<T>(string name)
+        {
+            return SceneObjects.Control(name).GetComponent<T>();
+        }
+
         public static T Find<T>(string name)
         {
             return Find(name).GetComponent<T>();
@@ -72,10 +80,7 @@ namespace WelviDor.Tests
         public static void Until(Func<bool> condition, int frames = 300)
         {
             for (int i = 0; i < frames && !condition(); i++)
-            {
-                UnityWebRequest.WaitForPending(2000);
-                EngineLoop.Step();
-            }
+                Commands.Step();
             Assert.True(condition(), "condition not reached");
         }
 

@@ -95,11 +95,6 @@ namespace WelviDor.Tests
 
     public class TouchTests
     {
-        private static T Control<T>(string name) where T : Component
-        {
-            return SceneObjects.Control(name).GetComponent<T>();
-        }
-
         private static TextProperties Text(string name)
         {
             return new TextProperties { id = Guid.NewGuid(), name = name, size = new Vector2(100, 30), position = new Vector3(0, 200, 0), content = name };
@@ -120,7 +115,7 @@ namespace WelviDor.Tests
             using (CachedStory opened = new CachedStory(CachedStory.Story(first, second)))
             {
                 opened.app.Run("wait 0.5");
-                Assert.True(Control<ImageControl>("A").rectTransform.anchoredPosition.x > 20);
+                Assert.True(TestApp.Control<ImageControl>("A").rectTransform.anchoredPosition.x > 20);
                 ImageControl b = SceneObjects.Story().GetScene(1).GetControls<ImageControl>()[0];
                 Assert.Equal(0f, b.rectTransform.anchoredPosition.x);
                 opened.app.Run("click Next", "wait 0.5");
@@ -148,7 +143,7 @@ namespace WelviDor.Tests
             StoryProperties story = CachedStory.Story(CachedStory.Scene("S", CachedStory.Image("Button", TriggerType.Select, new MoveRightComponent { speed = 100 })));
             using (CachedStory opened = new CachedStory(story))
             {
-                ImageControl button = Control<ImageControl>("Button");
+                ImageControl button = TestApp.Control<ImageControl>("Button");
                 opened.app.Run("tap Button", "wait 0.5");
                 Assert.True(button.rectTransform.anchoredPosition.x > 20);
             }
@@ -160,7 +155,7 @@ namespace WelviDor.Tests
             using (TestApp app = new TestApp())
             {
                 app.Open("Gestures");
-                ImageControl tiger = Control<ImageControl>("Tiger");
+                ImageControl tiger = TestApp.Control<ImageControl>("Tiger");
                 Vector2 start = tiger.rectTransform.anchoredPosition;
                 app.Run("tap Tiger", "wait 0.5");
                 Assert.Same(tiger, SceneObjects.CurrentScene().selectedControl);
@@ -176,7 +171,7 @@ namespace WelviDor.Tests
             StoryProperties story = CachedStory.Story(CachedStory.Scene("S", CachedStory.Image("Button", TriggerType.Tap, new MoveRightComponent { speed = 100, duration = 0.2f })));
             using (CachedStory opened = new CachedStory(story))
             {
-                ImageControl button = Control<ImageControl>("Button");
+                ImageControl button = TestApp.Control<ImageControl>("Button");
                 button.GetAction(0).Suppress();
                 opened.app.Run("tap Button", "wait 0.5");
                 Assert.Equal(0f, button.rectTransform.anchoredPosition.x);
@@ -299,15 +294,15 @@ namespace WelviDor.Tests
             {
                 app.Open("Flip cards");
                 FlipCardControl card = SceneObjects.Control("Tiger").GetComponent<ObjectControl>().GetParent<FlipCardControl>();
-                Assert.True(Control<ObjectControl>("Tiger").isRunning);
+                Assert.True(TestApp.Control<ObjectControl>("Tiger").isRunning);
                 app.Run("tap Tiger", "wait 0.15");
                 float y = card.transform.localEulerAngles.y;
                 Assert.True(y > 10 && y < 170);
                 app.Run("wait 0.5");
                 Assert.True(card.flipCard.isFlipped);
                 Assert.Equal(180f, card.transform.localEulerAngles.y, 1);
-                Assert.False(Control<ObjectControl>("Tiger").isRunning);
-                Assert.True(Control<ObjectControl>("Tiger text").isRunning);
+                Assert.False(TestApp.Control<ObjectControl>("Tiger").isRunning);
+                Assert.True(TestApp.Control<ObjectControl>("Tiger text").isRunning);
             }
         }
 
@@ -317,7 +312,7 @@ namespace WelviDor.Tests
             using (TestApp app = new TestApp())
             {
                 app.Open("Matching 3x4");
-                MatchingBoardControl board = Control<MatchingBoardControl>("Matching board");
+                MatchingBoardControl board = TestApp.Control<MatchingBoardControl>("Matching board");
                 List<Checkerpiece> pieces = board.checkerboard.pieces;
                 Assert.Equal(12, pieces.Count);
                 Assert.Equal(12, pieces.Select(p => p.transform.localPosition).Distinct().Count());
@@ -325,14 +320,14 @@ namespace WelviDor.Tests
                 Assert.Equal(new[] { -3.15f, -1.05f, 1.05f, 3.15f }, pieces.Take(4).Select(p => (float)Math.Round(p.transform.localPosition.x, 2)));
                 Assert.True(pieces[0].transform.localPosition.y > pieces[4].transform.localPosition.y);
                 Assert.True(pieces.All(p => p.GetComponent<FlipCardControl>().flipCard.isFlipped));
-                TextControl completed = Control<TextControl>("Completed text");
+                TextControl completed = TestApp.Control<TextControl>("Completed text");
                 Assert.True(completed.isHidden);
                 List<GuidPair> pairs = ((MatchingBoardProperties)board.properties).matchingPairs.ToList();
                 Assert.NotEqual(pairs.SelectMany(p => new[] { p.a, p.b }), pieces.Select(p => p.GetComponent<FlipCardControl>().id));
                 foreach (GuidPair pair in pairs)
                 {
                     app.Run($"tap {pair.a}", $"tap {pair.b}", "wait 0.7");
-                    Assert.True(Control<FlipCardControl>(pair.a.ToString()).isHidden);
+                    Assert.True(TestApp.Control<FlipCardControl>(pair.a.ToString()).isHidden);
                 }
                 Assert.False(completed.isHidden);
             }
@@ -360,20 +355,20 @@ namespace WelviDor.Tests
             };
             using (CachedStory opened = new CachedStory(CachedStory.Story(CachedStory.Scene("S", matched, missed, done, board))))
             {
-                FlipCardControl a1 = Control<FlipCardControl>("A1"), a2 = Control<FlipCardControl>("A2"), b1 = Control<FlipCardControl>("B1");
+                FlipCardControl a1 = TestApp.Control<FlipCardControl>("A1"), a2 = TestApp.Control<FlipCardControl>("A2"), b1 = TestApp.Control<FlipCardControl>("B1");
                 // The same card twice counts once; a third card waits until the pair is compared.
                 opened.app.Run("tap A1", "tap A1", "tap B1", "tap A2", "wait 0.5");
-                Assert.False(Control<TextControl>("Missed").isHidden);
-                Assert.True(Control<TextControl>("Matched").isHidden);
+                Assert.False(TestApp.Control<TextControl>("Missed").isHidden);
+                Assert.True(TestApp.Control<TextControl>("Matched").isHidden);
                 Assert.True(a2.flipCard.isFlipped);
                 opened.app.Run("wait 0.6");
                 Assert.True(a1.flipCard.isFlipped && b1.flipCard.isFlipped);
                 opened.app.Run("tap A1", "tap A2", "wait 0.6");
                 Assert.True(a1.isHidden && a2.isHidden);
-                Assert.False(Control<TextControl>("Matched").isHidden);
-                Assert.True(Control<TextControl>("Done").isHidden);
+                Assert.False(TestApp.Control<TextControl>("Matched").isHidden);
+                Assert.True(TestApp.Control<TextControl>("Done").isHidden);
                 opened.app.Run("tap B1", "tap B2", "wait 0.6");
-                Assert.False(Control<TextControl>("Done").isHidden);
+                Assert.False(TestApp.Control<TextControl>("Done").isHidden);
             }
         }
 
@@ -398,7 +393,7 @@ namespace WelviDor.Tests
             story.assets.Add(Samples.Assets.Audio.Elephant);
             using (CachedStory opened = new CachedStory(story, clipSeconds: 3f))
             {
-                TextObject lyrics = Control<TextObject>("Lyrics");
+                TextObject lyrics = TestApp.Control<TextObject>("Lyrics");
                 opened.app.Run("wait 0.2");
                 Assert.Equal("one", lyrics.content);
                 opened.app.Run("wait 0.5");
