@@ -10,8 +10,7 @@ namespace WelviDor.Player
         {
             PlayerScene scene = SceneBuilder.Build(args.Contains("--samples"));
             Commands commands = new Commands(scene, Console.Out);
-            // The first frame runs Awake/Start, as Unity does when the scene loads.
-            UnityEngine.EngineLoop.Step();
+            Launch();
             string line;
             while ((line = Console.ReadLine()) != null)
             {
@@ -19,6 +18,17 @@ namespace WelviDor.Player
                     break;
             }
             return 0;
+        }
+
+        /// <summary>
+        /// The first frame runs Awake/Start, as Unity does when the scene loads; then the app, which
+        /// starts in front, gets OnApplicationPause(false) and OnApplicationFocus(true).
+        /// </summary>
+        public static void Launch()
+        {
+            UnityEngine.EngineLoop.Step();
+            UnityEngine.EngineLoop.SendApplicationPause(false);
+            UnityEngine.EngineLoop.SendApplicationFocus(true);
         }
     }
 }

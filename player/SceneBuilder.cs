@@ -173,7 +173,7 @@ namespace WelviDor.Player
             ButtonNode("Language", menu.transform, story.OpenLanguageScreen);
             ButtonNode("Settings", menu.transform, story.OpenSettingScreen);
             ButtonNode("ResetCamera", menu.transform, () => StoryPlayer.Instance.ResetCamera(true));
-            ButtonNode("Focus", menu.transform, () => StoryPlayer.Instance.FocusOnControls());
+            ButtonNode("Focus", menu.transform, () => StoryPlayer.Instance.ForceFocusOnControls());
             Button deselect = ButtonNode("Deselect", menu.transform, story.DeselectControl);
             deselect.gameObject.SetActive(false);
             Set(story, "deselectButton", deselect);

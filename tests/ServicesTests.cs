@@ -11,8 +11,6 @@ namespace WelviDor.Tests
         {
             using (TestApp app = new TestApp())
             {
-                EngineLoop.SendApplicationFocus(true);
-                EngineLoop.SendApplicationPause(true);
                 Assert.Contains("[analytics] CustomEvent App Focus {start_time=", app.Output);
                 Assert.Matches(@"\[analytics\] CustomEvent App Pause \{end_time=.*, duration=[0-9.E-]+\}", app.Output);
             }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using WelviDor.ControlSystem;
@@ -189,8 +190,8 @@ namespace WelviDor.Tests
                 StoryControl story = app.Open("Gestures");
                 GameObject deselect = TestApp.Find("Deselect");
                 Assert.False(deselect.activeSelf);
-                app.Run("tap Tiger");
-                Assert.True(story.currentScene.selectedControl);
+                app.Run("tap Bear 1");
+                Assert.Same(TestApp.Control<ModelControl>("Bear 1"), story.currentScene.selectedControl);
                 Assert.True(deselect.activeSelf);
                 app.Run("click Deselect");
                 Assert.False(deselect.activeSelf);
@@ -215,18 +216,18 @@ namespace WelviDor.Tests
         }
 
         [Fact]
-        public void J11_FocusMovesOnlyAControllableCameraUnlessForced()
+        public void J11_FocusPansTheCameraToTheControlsAndResetBringsItBack()
         {
             using (TestApp app = new TestApp())
             {
                 WelviDor.Object.CameraObject camera = app.Open("No Audio").currentScene.cameraControl.camera;
                 Vector3 position = camera.position;
                 app.Run("click Focus");
-                Assert.Equal(position, camera.position);
-                StoryPlayer.Instance.ForceFocusOnControls();
                 // Bear at the origin and Bear 2 at x 4 turned 135 degrees: their boxes span x -0.5 to 4 + 0.5 * sqrt(2).
                 Assert.Equal((4.7071f - 0.5f) / 2f, camera.position.x, 3);
                 Assert.Equal(0f, camera.position.y, 3);
+                app.Run("click ResetCamera");
+                Assert.Equal(position, camera.position);
             }
         }
 
@@ -239,18 +240,36 @@ namespace WelviDor.Tests
                 scene.controls.Add(new TextProperties { name = "Hello", useContentDictionary = true, contentDictionary = new StringDictionary { { "English", "Hello" }, { "Vietnamese", "Xin chào" } } });
                 scene.controls.Add(new TextProperties { name = "Bye", useContentDictionary = true, contentDictionary = new StringDictionary { { "English", "Bye" } } });
                 server.Publish(Story("Words", scene));
-                using (TestApp app = new TestApp(false))
+                CultureInfo culture = CultureInfo.CurrentCulture;
+                CultureInfo.CurrentCulture = new CultureInfo("vi-VN");
+                try
                 {
-                    StoryControl story = app.Open("Words");
-                    Assert.Equal(Settings.SystemLanguage, story.language);
-                    app.Run("click Language");
-                    Assert.Contains("[analytics] ContentView Languages Screen", app.Output);
-                    app.Run("click Vietnamese");
-                    Assert.True(app.scene.screens.languageScreen.isHidden);
-                    Assert.Equal("Xin chào", SceneObjects.Control("Hello").GetComponent<WelviDor.Object.TextObject>().content);
-                    Assert.Equal("Bye", SceneObjects.Control("Bye").GetComponent<WelviDor.Object.TextObject>().content);
+                    using (TestApp app = new TestApp(false))
+                    {
+                        // The story opens in the machine's language.
+                        StoryControl story = app.Open("Words");
+                        Assert.Equal("Vietnamese", story.language);
+                        Assert.Equal("Xin chào", Content("Hello"));
+                        app.Run("click Language");
+                        Assert.Contains("[analytics] ContentView Languages Screen", app.Output);
+                        app.Run("click English");
+                        Assert.True(app.scene.screens.languageScreen.isHidden);
+                        Assert.Equal("Hello", Content("Hello"));
+                        app.Run("click Language", "click Vietnamese");
+                        Assert.Equal("Xin chào", Content("Hello"));
+                        Assert.Equal("Bye", Content("Bye"));
+                    }
+                }
+                finally
+                {
+                    CultureInfo.CurrentCulture = culture;
                 }
             }
+        }
+
+        private static string Content(string name)
+        {
+            return SceneObjects.Control(name).GetComponent<WelviDor.Object.TextObject>().content;
         }
     }
 }

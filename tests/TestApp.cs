@@ -37,7 +37,7 @@ namespace WelviDor.Tests
                 Application.persistentDataPath = Path.Combine(tests, "empty");
             scene = SceneBuilder.Build(useSamples);
             commands = new Commands(scene, output);
-            EngineLoop.Step();
+            Program.Launch();
         }
 
         public string Output => output.ToString();

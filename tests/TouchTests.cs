@@ -155,13 +155,13 @@ namespace WelviDor.Tests
             using (TestApp app = new TestApp())
             {
                 app.Open("Gestures");
-                ImageControl tiger = TestApp.Control<ImageControl>("Tiger");
-                Vector2 start = tiger.rectTransform.anchoredPosition;
-                app.Run("tap Tiger", "wait 0.5");
-                Assert.Same(tiger, SceneObjects.CurrentScene().selectedControl);
-                Assert.Equal(start.x, tiger.rectTransform.anchoredPosition.x, 3);
-                app.Run("tap Tiger", "wait 0.5");
-                Assert.True(tiger.rectTransform.anchoredPosition.x > start.x + 3);
+                ModelControl bear = TestApp.Control<ModelControl>("Bear 1");
+                Vector3 start = bear.transform.position;
+                app.Run("tap Bear 1", "wait 0.2");
+                Assert.Same(bear, SceneObjects.CurrentScene().selectedControl);
+                Assert.Equal(start.x, bear.transform.position.x, 3);
+                app.Run("tap Bear 1", "wait 0.2");
+                Assert.True(Vector3.Distance(start, bear.transform.position) > 1f);
             }
         }
 
@@ -190,11 +190,11 @@ namespace WelviDor.Tests
             using (TestApp app = new TestApp())
             {
                 app.Open("Gestures");
-                Transform tiger = SceneObjects.Control("Tiger").transform;
-                app.Run("tap Tiger");
-                Vector3 before = SceneObjects.CurrentScene().mainCamera.WorldToScreenPoint(tiger.position);
-                app.Run("drag Tiger 100 -50");
-                Vector3 after = SceneObjects.CurrentScene().mainCamera.WorldToScreenPoint(tiger.position);
+                Transform bear = SceneObjects.Control("Bear 1").transform;
+                app.Run("tap Bear 1");
+                Vector3 before = SceneObjects.CurrentScene().mainCamera.WorldToScreenPoint(bear.position);
+                app.Run("drag Bear 1 100 -50");
+                Vector3 after = SceneObjects.CurrentScene().mainCamera.WorldToScreenPoint(bear.position);
                 Assert.Equal(100f, after.x - before.x, 1);
                 Assert.Equal(-50f, after.y - before.y, 1);
             }
@@ -206,11 +206,26 @@ namespace WelviDor.Tests
             using (TestApp app = new TestApp())
             {
                 app.Open("Gestures");
-                Transform tiger = SceneObjects.Control("Tiger").transform;
-                Transform parent = tiger.parent;
-                app.Run("tap Tiger", "drag 640,100 90 0");
-                Assert.Equal(90f, tiger.eulerAngles.z, 1);
-                Assert.Same(parent, tiger.parent);
+                Transform bear = SceneObjects.Control("Bear 1").transform;
+                Transform parent = bear.parent;
+                app.Run("tap Bear 1", "drag 640,100 90 0");
+                Assert.Equal(45f, bear.eulerAngles.y, 1);
+                Assert.Same(parent, bear.parent);
+            }
+        }
+
+        [Fact]
+        public void J46_AScreenSpaceImageTurnsAboutItsOwnCentre()
+        {
+            ImageProperties card = new ImageProperties { id = Guid.NewGuid(), name = "Card", size = new Vector2(100, 100), position = new Vector3(-300, 0, 0), rotatable = true };
+            using (CachedStory opened = new CachedStory(CachedStory.Story(CachedStory.Scene("S", card))))
+            {
+                Transform image = SceneObjects.Control("Card").transform;
+                Vector3 position = image.position;
+                opened.app.Run("tap Card", "drag 640,100 90 0");
+                Assert.Equal(90f, image.eulerAngles.z, 1);
+                Assert.Equal(position.x, image.position.x, 3);
+                Assert.Equal(position.y, image.position.y, 3);
             }
         }
 
@@ -220,11 +235,11 @@ namespace WelviDor.Tests
             using (TestApp app = new TestApp())
             {
                 app.Open("Gestures");
-                Transform tiger = SceneObjects.Control("Tiger").transform;
-                app.Run("tap Tiger", "pinch Tiger 2");
-                Assert.True(tiger.localScale.x > 1.5f);
-                app.Run("pinch Tiger 0.5");
-                Assert.True(tiger.localScale.x < 1.5f);
+                Transform bear = SceneObjects.Control("Bear 2").transform;
+                app.Run("tap Bear 2", "pinch Bear 2 2");
+                Assert.True(bear.localScale.x > 1.5f);
+                app.Run("pinch Bear 2 0.5");
+                Assert.True(bear.localScale.x < 1.5f);
             }
         }
 
@@ -234,13 +249,13 @@ namespace WelviDor.Tests
             using (TestApp app = new TestApp())
             {
                 app.Open("Gestures");
-                Transform tiger = SceneObjects.Control("Tiger").transform;
-                app.Run("tap Tiger");
+                Transform bear = SceneObjects.Control("Bear 1").transform;
+                app.Run("tap Bear 1");
                 Assert.True(TestApp.Find("Deselect").activeSelf);
                 app.Run("click Deselect");
-                Vector3 position = tiger.position;
+                Quaternion rotation = bear.rotation;
                 app.Run("drag 640,100 100 0");
-                Assert.Equal(position, tiger.position);
+                Assert.Equal(rotation, bear.rotation);
                 Assert.Null(SceneObjects.CurrentScene().selectedControl);
             }
         }

@@ -487,7 +487,7 @@ namespace WelviDor
             {
                 for (int c = 0; c < controls.Count; c++)
                 {
-                    ObjectControl control = ControlFactory.Instance.CreateObjectControl(scene, controls[c]);
+                    ObjectControl control = ControlFactory.Instance.CreateObjectControl(scene, controls[c], storyProperties: storyControl.storyProperties);
 
                     switch (control)
                     {
@@ -522,7 +522,7 @@ namespace WelviDor
 
             for (int c = 0; c < controls.Count; c++)
             {
-                ControlFactory.Instance.CreateObjectControl(flipCard, frontSide, true, controls[c], true);
+                ControlFactory.Instance.CreateObjectControl(flipCard, frontSide, true, controls[c], true, storyControl.storyProperties);
             }
         }
 

@@ -41,9 +41,9 @@ namespace WelviDor
         public static Color DefaultColor { get; } = Color.white;
 
         /// <summary>
-        /// Story language a story opens in, named as in StoryProperties.languages.
+        /// Story language a story opens in: the system's, named as in StoryProperties.languages.
         /// </summary>
-        public static string SystemLanguage { get; } = "English";
+        public static string SystemLanguage => Application.systemLanguage.ToString();
 
         public static List<string> LocalizedLanguageNames => Localization.Instance.LocalizedLanguageNames;
 

@@ -154,7 +154,19 @@ namespace WelviDor.ControlSystem
                 case SceneControl scene:
                     ApplyAssetContent(scene, properties);
                     break;
+                default:
+                    ApplyAssetContent(control, objectProperties);
+                    break;
+            }
 
+            // Properties are assigned after the asset content, whatever the control type.
+            control.properties = properties;
+        }
+
+        private void ApplyAssetContent(Control control, ObjectProperties objectProperties)
+        {
+            switch (control)
+            {
                 case AudioControl audio:
                     ApplyAssetContent(audio, objectProperties);
                     break;
@@ -173,9 +185,6 @@ namespace WelviDor.ControlSystem
                     ApplyAssetContent(image, objectProperties);
                     break;
             }
-
-            // Properties are assigned after the asset content, whatever the control type.
-            control.properties = properties;
         }
 
         // Story
@@ -366,9 +375,7 @@ namespace WelviDor.ControlSystem
         
         private AudioControl CreateAudio(ObjectProperties properties, StoryProperties storyProperties)
         {
-            var audio = root.Add<AudioControl>(audioPrefab, GetName(properties, "Audio"), true);
-            ApplyAssetContent(audio, properties);
-            return audio;
+            return root.Add<AudioControl>(audioPrefab, GetName(properties, "Audio"), true);
         }
 
         private void ApplyAssetContent(AudioControl control, ObjectProperties properties)
@@ -423,9 +430,7 @@ namespace WelviDor.ControlSystem
         
         private ImageControl CreateImage(ObjectProperties properties, StoryProperties storyProperties)
         {
-            var image = root.Add<ImageControl>(imagePrefab, GetName(properties, "Image"), true);
-            ApplyAssetContent(image, properties);
-            return image;
+            return root.Add<ImageControl>(imagePrefab, GetName(properties, "Image"), true);
         }
 
         private void ApplyAssetContent(ImageControl control, ObjectProperties properties)
@@ -482,7 +487,6 @@ namespace WelviDor.ControlSystem
             // The serialized font is set as the default before any bundle fonts are added, so text
             // without a font asset still shows.
             text.defaultFont = font;
-            ApplyAssetContent(text, properties);
             // Given content is stored both as plain content and as one entry in the
             // default-language content dictionary, for example "en:Hello" when defaultLanguage is
             // en and content is Hello.
@@ -572,9 +576,7 @@ namespace WelviDor.ControlSystem
 
         private TextInputControl CreateTextInput(ObjectProperties properties, StoryProperties storyProperties)
         {
-            var text = root.Add<TextInputControl>(textInputPrefab, GetName(properties, "TextInput"), true);
-            ApplyAssetContent(text, properties);
-            return text;
+            return root.Add<TextInputControl>(textInputPrefab, GetName(properties, "TextInput"), true);
         }
 
         private void ApplyAssetContent(TextInputControl control, ObjectProperties properties)
@@ -894,6 +896,9 @@ namespace WelviDor.ControlSystem
                 control.ForceSetProperties();
                 control.name = ControlCounter.GetIncrementalName(control);
             }
+            // Per-language content is handed on once the control has its language and its
+            // dictionary flags, so each language's entry is kept for ChangeLanguage.
+            ApplyAssetContent(control, properties as ObjectProperties);
 
             if (storyProperties != null && control is ObjectControl obj)
             {

@@ -77,6 +77,14 @@ namespace WelviDor.ControlSystem
             Initialize<ModelValueSets, TProperties>();
         }
 
+        public override void Initialize(UnityEngine.Camera camera)
+        {
+            // A box built while the scene was hidden found no renderer and came out empty; the
+            // scene is shown by now, so the box is fitted to the model again.
+            if (collider) AfterMakeCollider();
+            base.Initialize(camera);
+        }
+
         public override void Run()
         {
             base.Run();

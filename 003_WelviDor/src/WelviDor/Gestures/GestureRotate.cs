@@ -43,8 +43,8 @@ namespace WelviDor.Gestures
                 var root = new GameObject("PARENT");
                 parents.canvas2D = root.AddComponent<RectTransform>();
                 parents.canvas2D.SetParent(roots.canvas2D, false);
-                // Canvas-space pivots are placed through anchoredPosition. The other pivots use
-                // localPosition in AttachToParent.
+                // The screen-space canvas pivot is placed at the target's world centre through
+                // position in AttachToParent. The other pivots use localPosition.
                 parents.canvas2D.anchoredPosition = Vector3.zero;
             }
             if (!parents.canvas3D)
@@ -135,7 +135,7 @@ namespace WelviDor.Gestures
 
             if (w2DTarget && !w2DTarget.isWorldSpace && parent is RectTransform parentRect)
             {
-                parentRect.anchoredPosition = GetTargetCenter();
+                parentRect.position = GetTargetCenter();
             }
             else
             {

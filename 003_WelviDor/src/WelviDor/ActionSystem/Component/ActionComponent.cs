@@ -16,7 +16,8 @@ namespace WelviDor.ActionSystem.Component
         {
             Once,
             Loop,
-            CustomDuration
+            CustomDuration,
+            LoopOnce
         }
         [JsonConverter(typeof(Newtonsoft.Json.TypeConverter))]
         [JsonProperty(Order = -11)] public System.Type type { get; protected set; }

@@ -128,11 +128,12 @@ namespace WelviDor.ActionSystem.Component
         {
             if (!HasValidAnimation()) return;
 
-            // Loop restarts the clip once its time reaches its length.
+            // The looping modes restart the clip once its time reaches its length.
             if (animationState.time >= animationState.length)
             {
                 switch (playMode)
                 {
+                    case PlayMode.LoopOnce:
                     case PlayMode.Loop:
                         animationController.Stop(animationState.name);
                         animationController.Play(animationState.name);
