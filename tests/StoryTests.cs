@@ -249,15 +249,15 @@ namespace WelviDor.Tests
                         // The story opens in the machine's language.
                         StoryControl story = app.Open("Words");
                         Assert.Equal("Vietnamese", story.language);
-                        Assert.Equal("Xin chào", Content("Hello"));
+                        Assert.Equal("Xin chào", TestApp.Control<WelviDor.Object.TextObject>("Hello").content);
                         app.Run("click Language");
                         Assert.Contains("[analytics] ContentView Languages Screen", app.Output);
                         app.Run("click English");
                         Assert.True(app.scene.screens.languageScreen.isHidden);
-                        Assert.Equal("Hello", Content("Hello"));
+                        Assert.Equal("Hello", TestApp.Control<WelviDor.Object.TextObject>("Hello").content);
                         app.Run("click Language", "click Vietnamese");
-                        Assert.Equal("Xin chào", Content("Hello"));
-                        Assert.Equal("Bye", Content("Bye"));
+                        Assert.Equal("Xin chào", TestApp.Control<WelviDor.Object.TextObject>("Hello").content);
+                        Assert.Equal("Bye", TestApp.Control<WelviDor.Object.TextObject>("Bye").content);
                     }
                 }
                 finally
@@ -265,11 +265,6 @@ namespace WelviDor.Tests
                     CultureInfo.CurrentCulture = culture;
                 }
             }
-        }
-
-        private static string Content(string name)
-        {
-            return SceneObjects.Control(name).GetComponent<WelviDor.Object.TextObject>().content;
         }
     }
 }
