@@ -169,8 +169,12 @@ namespace WelviDor.Player
                 PointerEventData pointer = UserInput.BeginDrag(target, Vector2.zero);
                 if (pointer == null)
                     continue;
-                Frames(1);
-                UserInput.Drag(pointer, delta);
+                const int steps = 5;
+                for (int i = 0; i < steps; i++)
+                {
+                    Frames(1);
+                    UserInput.Drag(pointer, Vector2.Multiply(delta, 1f / steps));
+                }
                 Frames(1);
                 UserInput.EndDrag(pointer);
                 Frames(2);

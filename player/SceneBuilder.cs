@@ -136,6 +136,7 @@ namespace WelviDor.Player
             Set(start, "storyListPanel", listPanel);
             GameObject content = Node("Stories", listPanel.transform);
             RectTransform indicator = Node("RefreshIndicator", listPanel.transform).GetComponent<RectTransform>();
+            listPanel.gameObject.AddComponent<ScrollRect>().content = content.GetComponent<RectTransform>();
             PullToRefresh pull = listPanel.gameObject.AddComponent<PullToRefresh>();
             Set(pull, "target", indicator);
             Set(pull, "constraint", content.GetComponent<RectTransform>());

@@ -133,6 +133,9 @@ namespace WelviDor.Tests
                 ListReady(3);
                 File.WriteAllText(server.Cached($"stories/{TigerAndWhale}"), "old");
                 int requests = app.Output.Split("GET /v1/stories 200").Length;
+                int loads = app.Output.Split("GetStories()").Length;
+                app.Run("drag StoryListPanel 0 -50", "wait 1");
+                Assert.Equal(loads, app.Output.Split("GetStories()").Length);
                 app.Run("drag StoryListPanel 0 -150");
                 TestApp.Until(() => ListedStories().Length == 3 && app.Output.Split("GET /v1/stories 200").Length > requests);
                 Assert.False(File.Exists(server.Cached($"stories/{TigerAndWhale}")));

@@ -183,6 +183,25 @@ namespace WelviDor.Tests
         }
 
         [Fact]
+        public void StoppingAStoryWhileItsAssetsLoadOrItsScenesBuildLeavesNoErrors()
+        {
+            foreach (bool building in new[] { false, true })
+            {
+                using (TestApp app = new TestApp())
+                {
+                    TestApp.Until(() => TestApp.Find("Stories").transform.children.Count == 14 && TestApp.Find<InfoPanel>("InfoPanel").isHidden);
+                    app.Run("click Dog Dove Dragon");
+                    if (building)
+                        TestApp.Until(() => SceneObjects.Story() && SceneObjects.Story().count == 3);
+                    app.scene.storyPlayer.StopStory();
+                    app.Run("wait 1");
+                    Assert.DoesNotContain("NullReferenceException", app.Output);
+                    Assert.True(app.scene.screens.storyScreen.isHidden);
+                }
+            }
+        }
+
+        [Fact]
         public void J9_SelectingAControlShowsTheDeselectButton()
         {
             using (TestApp app = new TestApp())

@@ -424,12 +424,17 @@ namespace WelviDor
         private void OnDownloadedAllAssets()
         {
             DevLogger.Log($"{GetType().Name}.{nameof(OnDownloadedAllAssets)}()");
+            // StopStory may have closed the story while its assets were downloading.
+            if (storyProps == null)
+                return;
             Backend.Instance.LoadAllAssets(storyProps.assets, OnLoadedAllAssets);
         }
 
         private void OnLoadedAllAssets(AssetData[] assets)
         {
             DevLogger.Log($"{GetType().Name}.{nameof(OnLoadedAllAssets)}()");
+            if (storyProps == null)
+                return;
             ControlFactory.Instance.RegisterAssets(assets);
             CreateStory();
             // This coroutine waits over later frames for the scene builds that CreateStory
@@ -479,13 +484,13 @@ namespace WelviDor
         /// <summary>
         /// Builds one top-level object per frame. Flip card sides and board cards are built in the
         /// same frame as their parent. The scene is removed from scenesInLoading at the end, even
-        /// when the list is null.
+        /// when the list is null. The build ends early once StopStory closes the story.
         /// </summary>
         private IEnumerator CreateObjectControls<T>(List<T> controls, SceneControl scene) where T : ObjectProperties
         {
             if (controls != null)
             {
-                for (int c = 0; c < controls.Count; c++)
+                for (int c = 0; c < controls.Count && storyControl; c++)
                 {
                     ObjectControl control = ControlFactory.Instance.CreateObjectControl(scene, controls[c], storyProperties: storyControl.storyProperties);
 
@@ -544,7 +549,8 @@ namespace WelviDor
 
         /// <summary>
         /// Polls once per frame until every scene build finishes. It then applies the system
-        /// language and reports the story open once.
+        /// language and reports the story open once. A story that StopStory closed meanwhile is not
+        /// reported.
         /// </summary>
         private IEnumerator OnCreatedStory()
         {
@@ -552,6 +558,8 @@ namespace WelviDor
             {
                 yield return null;
             }
+            if (!storyControl)
+                yield break;
             DevLogger.Log($"{GetType().Name}.{nameof(OnCreatedStory)}()");
             storyControl.UseSystemLanguage();
             onOpenStory?.Invoke();

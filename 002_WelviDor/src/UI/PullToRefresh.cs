@@ -56,7 +56,7 @@ namespace WelviDor.UI
 
         public void OnPointerUp(PointerEventData eventData)
         {
-            if (!isReached && canRefresh)
+            if (!isReached)
                 return;
             canRefresh = false;
             isReached = true;
