@@ -135,6 +135,46 @@ namespace WelviDor.Tests
                 TestApp.Until(() => !bear.IsMoving(), 150);
                 Assert.Equal(Vector3.zero, bear.transform.position);
             }
+            using (TestApp app = new TestApp())
+            {
+                app.Open("Gestures");
+                ModelControl bear = TestApp.Control<ModelControl>("Bear 1");
+                Vector3 origin = bear.transform.position;
+                app.Run("tap Bear 1", "tap Bear 1");
+                Vector3 last = bear.transform.position;
+                float jump = 0f;
+                TestApp.Until(() =>
+                {
+                    jump = Mathf.Max(jump, Vector3.Distance(last, bear.transform.position));
+                    last = bear.transform.position;
+                    return !bear.IsMoving();
+                }, 150);
+                Assert.True(jump < 1f);
+                Assert.True(Vector3.Distance(origin, last) < 0.01f);
+            }
+        }
+
+        [Fact]
+        public void MoveRightLeavesTheScreenThenSlidesBackToItsOrigin()
+        {
+            ImageProperties image = CachedStory.Image("Runner", TriggerType.SceneStart, new MoveRightComponent { speed = 1500 });
+            image.position = new Vector3(300, 100, 0);
+            using (CachedStory opened = new CachedStory(CachedStory.Story(CachedStory.Scene("S", image))))
+            {
+                RectTransform runner = TestApp.Control<RectTransform>("Runner");
+                Vector2 last = runner.anchoredPosition;
+                float jump = 0f, farthest = 0f;
+                for (int i = 0; i < 60; i++)
+                {
+                    opened.app.Run("wait 0.03");
+                    jump = Mathf.Max(jump, (last - runner.anchoredPosition).magnitude);
+                    farthest = Mathf.Max(farthest, runner.anchoredPosition.x);
+                    last = runner.anchoredPosition;
+                }
+                Assert.True(farthest > 600f);
+                Assert.True(jump < 100f);
+                Assert.True((new Vector2(300, 100) - last).magnitude < 0.5f);
+            }
         }
 
         [Fact]

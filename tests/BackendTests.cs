@@ -4,6 +4,7 @@ using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Networking;
+using WelviDor.BackEnd;
 using WelviDor.Data.Asset;
 using WelviDor.Data.Backend;
 using WelviDor.Data.Properties;
@@ -201,6 +202,22 @@ namespace WelviDor.Tests
                     Assert.True(app.scene.screens.storyScreen.isHidden);
                     Assert.True(TestApp.Find<WelviDor.UI.InfoPanel>("InfoPanel").isHidden);
                 }
+            }
+        }
+
+        [Fact]
+        public void OverlappingAssetLoadsEachGetTheirOwnAssets()
+        {
+            StoryProperties story = CachedStory.Story(CachedStory.Scene("S"));
+            story.assets.AddRange(new[] { Samples.Assets.Audio.Bear, Samples.Assets.Audio.Buffalo });
+            using (new CachedStory(story))
+            {
+                AssetData[] first = null, second = null;
+                Backend.Instance.LoadAllAssets(story.assets.Take(1).ToList(), loaded => first = loaded);
+                Backend.Instance.LoadAllAssets(story.assets.Skip(1).ToList(), loaded => second = loaded);
+                TestApp.Until(() => first != null && second != null);
+                Assert.Equal(new[] { story.assets[0].id }, first.Select(a => a.id));
+                Assert.Equal(new[] { story.assets[1].id }, second.Select(a => a.id));
             }
         }
 

@@ -8,6 +8,7 @@ using WelviDor.ActionSystem.Trigger;
 using WelviDor.ControlSystem;
 using WelviDor.Data.Properties;
 using WelviDor.Data.ValueSets;
+using WelviDor.Object;
 using Xunit;
 
 namespace WelviDor.Tests
@@ -42,6 +43,9 @@ namespace WelviDor.Tests
                 scene.GetControl<TextControl>(BearText).SetProperty("content", "Big bear");
                 scene.SetProperty("background", "color:#FF0000FF");
                 scene.SetProperty("camera", "zoom:7");
+                scene.backgroundControl.SetProperty("fillMethod", "Radial180");
+                scene.backgroundControl.SetProperty("origin180", "Top");
+                Assert.Equal((int)UnityEngine.UI.Image.Origin180.Top, scene.backgroundControl.GetComponent<ImageObject>().image.fillOrigin);
                 string shown = app.Run("show");
                 Assert.Contains($"model Bear [{Bear}] position (2, 0, 0) rotation (0, 45, 0)", shown);
                 Assert.Contains("text \"Big bear\"", shown);
@@ -115,6 +119,7 @@ namespace WelviDor.Tests
                 value = "SceneStart";
                 bear.SetActionProperty(ref actionId, ref key, ref value);
                 Assert.Equal(TriggerType.SceneStart, action.triggerType);
+                Assert.False(TriggerFactory.Is(new TapTrigger(), TriggerType.Select));
 
                 ActionFactory.RemoveComponentFrom(bear, actionId, stateId, componentId);
                 Assert.Equal(0, state.count);

@@ -220,7 +220,7 @@ namespace WelviDor.Tests
                 Assert.Equal(tween.End, rect.anchoredPosition);
                 Assert.Equal(1, ended);
 
-                // SetToStart jumps to Start first; SetStart places it at once and reports first.
+                // SetToStart jumps to Start first; SetStart places it at once, then reports.
                 tween.SetToStart = true;
                 rect.anchoredPosition = new Vector2(0f, 90f);
                 tween.TweenToEnd();
@@ -230,7 +230,7 @@ namespace WelviDor.Tests
                 tween.OnToStartComplete.AddListener(() => seen = rect.anchoredPosition.y);
                 app.Run("wait 0.5");
                 tween.SetStart();
-                Assert.Equal(100f, seen);
+                Assert.Equal(0f, seen);
                 Assert.Equal(Vector2.zero, rect.anchoredPosition);
                 Assert.Equal(1, started);
             }

@@ -67,7 +67,7 @@ namespace Tweening
 
 		/// <summary>
 		/// The base versions only raise the completion events. Overrides that place the object,
-		/// like TweenUIMove, run the base first, so listeners fire before the position changes.
+		/// like TweenUIMove, run the base last, so listeners see the new position.
 		/// </summary>
 		public virtual void SetStart() => OnToStartComplete.Invoke();
 		public virtual void SetEnd() => OnToEndComplete.Invoke();
@@ -89,18 +89,17 @@ namespace Tweening
 	public class TweenUIMove : TweenUI<Vector2>
 	{
 		/// <summary>
-		/// The event fires before anchoredPosition is assigned. A listener that reads the position
-		/// sees the old value.
+		/// The event fires after anchoredPosition is assigned, so a listener reads the new value.
 		/// </summary>
 		public override void SetStart()
 		{
-			base.SetStart();
 			rectTransform.anchoredPosition = Start;
+			base.SetStart();
 		}
 		public override void SetEnd()
 		{
-			base.SetEnd();
 			rectTransform.anchoredPosition = End;
+			base.SetEnd();
 		}
 		public override void TweenToStart()
 		{

@@ -62,10 +62,9 @@ namespace UnityEngine
 				// If the found component is already a TReplace, it is returned unchanged.
 				if (check is TReplace)
 					return gameObject.GetComponent<TReplace>();
-				// Destroy is deferred to the end of the frame, so the old component still exists
-				// while the new one is added. Add fails when both types disallow multiple
-				// instances.
-				GameObject.Destroy(check);
+				// DestroyImmediate removes the old component before the new one is added, so types
+				// that cannot share one object can replace each other.
+				GameObject.DestroyImmediate(check);
 				return gameObject.AddComponent<TReplace>();
 			}
 			return gameObject.AddComponent<TReplace>();

@@ -245,9 +245,7 @@ namespace WelviDor.ActionSystem
 
             if (includeDefault && defaultAction != null)
             {
-                // The prediction is not applied to the default action's component; any component
-                // of type T there is returned as is.
-                T defaultComponent = defaultAction.GetComponent<T>();
+                T defaultComponent = defaultAction.GetComponent<T>(prediction);
                 if (defaultComponent != null) return defaultComponent;
             }
             for (int i = 0; i < m_actions.Count; ++i)

@@ -43,7 +43,9 @@ namespace WelviDor.ActionSystem
                 case TriggerType.TapOnSelected:
                     return trigger is TapOnSelectedTrigger;
                 case TriggerType.Select:
-                    return trigger is SelectTrigger;
+                    // Tap and TapOnSelected triggers derive from SelectTrigger, so the exact type
+                    // is compared.
+                    return trigger?.GetType() == typeof(SelectTrigger);
                 case TriggerType.Match:
                     return trigger is MatchTrigger;
                 case TriggerType.NotMatch:

@@ -1147,14 +1147,12 @@ namespace WelviDor.BackEnd
         public void LoadAllAssets(List<AssetData> assets, Action<AssetData[]> onComplete, CompositeDisposable disposables = null)
         {
             DevLogger.Log($"{nameof(Backend)}.{nameof(LoadAllAssets)}()");
-            // loadedAssets is one field shared by every batch load. Clearing it here also drops
-            // what another batch still in progress has collected.
-            loadedAssets.Clear();
-            LoadAllAssets(assets, 0, onComplete, disposables ?? this.disposables);
+            // Each batch collects into its own list, so batches that overlap keep their own assets.
+            LoadAllAssets(assets, 0, onComplete, new List<AssetData>(), disposables ?? this.disposables);
         }
 
         private void LoadAllAssets(List<AssetData> assets, int index, Action<AssetData[]> onComplete,
-            CompositeDisposable disposables)
+            List<AssetData> loadedAssets, CompositeDisposable disposables)
         {
             // An index past the end means the list is done, and an empty list completes at once.
             // The public overload always starts at 0. assets must not be null, because Count is
@@ -1165,7 +1163,7 @@ namespace WelviDor.BackEnd
                     $"{nameof(Backend)}.{nameof(LoadAllAssets)}() : all assets loaded");
                 // Receives only the assets that loaded, in input order. For example, with three
                 // assets where the second fails, the array holds the first and third. ToArray
-                // hands over a copy, so a later Clear does not change it.
+                // hands over a copy.
                 onComplete?.Invoke(loadedAssets.ToArray());
                 return;
             }
@@ -1179,7 +1177,7 @@ namespace WelviDor.BackEnd
                     $"{nameof(Backend)}.{nameof(LoadAllAssets)}() : try loading the next asset.");
                 // Null and invalid entries go through OnLoadError, so they are skipped exactly
                 // like failed loads.
-                Observable.Start(() => OnLoadError(assets, index, onComplete, disposables),
+                Observable.Start(() => OnLoadError(assets, index, onComplete, loadedAssets, disposables),
                         Scheduler.MainThread)
                     .Subscribe()
                     .AddTo(disposables);
@@ -1195,7 +1193,7 @@ namespace WelviDor.BackEnd
                     $"invalid asset data");
                 DevLogger.LogWarning(
                     $"{nameof(Backend)}.{nameof(LoadAllAssets)}() : try loading the next asset.");
-                Observable.Start(() => OnLoadError(assets, index, onComplete, disposables),
+                Observable.Start(() => OnLoadError(assets, index, onComplete, loadedAssets, disposables),
                         Scheduler.MainThread)
                     .Subscribe()
                     .AddTo(disposables);
@@ -1211,35 +1209,35 @@ namespace WelviDor.BackEnd
                     // a missing file. DownloadAllAssets or DownloadAsset has to have stored the
                     // file first.
                     GeneralBackend.LoadImageAsset(disposables, asset,
-                        data => OnLoadedAsset(data, assets, index, onComplete, disposables),
-                        () => OnLoadError(assets, index, onComplete, disposables));
+                        data => OnLoadedAsset(data, assets, index, onComplete, loadedAssets, disposables),
+                        () => OnLoadError(assets, index, onComplete, loadedAssets, disposables));
                     break;
                 case AssetType.Bundle:
                     GeneralBackend.LoadBundleAsset(disposables, asset,
-                        data => OnLoadedAsset(data, assets, index, onComplete, disposables),
-                        () => OnLoadError(assets, index, onComplete, disposables));
+                        data => OnLoadedAsset(data, assets, index, onComplete, loadedAssets, disposables),
+                        () => OnLoadError(assets, index, onComplete, loadedAssets, disposables));
                     break;
                 case AssetType.Audio:
                     GeneralBackend.LoadAudioAsset(disposables, asset,
-                        data => OnLoadedAsset(data, assets, index, onComplete, disposables),
-                        () => OnLoadError(assets, index, onComplete, disposables));
+                        data => OnLoadedAsset(data, assets, index, onComplete, loadedAssets, disposables),
+                        () => OnLoadError(assets, index, onComplete, loadedAssets, disposables));
                     break;
             }
         }
 
         private void OnLoadedAsset(AssetData data, List<AssetData> assets, int index,
-            Action<AssetData[]> onComplete, CompositeDisposable disposables)
+            Action<AssetData[]> onComplete, List<AssetData> loadedAssets, CompositeDisposable disposables)
         {
             loadedAssets.Add(data);
-            LoadAllAssets(assets, index + 1, onComplete, disposables);
+            LoadAllAssets(assets, index + 1, onComplete, loadedAssets, disposables);
         }
 
         /// <summary>
         /// A failed item is skipped, not retried; the chain goes on at the next index.
         /// </summary>
-        private void OnLoadError(List<AssetData> assets, int index, Action<AssetData[]> onComplete, CompositeDisposable disposables)
+        private void OnLoadError(List<AssetData> assets, int index, Action<AssetData[]> onComplete, List<AssetData> loadedAssets, CompositeDisposable disposables)
         {
-            LoadAllAssets(assets, index + 1, onComplete, disposables);
+            LoadAllAssets(assets, index + 1, onComplete, loadedAssets, disposables);
         }
 
         public void LoadStory(StoryData data, Action<StoryProperties> onLoaded, Action onError,
@@ -1390,7 +1388,5 @@ namespace WelviDor.BackEnd
         /// Shared composite used whenever a caller passes none; ClearProcess empties it.
         /// </summary>
         private CompositeDisposable disposables = new CompositeDisposable();
-
-        private List<AssetData> loadedAssets = new List<AssetData>();
     }
 }

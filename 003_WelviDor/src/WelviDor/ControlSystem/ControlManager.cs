@@ -402,7 +402,8 @@ namespace WelviDor.ControlSystem
             if (audios.Count <= 0 && controls.Count <= 0)
             {
                 if (defaultNull) dest = null;
-                else dest = new List<T>();
+                else if (dest == null) dest = new List<T>();
+                else dest.Clear();
                 return;
             }
 

@@ -410,7 +410,9 @@ namespace WelviDor.ControlSystem
         {
             // 현재 오브젝트에서만 찾는다.
             var selectable = GetComponent<LeanSelectable>();
-            if (selectable) GameObject.Destroy(selectable);
+            // DestroyImmediate, as for the collider, so MakeSelectable right after this cannot
+            // reuse the old selectable.
+            if (selectable) GameObject.DestroyImmediate(selectable);
             this.selectable = null;
         }
 

@@ -287,6 +287,10 @@ namespace WelviDor.ControlSystem
                     // the properties.
                     image.image.fillOrigin = imageProperties.GetFillOrigin();
                     break;
+                case "origin180":
+                    KeyValueSetter.SetEnum(ref imageProperties.origin180, value);
+                    image.image.fillOrigin = imageProperties.GetFillOrigin();
+                    break;
                 case "origin360":
                     KeyValueSetter.SetEnum(ref imageProperties.origin360, value);
                     image.image.fillOrigin = imageProperties.GetFillOrigin();

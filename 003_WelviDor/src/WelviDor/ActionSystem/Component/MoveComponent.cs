@@ -58,7 +58,7 @@ namespace WelviDor.ActionSystem.Component
                 renderable = r;
                 w2DControl = r as WorldSpace2DControl;
                 // 2D screen controls use anchored position; others use the transform.
-                origin = Is2DControl() ? w2DControl.rectTransform.anchoredPosition : this.control.transform.position;
+                origin = Is2DControl() ? w2DControl.rectTransform.anchoredPosition : this.control.transform.localPosition;
                 Reset();
             }
         }
@@ -72,10 +72,11 @@ namespace WelviDor.ActionSystem.Component
 
         protected sealed override void OnStart()
         {
-            // Origin is retaken on each start, so the return target is where this run began.
-            origin = Is2DControl() ? w2DControl.rectTransform.anchoredPosition : control.transform.position;
             if (tweener == null)
             {
+                // Origin is retaken when a run begins, not when a paused run goes on, so the
+                // return target is where this run began.
+                origin = Is2DControl() ? w2DControl.rectTransform.anchoredPosition : control.transform.localPosition;
                 tweener = Is2DControl() ? (Tweener)w2DControl.rectTransform.DOAnchorPos(GetDirection(), time) : control.transform.DOLocalMove(GetDirection(), time);
                 tweener.SetRelative().SetLoops(-1, LoopType.Incremental).SetDelay(delay).SetUp(Ease.Linear).SetUpdate(UpdateType.Manual);
             }

@@ -25,8 +25,7 @@ namespace WelviDor.ActionSystem.Component
             }
             else
             {
-                var toOrigin = -control.transform.localPosition;
-                control.transform.localPosition = toOrigin;
+                var toOrigin = origin - control.transform.localPosition;
 
                 // Return time keeps the move speed, e.g. 6 units at speed 2 takes 3 seconds.
                 var duration = toOrigin.magnitude / speed;

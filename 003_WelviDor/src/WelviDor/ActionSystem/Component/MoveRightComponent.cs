@@ -33,13 +33,11 @@ namespace WelviDor.ActionSystem.Component
                 Vector3 toOrigin;
                 if (Is2DControl())
                 {
-                    toOrigin = -w2DControl.rectTransform.anchoredPosition;
-                    w2DControl.rectTransform.anchoredPosition = toOrigin;
+                    toOrigin = (Vector2)origin - w2DControl.rectTransform.anchoredPosition;
                 }
                 else
                 {
-                    toOrigin = -control.transform.localPosition;
-                    control.transform.localPosition = toOrigin;
+                    toOrigin = origin - control.transform.localPosition;
                 }
 
                 // Return time keeps the move speed, e.g. 6 units at speed 2 takes 3 seconds.
