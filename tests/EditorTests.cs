@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using TMPro;
 using UnityEngine;
@@ -43,6 +44,11 @@ namespace WelviDor.Tests
                 scene.GetControl<TextControl>(BearText).SetProperty("content", "Big bear");
                 scene.SetProperty("background", "color:#FF0000FF");
                 scene.SetProperty("camera", "zoom:7");
+                // Key-value numbers read the same under a culture with a decimal comma.
+                CultureInfo culture = CultureInfo.CurrentCulture;
+                CultureInfo.CurrentCulture = new CultureInfo("vi-VN");
+                scene.SetProperty("transition", "duration:0.5");
+                CultureInfo.CurrentCulture = culture;
                 scene.backgroundControl.SetProperty("fillMethod", "Radial180");
                 scene.backgroundControl.SetProperty("origin180", "Top");
                 Assert.Equal((int)UnityEngine.UI.Image.Origin180.Top, scene.backgroundControl.GetComponent<ImageObject>().image.fillOrigin);
@@ -58,6 +64,7 @@ namespace WelviDor.Tests
                 SceneProperties properties = (SceneProperties)scene.properties;
                 Assert.Equal(new Color(1f, 0f, 0f, 1f), properties.background.color);
                 Assert.Equal(7f, properties.camera.zoom);
+                Assert.Equal(0.5f, properties.transition.duration);
 
                 // Properties set back are applied to the live control.
                 model = Json.Deserialize<ModelProperties>(Json.Serialize(model));
@@ -187,6 +194,7 @@ namespace WelviDor.Tests
                 Assert.True(buffaloScene.gameObject.activeSelf && buffaloScene.isHidden);
                 Assert.False(bearScene.gameObject.activeSelf);
                 Assert.Equal(0, story.currentIndex);
+                story.ReorderScene(new GuidIndex { id = buffaloScene.id, index = 1 });
                 story.DeleteScene();
                 app.Run("wait 0.1");
                 Assert.True(buffaloScene == null);
@@ -194,6 +202,9 @@ namespace WelviDor.Tests
                 Assert.Null(story.currentScene);
                 Assert.Equal(new[] { Samples.Assets.Bundle.Buffalo.id }, story.CleanAssets());
                 Assert.Equal("bear", ((StoryProperties)story.properties).assets.Single().name);
+                SceneControl added = app.scene.controlFactory.CreateScene(story, new SceneProperties { name = "Added", transition = null });
+                added.SetProperty("transition", "duration:0.5");
+                Assert.Equal(0.5f, ((SceneProperties)added.properties).transition.duration);
 
                 story.AddLanguage("Korean");
                 story.SetDefaultLanguage("Korean");

@@ -55,6 +55,26 @@ namespace WelviDor.Tests
         }
 
         [Fact]
+        public void ACopiedSceneOrTextAudioOwnsItsPartsAndLeavesTheSourceAlone()
+        {
+            SceneProperties scene = new SceneProperties { transition = new FadeTransition { duration = 1f } };
+            scene.background.useDictionary = true;
+            SceneProperties sceneCopy = (SceneProperties)scene.Clone();
+            Assert.NotNull(scene.background.assetDictionary);
+            Assert.IsType<FadeTransition>(sceneCopy.transition);
+            Assert.NotSame(scene.transition, sceneCopy.transition);
+            Assert.NotSame(scene.camera, sceneCopy.camera);
+
+            TextAudioProperties karaoke = new TextAudioProperties();
+            karaoke.text.useContentDictionary = true;
+            TextAudioProperties karaokeCopy = (TextAudioProperties)karaoke.Clone();
+            karaokeCopy.text.content = "copy";
+            Assert.True(karaoke.text.useContentDictionary);
+            Assert.NotEqual("copy", karaoke.text.content);
+            Assert.NotSame(karaoke.audio, karaokeCopy.audio);
+        }
+
+        [Fact]
         public void CopyOfAnEmptyListIsNullOnlyWhenNullable()
         {
             List<string> dst = new List<string> { "old" };

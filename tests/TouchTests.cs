@@ -387,6 +387,29 @@ namespace WelviDor.Tests
             }
         }
 
+        [Fact]
+        public void ABoardLeftMidTurnStartsOverWhenItsSceneComesBack()
+        {
+            FlipCardProperties Card(string name) => new FlipCardProperties { id = Guid.NewGuid(), name = name, flipOnTap = false };
+            List<FlipCardProperties> cards = new[] { "A1", "A2" }.Select(Card).ToList();
+            MatchingBoardProperties board = new MatchingBoardProperties
+            {
+                id = Guid.NewGuid(),
+                name = "Board",
+                size = new Checkerboard.Size(2, 1),
+                controls = cards,
+                matchingPairs = new List<GuidPair> { new GuidPair { a = cards[0].id, b = cards[1].id } },
+            };
+            using (CachedStory opened = new CachedStory(CachedStory.Story(CachedStory.Scene("One", board), CachedStory.Scene("Two"))))
+            {
+                FlipCardControl a1 = TestApp.Control<FlipCardControl>("A1"), a2 = TestApp.Control<FlipCardControl>("A2");
+                opened.app.Run("tap A1", "tap A2", "click Next", "wait 1", "click Previous", "wait 1");
+                Assert.True(a1.flipCard.isFlipped && a2.flipCard.isFlipped);
+                opened.app.Run("tap A1", "tap A2", "wait 0.7");
+                Assert.True(a1.isHidden && a2.isHidden);
+            }
+        }
+
         #endregion
 
         [Fact]

@@ -25,7 +25,8 @@ namespace WelviDor
 
         public override int GetHashCode()
         {
-            return a.GetHashCode() ^ (b.GetHashCode() << 2);
+            // Symmetric, as Equals treats the swapped pair as the same pair.
+            return a.GetHashCode() ^ b.GetHashCode();
         }
 
         public override bool Equals(object obj)

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 namespace WelviDor
@@ -18,7 +19,7 @@ namespace WelviDor
 
         public static float Set(this ref float target, string value)
         {
-            float.TryParse(value, out target);
+            float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out target);
             return target;
         }
 
@@ -65,10 +66,10 @@ namespace WelviDor
             switch (key)
             {
                 case "x":
-                    float.TryParse(value, out target.x);
+                    float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out target.x);
                     break;
                 case "y":
-                    float.TryParse(value, out target.y);
+                    float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out target.y);
                     break;
             }
             return target;
@@ -79,13 +80,13 @@ namespace WelviDor
             switch (key)
             {
                 case "x":
-                    float.TryParse(value, out target.x);
+                    float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out target.x);
                     break;
                 case "y":
-                    float.TryParse(value, out target.y);
+                    float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out target.y);
                     break;
                 case "z":
-                    float.TryParse(value, out target.z);
+                    float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out target.z);
                     break;
             }
             return target;
@@ -110,16 +111,16 @@ namespace WelviDor
             switch (key)
             {
                 case "left":
-                    float.TryParse(value, out target.left);
+                    float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out target.left);
                     break;
                 case "top":
-                    float.TryParse(value, out target.top);
+                    float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out target.top);
                     break;
                 case "right":
-                    float.TryParse(value, out target.right);
+                    float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out target.right);
                     break;
                 case "bottom":
-                    float.TryParse(value, out target.bottom);
+                    float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out target.bottom);
                     break;
             }
             return target;

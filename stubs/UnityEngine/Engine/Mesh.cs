@@ -77,8 +77,8 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Host-settable: the mesh asset the filter shows.</summary>
-        internal Mesh sharedMesh
+        /// <summary>The mesh asset the filter shows; the host sets it.</summary>
+        public Mesh sharedMesh
         {
             get { return m_SharedMesh; }
             set

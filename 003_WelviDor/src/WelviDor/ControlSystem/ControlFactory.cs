@@ -487,13 +487,13 @@ namespace WelviDor.ControlSystem
             // The serialized font is set as the default before any bundle fonts are added, so text
             // without a font asset still shows.
             text.defaultFont = font;
-            // Given content is stored both as plain content and as one entry in the
-            // default-language content dictionary, for example "en:Hello" when defaultLanguage is
-            // en and content is Hello.
+            // Given content is stored both as plain content and, with story properties, as one
+            // entry in the default-language content dictionary, for example "en:Hello" when
+            // defaultLanguage is en and content is Hello.
             if (content != null)
             {
                 text.SetProperty("content", content);
-                text.SetProperty("contentDictionary", $"{storyProperties.defaultLanguage}:{content}");
+                if (storyProperties != null) text.SetProperty("contentDictionary", $"{storyProperties.defaultLanguage}:{content}");
             }
 
             return text;

@@ -215,6 +215,12 @@ namespace WelviDor.ControlSystem
                 flipCards[i].FlipToBackImmediate(false);
             }
             matchedCount = 0;
+            // A turn left half done (a card picked, a check under way) is dropped with the board.
+            firstSelected = null;
+            secondSelected = null;
+            pair1 = null;
+            pair2 = null;
+            progress = Progress.Waiting;
         }
 
         protected override void OnShow()

@@ -172,7 +172,8 @@ namespace WelviDor.ControlSystem
             {
                 for (int i = 0; i < renderer.bones.Length; i++)
                 {
-                    boneMap.Add(renderer.bones[i].transform, renderer.bones[i].transform.GetLocalData());
+                    // Renderers that share one skeleton list the same bones; each is kept once.
+                    boneMap[renderer.bones[i].transform] = renderer.bones[i].transform.GetLocalData();
                 }
             }
         }
@@ -225,15 +226,21 @@ namespace WelviDor.ControlSystem
         private Bounds GetBoundsFromVertices(SkinnedMeshRenderer[] renderers)
         {
             Bounds bounds = new Bounds();
+            bool empty = true;
             foreach (SkinnedMeshRenderer renderer in renderers)
             {
                 Mesh mesh = new Mesh();
                 // BakeMesh captures the current animated shape rather than the bind pose.
                 renderer.BakeMesh(mesh);
                 Vector3[] vertices = mesh.vertices;
+                Destroy(mesh);
                 for (int i = 0; i < vertices.Length; i++)
                 {
-                    bounds.Encapsulate(renderer.transform.TransformPoint(vertices[i]));
+                    // The bounds start at the first vertex, so they don't stretch to include the
+                    // pivot.
+                    if (empty) bounds = new Bounds(renderer.transform.TransformPoint(vertices[i]), Vector3.zero);
+                    else bounds.Encapsulate(renderer.transform.TransformPoint(vertices[i]));
+                    empty = false;
                 }
             }
             return bounds;
@@ -242,12 +249,17 @@ namespace WelviDor.ControlSystem
         private Bounds GetBoundsFromVertices(MeshFilter[] filters)
         {
             Bounds bounds = new Bounds();
+            bool empty = true;
             foreach (MeshFilter filter in filters)
             {
-                Vector3[] vertices = filter.mesh.vertices;
+                // sharedMesh is read, as mesh would make the filter its own copy.
+                if (!filter.sharedMesh) continue;
+                Vector3[] vertices = filter.sharedMesh.vertices;
                 for (int i = 0; i < vertices.Length; i++)
                 {
-                    bounds.Encapsulate(filter.transform.TransformPoint(vertices[i]));
+                    if (empty) bounds = new Bounds(filter.transform.TransformPoint(vertices[i]), Vector3.zero);
+                    else bounds.Encapsulate(filter.transform.TransformPoint(vertices[i]));
+                    empty = false;
                 }
             }
             return bounds;

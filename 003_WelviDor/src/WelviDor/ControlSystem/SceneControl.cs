@@ -53,7 +53,8 @@ namespace WelviDor.ControlSystem
         public SceneTransition transition
         {
             // A transition is taken lazily from the properties, or a new one is created. A newly
-            // created one is not written back to sceneProperties; only AddTransition does that.
+            // created one is not written back to sceneProperties; AddTransition does that, as
+            // SetProperty does before it changes one.
             get => m_transition ?? (m_transition = sceneProperties.transition ?? new SceneTransition());
         }
         private SceneTransition m_transition;
@@ -430,7 +431,12 @@ namespace WelviDor.ControlSystem
                 #region Transition
                 case "transition":
                     if (KeyValueParser.Parse(value, out var transitionKey, out var transitionValue))
+                    {
+                        // A transition made on first read is stored in the properties before it
+                        // changes, so the change is saved.
+                        AddTransition(transition);
                         transition.SetProperty(ref transitionKey, ref transitionValue);
+                    }
                     break;
                 #endregion Transition
                 default:

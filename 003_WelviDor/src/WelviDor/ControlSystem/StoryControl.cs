@@ -145,9 +145,9 @@ namespace WelviDor.ControlSystem
 
 			DevLogger.Log($"{nameof(StoryControl)}[{id}].{nameof(DeleteScene)}() : current scene");
 
-			// Removes by currentIndex, which assumes the index still matches currentScene after
-			// any reordering or deletion by id.
-			scenes.RemoveAt(currentIndex);
+			// Removes the scene itself, as currentIndex may be stale after a reordering or a
+			// deletion by id.
+			scenes.Remove(currentScene);
 			currentScene.Destroy();
 			Reset();
 		}

@@ -100,6 +100,7 @@ namespace WelviDor.Object
             var tween = transform.DOLocalRotate(rotation, m_flipDuration);
             isFlipping = true;
             if (withCallbacks) tween.onComplete += OnFlipCompleted;
+            else tween.onComplete += OnFlipCompletedNoCallback;
         }
 
         /// <summary>
@@ -124,6 +125,7 @@ namespace WelviDor.Object
             var tween    = transform.DOLocalRotate(rotation, m_flipDuration);
             isFlipping   = true;
             if (withCallbacks) tween.onComplete += OnFlipCompleted;
+            else tween.onComplete += OnFlipCompletedNoCallback;
         }
         public void FlipToFrontImmediate(bool withCallbacks = true)
         {
@@ -144,6 +146,7 @@ namespace WelviDor.Object
             var tween = transform.DOLocalRotate(rotation, m_flipDuration);
             isFlipping = true;
             if (withCallbacks) tween.onComplete += OnFlipCompleted;
+            else tween.onComplete += OnFlipCompletedNoCallback;
         }
 
         public void FlipToBackImmediate(bool withCallbacks = true)

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Globalization;
 using WelviDor.UI;
 using DG.Tweening;
 using Newtonsoft.Json;
@@ -56,6 +57,11 @@ namespace WelviDor.TransitionSystem
         }
 
         /// <summary>
+        /// A copy of the same type with the same settings.
+        /// </summary>
+        public SceneTransition Clone() => (SceneTransition)MemberwiseClone();
+
+        /// <summary>
         /// Drops the scene and callback references held since Run.
         /// </summary>
         public void Clear()
@@ -72,7 +78,7 @@ namespace WelviDor.TransitionSystem
             {
                 case nameof(duration):
                     // An unparsable value sets duration to 0, so Run then completes immediately.
-                    float.TryParse(value, out duration);
+                    float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out duration);
                     break;
             }
         }

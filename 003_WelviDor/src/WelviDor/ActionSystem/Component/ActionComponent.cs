@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using DG.Tweening;
 using Newtonsoft.Json;
@@ -85,12 +86,12 @@ namespace WelviDor.ActionSystem.Component
                     }
                 case "delay":
                     {
-                        float.TryParse(value, out delay);
+                        float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out delay);
                         break;
                     }
                 case "duration":
                     {
-                        float.TryParse(value, out duration);
+                        float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out duration);
                         break;
                     }
                 case "customTargetId":

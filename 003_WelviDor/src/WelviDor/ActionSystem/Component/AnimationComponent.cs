@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Globalization;
 using UnityEngine;
 using Newtonsoft.Json;
 using WelviDor.ControlSystem;
@@ -47,10 +48,10 @@ namespace WelviDor.ActionSystem.Component
                     if (value != null) animationName = value;
                     break;
                 case nameof(speed):
-                    float.TryParse(value, out speed);
+                    float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out speed);
                     break;
                 case nameof(blendDuration):
-                    float.TryParse(value, out blendDuration);
+                    float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out blendDuration);
                     break;
                 case nameof(playMode):
                     Enum.TryParse(value, out playMode);

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Newtonsoft.Json;
 using WelviDor.ControlSystem;
 
@@ -28,7 +29,7 @@ namespace WelviDor.ActionSystem.Component
             {
                 case "volume":
                     {
-                        float.TryParse(value, out volume);
+                        float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out volume);
                         break;
                     }
                 case "playMode":

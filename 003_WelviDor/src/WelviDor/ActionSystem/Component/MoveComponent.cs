@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using DG.Tweening;
 using WelviDor.ControlSystem;
@@ -34,7 +35,7 @@ namespace WelviDor.ActionSystem.Component
             {
                 case "speed":
                     {
-                        float.TryParse(value, out speed);
+                        float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out speed);
                         break;
                     }
                 case "returnToOrigin":

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using DG.Tweening;
 using Newtonsoft.Json;
@@ -49,7 +50,7 @@ namespace WelviDor.ActionSystem.Component
                     }
                 case "turnDuration":
                     {
-                        float.TryParse(value, out turnDuration);
+                        float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out turnDuration);
                         break;
                     }
                 case "toPosition":

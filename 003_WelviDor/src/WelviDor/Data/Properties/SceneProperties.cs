@@ -95,19 +95,17 @@ namespace WelviDor.Data.Properties
         }
 
         /// <summary>
-        /// background, camera and transition are taken by reference, so source and copy share them
-        /// even in a deep copy.
+        /// background, camera and transition are copied, so the copy's changes stay its own.
         /// </summary>
         private void BasicCopy(SceneProperties props)
         {
             notPublic = props.notPublic;
-            background = props.background;
+            background = props.background?.Clone() as ImageProperties;
             backgroundType = props.backgroundType;
-            camera = props.camera;
-            transition = props.transition;
+            camera = props.camera?.Clone() as CameraProperties;
+            transition = props.transition?.Clone();
 
-            // Since the background is shared, clearing its asset dictionary also clears the
-            // source's.
+            // The copy's background takes no asset dictionary; the source keeps its own.
             if (background != null)
             {
                 background.useDictionary = false;

@@ -71,15 +71,13 @@ namespace WelviDor.Data.Properties
 
             var copy = src as TextAudioProperties;
 
-            // text and audio are taken by reference, so source and copy share these objects in
-            // deep copy too.
-            text = copy.text;
-            audio = copy.audio;
+            // text and audio are copied, so the copy's changes stay its own.
+            text = copy.text?.Clone() as TextProperties;
+            audio = copy.audio?.Clone() as AudioProperties;
 
             if(text != null)
             {
-                // Because text is shared, turning off its content map here also changes the
-                // source's text.
+                // Only the copy's text turns off its content map.
                 text.useContentDictionary = false;
             }
 
