@@ -258,6 +258,7 @@ namespace WelviDor.Tests
                 SceneProperties scene = new SceneProperties { name = "Words" };
                 scene.controls.Add(new TextProperties { name = "Hello", useContentDictionary = true, contentDictionary = new StringDictionary { { "English", "Hello" }, { "Vietnamese", "Xin chào" } } });
                 scene.controls.Add(new TextProperties { name = "Bye", useContentDictionary = true, contentDictionary = new StringDictionary { { "English", "Bye" } } });
+                scene.controls.Add(new ImageProperties { name = "Flag", useDictionary = true });
                 server.Publish(Story("Words", scene));
                 CultureInfo culture = CultureInfo.CurrentCulture;
                 CultureInfo.CurrentCulture = new CultureInfo("vi-VN");
@@ -277,6 +278,11 @@ namespace WelviDor.Tests
                         app.Run("click Language", "click Vietnamese");
                         Assert.Equal("Xin chào", TestApp.Control<WelviDor.Object.TextObject>("Hello").content);
                         Assert.Equal("Bye", TestApp.Control<WelviDor.Object.TextObject>("Bye").content);
+                        // An image added for the default language stays behind the current one's.
+                        Texture2D flag = new Texture2D(4, 4);
+                        TestApp.Control<ImageControl>("Flag").AddImage("Vietnamese", flag);
+                        TestApp.Control<ImageControl>("Flag").AddImage("English", new Texture2D(8, 8));
+                        Assert.Equal(new Vector2(4, 4), TestApp.Control<WelviDor.Object.ImageObject>("Flag").image.sprite.rect.size);
                     }
                 }
                 finally

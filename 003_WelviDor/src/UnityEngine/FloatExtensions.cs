@@ -14,11 +14,11 @@ namespace UnityEngine
 		/// <returns></returns>
 		public static float WrapAngle(this float degrees)
 		{
-			// This is a single step of 360, so inputs beyond ±720 stay out of range. For example,
-			// -800 becomes -440 and 400 becomes 40.
-			if (degrees < -360)
+			// Steps of 360 are taken until the value is in range. For example, -800 becomes -80
+			// and 400 becomes 40.
+			while (degrees < -360)
 				degrees += 360;
-			if (degrees > 360)
+			while (degrees > 360)
 				degrees -= 360;
 			return degrees;
 		}

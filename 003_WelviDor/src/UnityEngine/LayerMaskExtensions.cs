@@ -14,8 +14,8 @@ namespace UnityEngine
 			// This returns the lowest set bit. For a mask of 0b1100 it returns 2.
 			for (int i = 0; i < 32; i++)
 			{
-				// This uses > 0, so bit 31 gives a negative result and is skipped.
-				if (((1 << i) & mask.value) > 0)
+				// This uses != 0, so bit 31, which makes the result negative, counts too.
+				if (((1 << i) & mask.value) != 0)
 				{
 					return i;
 				}

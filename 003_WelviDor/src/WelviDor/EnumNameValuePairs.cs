@@ -11,8 +11,8 @@ namespace WelviDor
     public class EnumNameValuePairs : Dictionary<string, int>
     {
         /// <summary>
-        /// Shared instance returned by FromEnum on failure; it is a mutable Dictionary, so Clear,
-        /// Copy or Set on it changes every later Empty result.
+        /// Shared empty instance; it is a mutable Dictionary, so Clear, Copy or Set on it changes
+        /// every later use. FromEnum returns a new empty map on failure instead.
         /// </summary>
         public static readonly EnumNameValuePairs Empty = new EnumNameValuePairs();
 
@@ -36,18 +36,18 @@ namespace WelviDor
             try
             {
                 // Cast<int> needs an int-backed enum; other underlying types throw inside the try,
-                // and FromEnum then returns Empty.
+                // and FromEnum then returns an empty map.
                 var values = Enum.GetValues(enumType).Cast<int>();
 
                 // ToDictionary throws on duplicate keys, so an enum with two names for one value
-                // fails here and also falls back to Empty.
+                // fails here and also falls back to an empty map.
                 nameValuePairs = values.ToDictionary(value => Enum.GetName(enumType, value));
             }
             catch
             {
             }
 
-            var result = nameValuePairs == null ? Empty : new EnumNameValuePairs(nameValuePairs);
+            var result = nameValuePairs == null ? new EnumNameValuePairs() : new EnumNameValuePairs(nameValuePairs);
 
             return result;
         }

@@ -16,7 +16,7 @@ namespace WelviDor
         public static readonly Type Texture2D = typeof(Texture2D);
         public static readonly Type TextAsset = typeof(TextAsset);
 
-        private static readonly Dictionary<string, Type> _typeMap = new Dictionary<string, Type>
+        private static readonly Dictionary<string, Type> _typeMap = new Dictionary<string, Type>(StringComparer.OrdinalIgnoreCase)
         {
             { ".prefab", GameObject },
 

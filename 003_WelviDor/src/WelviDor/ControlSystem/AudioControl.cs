@@ -39,7 +39,7 @@ namespace WelviDor.ControlSystem
         public float volume
         {
             // Volume set before a clip exists is kept in m_volume and returned until a clip is
-            // assigned.
+            // assigned, which then takes it.
             get => IsValid() ? audio.volume : m_volume;
             set
             {
@@ -100,9 +100,9 @@ namespace WelviDor.ControlSystem
 			if (objectProperties.useDictionary)
 			{
 				audioDictionary[language] = audioClip;
-				// A clip for the default language is applied as well, so something plays when the
-				// current language has none; a later call overrides an earlier one.
-				if(this.language.Equals(language) || IsDefaultLanguage(language))
+				// A clip for the default language is applied as well while the current language has
+				// none, so something plays.
+				if(this.language.Equals(language) || (IsDefaultLanguage(language) && !audioDictionary.ContainsKey(this.language)))
                 {
 					AddAudio(audioClip);
 				}
@@ -128,6 +128,8 @@ namespace WelviDor.ControlSystem
             // keeps audio running with the new clip.
             bool play = audio.isPlaying;
             StopAudio();
+            // The first clip takes the volume buffered while there was none.
+            if (!IsValid()) audio.volume = m_volume;
             audio.clip = audioClip;
             if (play) PlayAudio();
         }

@@ -76,10 +76,9 @@ namespace WelviDor.ControlSystem
             {
                 textureDictionary[language] = texture;
 
-                // A default-language entry is also applied at once, so the image is not blank
-                // until a real translation arrives. A later call for another language can then
-                // replace it.
-                if (this.language.Equals(language) || IsDefaultLanguage(language))
+                // A default-language entry is also applied at once while the current language has
+                // none, so the image is not blank until a real translation arrives.
+                if (this.language.Equals(language) || (IsDefaultLanguage(language) && !textureDictionary.ContainsKey(this.language)))
                 {
                     AddImage(texture);
                 }
@@ -313,8 +312,8 @@ namespace WelviDor.ControlSystem
                     var p = imageProperties;
                     image.gradient.Vertex1 = KeyValueSetter.Set(ref p.color, value);
                     // With the gradient off, the second end follows the first so the fill stays
-                    // flat.
-                    if (!p.useGradient) image.gradient.Vertex2 = KeyValueSetter.Set(ref p.color2, value);
+                    // flat; the stored color2 is kept for when the gradient comes back.
+                    if (!p.useGradient) image.gradient.Vertex2 = p.color;
                     break;
                 case "useGradient":
                     var i = imageProperties;

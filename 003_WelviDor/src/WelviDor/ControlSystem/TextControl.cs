@@ -45,12 +45,13 @@ namespace WelviDor.ControlSystem
 
         public void AddText(string language, string text)
         {
-            // In dictionary mode the current or default language's text is shown immediately;
-            // others are only stored for later ChangeLanguage calls.
+            // In dictionary mode the current language's text, or the default language's while the
+            // current one has none, is shown immediately; others are only stored for later
+            // ChangeLanguage calls.
             if (textProperties.useContentDictionary)
             {
                 textDictionary[language] = text;
-                if (this.language.Equals(language) || IsDefaultLanguage(language))
+                if (this.language.Equals(language) || (IsDefaultLanguage(language) && !textDictionary.ContainsKey(this.language)))
                     SetText(text);
             }
             else
@@ -71,7 +72,7 @@ namespace WelviDor.ControlSystem
 			if (objectProperties.useDictionary)
             {
 				fontDictionary[language] = fontAsset;
-				if (this.language.Equals(language) || IsDefaultLanguage(language)) AddFont(fontAsset);
+				if (this.language.Equals(language) || (IsDefaultLanguage(language) && !fontDictionary.ContainsKey(this.language))) AddFont(fontAsset);
 			}
             else
             {

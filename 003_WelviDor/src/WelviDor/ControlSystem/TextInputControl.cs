@@ -39,9 +39,9 @@ namespace WelviDor.ControlSystem
             {
                 placeholderDictionary[language] = text;
 
-                // The default language is applied too, so something shows before a translation for
-                // the current language arrives.
-                if (this.language.Equals(language) || IsDefaultLanguage(language))
+                // The default language is applied too while the current language has none, so
+                // something shows before its translation arrives.
+                if (this.language.Equals(language) || (IsDefaultLanguage(language) && !placeholderDictionary.ContainsKey(this.language)))
                 {
                     SetPlaceholder(text);
                 }

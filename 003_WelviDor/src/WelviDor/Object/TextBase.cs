@@ -30,16 +30,19 @@ namespace WelviDor.Object
 
         /// <summary>
         /// Works on a copy of the font material. The shader is swapped only when both shaders are
-        /// assigned; otherwise the copy keeps the font's shader.
+        /// assigned; otherwise the copy keeps the font's shader. The text's earlier instance
+        /// material is destroyed once the copy replaces it.
         /// </summary>
         protected void SetTextRendering(T text, bool isWorldspace)
         {
-            var material = new Material(text.fontMaterial);
+            var previous = text.fontMaterial;
+            var material = new Material(previous);
             if (normalShader && overlayShader)
             {
                 material.shader = isWorldspace ? normalShader : overlayShader;
             }
             text.fontMaterial = material;
+            Destroy(previous);
         }
 
         public override void UpdateCollider()

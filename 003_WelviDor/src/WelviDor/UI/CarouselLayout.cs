@@ -37,10 +37,11 @@ namespace WelviDor.UI
 
         public void Populate(int count)
         {
-            // A zero or negative count only clears.
+            // The earlier items are parked first, so a second Populate does not add to them. A zero
+            // or negative count only clears.
+            Clear();
             if (count <= 0)
             {
-                Clear();
                 return;
             }
 

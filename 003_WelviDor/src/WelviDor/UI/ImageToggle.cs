@@ -37,9 +37,8 @@ namespace WelviDor.UI
 
         private void OnDisable()
         {
-            // Removes every listener on the Toggle, including ones added by other components, not
-            // just this one.
-            toggle.onValueChanged.RemoveAllListeners();
+            // Removes only this component's listener; other components keep theirs.
+            toggle.onValueChanged.RemoveListener(OnValueChanged);
         }
 
         private void OnValueChanged(bool value)

@@ -33,6 +33,14 @@ namespace WelviDor.UI
                 .AddTo(disposables);
         }
 
+        /// <summary>
+        /// A deselect still pending when the button goes away is dropped.
+        /// </summary>
+        private void OnDestroy()
+        {
+            disposables.Clear();
+        }
+
         private void DoDeselect()
         {
             GameObject go = EventSystem.current.currentSelectedGameObject;

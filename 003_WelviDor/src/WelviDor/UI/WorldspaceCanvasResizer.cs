@@ -35,7 +35,8 @@ namespace WelviDor.UI
             scale = canvas.transform.localScale;
             canvas.worldCamera
                 .ObserveEveryValueChanged(x => x.orthographicSize)
-                .Subscribe(Scale);
+                .Subscribe(Scale)
+                .AddTo(this);
         }
 
         private void Scale(float newOrthographicSize)

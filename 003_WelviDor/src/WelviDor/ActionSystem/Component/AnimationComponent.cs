@@ -7,7 +7,7 @@ using WelviDor.ControlSystem;
 
 namespace WelviDor.ActionSystem.Component
 {
-    [SerializeField]
+    [Serializable]
     public class AnimationComponent : ActionComponent
     {
         [DefaultValue("")]

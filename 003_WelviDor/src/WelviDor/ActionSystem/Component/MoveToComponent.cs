@@ -32,8 +32,9 @@ namespace WelviDor.ActionSystem.Component
             {
                 if (!m_totalDuration.HasValue)
                 {
-                    // Turn time adds to the total, e.g. duration 2, delay 1, turn 0.5 gives 3.5.
-                    m_totalDuration = duration < 0 ? -1 : duration + delay + turnDuration;
+                    // Turn time adds to the total when the control turns, e.g. duration 2, delay 1,
+                    // turn 0.5 gives 3.5.
+                    m_totalDuration = duration < 0 ? -1 : duration + delay + (autoTurn ? turnDuration : 0f);
                 }
                 return m_totalDuration.Value;
             }

@@ -59,6 +59,8 @@ namespace WelviDor.ActionSystem.Component
 
         private void Initialize()
         {
+            // A tweener from an earlier Initialize is killed so it does not keep turning.
+            tweener?.Kill();
             tweener = control.transform.DOLocalRotate(speed, time).SetRelative().SetLoops(-1, LoopType.Incremental).SetDelay(delay).SetUp(Ease.Linear).SetUpdate(UpdateType.Manual);
             tweener.Pause();
         }

@@ -67,6 +67,8 @@ namespace WelviDor.ActionSystem.Component
 
         private void Initialize()
         {
+            // A tweener from an earlier Initialize is killed so it does not keep scaling.
+            tweener?.Kill();
             // Manual update type means the tween advances only when something updates it manually.
             tweener = control.transform.DOScale(speed, time).SetRelative().SetLoops(-1, loopType).SetDelay(delay).SetUp(Ease.Linear).SetUpdate(UpdateType.Manual);
             tweener.Pause();
