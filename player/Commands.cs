@@ -15,6 +15,11 @@ namespace WelviDor.Player
 {
     public sealed class Commands
     {
+        /// <summary>
+        /// Moves a drag or pinch is split into, one a frame apart.
+        /// </summary>
+        private const int steps = 5;
+
         private readonly PlayerScene scene;
         private readonly TextWriter output;
 
@@ -154,7 +159,6 @@ namespace WelviDor.Player
                 DragUI(name, delta);
                 return;
             }
-            const int steps = 5;
             LeanTouch.SimulateDown(0, start);
             for (int i = 1; i <= steps; i++)
                 LeanTouch.SimulateMove(0, start + Vector2.Multiply(delta, i / (float)steps));
@@ -169,7 +173,6 @@ namespace WelviDor.Player
                 PointerEventData pointer = UserInput.BeginDrag(target, Vector2.zero);
                 if (pointer == null)
                     continue;
-                const int steps = 5;
                 for (int i = 0; i < steps; i++)
                 {
                     Frames(1);
@@ -190,7 +193,6 @@ namespace WelviDor.Player
         {
             if (!ScreenPosition(name, out Vector2 center))
                 return;
-            const int steps = 5;
             Vector2 half = new Vector2(50f, 0f);
             LeanTouch.SimulateDown(0, center - half);
             LeanTouch.SimulateDown(1, center + half);

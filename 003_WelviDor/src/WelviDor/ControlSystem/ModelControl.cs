@@ -238,8 +238,9 @@ namespace WelviDor.ControlSystem
                 {
                     // The bounds start at the first vertex, so they don't stretch to include the
                     // pivot.
-                    if (empty) bounds = new Bounds(renderer.transform.TransformPoint(vertices[i]), Vector3.zero);
-                    else bounds.Encapsulate(renderer.transform.TransformPoint(vertices[i]));
+                    Vector3 point = renderer.transform.TransformPoint(vertices[i]);
+                    if (empty) bounds = new Bounds(point, Vector3.zero);
+                    else bounds.Encapsulate(point);
                     empty = false;
                 }
             }
@@ -257,8 +258,9 @@ namespace WelviDor.ControlSystem
                 Vector3[] vertices = filter.sharedMesh.vertices;
                 for (int i = 0; i < vertices.Length; i++)
                 {
-                    if (empty) bounds = new Bounds(filter.transform.TransformPoint(vertices[i]), Vector3.zero);
-                    else bounds.Encapsulate(filter.transform.TransformPoint(vertices[i]));
+                    Vector3 point = filter.transform.TransformPoint(vertices[i]);
+                    if (empty) bounds = new Bounds(point, Vector3.zero);
+                    else bounds.Encapsulate(point);
                     empty = false;
                 }
             }
