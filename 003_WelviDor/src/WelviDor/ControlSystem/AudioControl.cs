@@ -102,7 +102,7 @@ namespace WelviDor.ControlSystem
 				audioDictionary[language] = audioClip;
 				// A clip for the default language is applied as well while the current language has
 				// none, so something plays.
-				if(this.language.Equals(language) || (IsDefaultLanguage(language) && !audioDictionary.ContainsKey(this.language)))
+				if(ShowsNow(language, audioDictionary))
                 {
 					AddAudio(audioClip);
 				}

@@ -216,6 +216,15 @@ namespace WelviDor.ControlSystem
 			return string.Equals(language, defaultLanguage);
 		}
 
+		/// <summary>
+		/// Whether an entry just stored in entries for language is shown at once: the current
+		/// language's always, the default language's while the current language has none.
+		/// </summary>
+		protected bool ShowsNow<T>(string language, StringKeyDictionary<T> entries)
+		{
+			return this.language.Equals(language) || (IsDefaultLanguage(language) && !entries.ContainsKey(this.language));
+		}
+
 		#region Protected Methods
 		protected virtual void Initialize<TProperties>() where TProperties : ControlProperties, new()
 		{

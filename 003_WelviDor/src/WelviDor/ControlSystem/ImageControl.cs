@@ -78,7 +78,7 @@ namespace WelviDor.ControlSystem
 
                 // A default-language entry is also applied at once while the current language has
                 // none, so the image is not blank until a real translation arrives.
-                if (this.language.Equals(language) || (IsDefaultLanguage(language) && !textureDictionary.ContainsKey(this.language)))
+                if (ShowsNow(language, textureDictionary))
                 {
                     AddImage(texture);
                 }

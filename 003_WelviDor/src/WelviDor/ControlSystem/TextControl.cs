@@ -51,7 +51,7 @@ namespace WelviDor.ControlSystem
             if (textProperties.useContentDictionary)
             {
                 textDictionary[language] = text;
-                if (this.language.Equals(language) || (IsDefaultLanguage(language) && !textDictionary.ContainsKey(this.language)))
+                if (ShowsNow(language, textDictionary))
                     SetText(text);
             }
             else
@@ -72,7 +72,7 @@ namespace WelviDor.ControlSystem
 			if (objectProperties.useDictionary)
             {
 				fontDictionary[language] = fontAsset;
-				if (this.language.Equals(language) || (IsDefaultLanguage(language) && !fontDictionary.ContainsKey(this.language))) AddFont(fontAsset);
+				if (ShowsNow(language, fontDictionary)) AddFont(fontAsset);
 			}
             else
             {

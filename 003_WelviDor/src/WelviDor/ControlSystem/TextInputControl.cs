@@ -41,7 +41,7 @@ namespace WelviDor.ControlSystem
 
                 // The default language is applied too while the current language has none, so
                 // something shows before its translation arrives.
-                if (this.language.Equals(language) || (IsDefaultLanguage(language) && !placeholderDictionary.ContainsKey(this.language)))
+                if (ShowsNow(language, placeholderDictionary))
                 {
                     SetPlaceholder(text);
                 }
