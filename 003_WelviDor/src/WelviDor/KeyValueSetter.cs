@@ -66,10 +66,10 @@ namespace WelviDor
             switch (key)
             {
                 case "x":
-                    float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out target.x);
+                    Set(ref target.x, value);
                     break;
                 case "y":
-                    float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out target.y);
+                    Set(ref target.y, value);
                     break;
             }
             return target;
@@ -80,13 +80,13 @@ namespace WelviDor
             switch (key)
             {
                 case "x":
-                    float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out target.x);
+                    Set(ref target.x, value);
                     break;
                 case "y":
-                    float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out target.y);
+                    Set(ref target.y, value);
                     break;
                 case "z":
-                    float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out target.z);
+                    Set(ref target.z, value);
                     break;
             }
             return target;
@@ -111,16 +111,16 @@ namespace WelviDor
             switch (key)
             {
                 case "left":
-                    float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out target.left);
+                    Set(ref target.left, value);
                     break;
                 case "top":
-                    float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out target.top);
+                    Set(ref target.top, value);
                     break;
                 case "right":
-                    float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out target.right);
+                    Set(ref target.right, value);
                     break;
                 case "bottom":
-                    float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out target.bottom);
+                    Set(ref target.bottom, value);
                     break;
             }
             return target;

@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using System.Globalization;
 using WelviDor.UI;
 using DG.Tweening;
 using Newtonsoft.Json;
@@ -78,7 +77,7 @@ namespace WelviDor.TransitionSystem
             {
                 case nameof(duration):
                     // An unparsable value sets duration to 0, so Run then completes immediately.
-                    float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out duration);
+                    KeyValueSetter.Set(ref duration, value);
                     break;
             }
         }

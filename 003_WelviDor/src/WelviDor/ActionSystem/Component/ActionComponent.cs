@@ -1,4 +1,3 @@
-using System.Globalization;
 using UnityEngine;
 using DG.Tweening;
 using Newtonsoft.Json;
@@ -86,12 +85,12 @@ namespace WelviDor.ActionSystem.Component
                     }
                 case "delay":
                     {
-                        float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out delay);
+                        KeyValueSetter.Set(ref delay, value);
                         break;
                     }
                 case "duration":
                     {
-                        float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out duration);
+                        KeyValueSetter.Set(ref duration, value);
                         break;
                     }
                 case "customTargetId":

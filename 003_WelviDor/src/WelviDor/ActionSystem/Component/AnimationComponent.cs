@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using System.Globalization;
 using UnityEngine;
 using Newtonsoft.Json;
 using WelviDor.ControlSystem;
@@ -48,10 +47,10 @@ namespace WelviDor.ActionSystem.Component
                     if (value != null) animationName = value;
                     break;
                 case nameof(speed):
-                    float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out speed);
+                    KeyValueSetter.Set(ref speed, value);
                     break;
                 case nameof(blendDuration):
-                    float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out blendDuration);
+                    KeyValueSetter.Set(ref blendDuration, value);
                     break;
                 case nameof(playMode):
                     Enum.TryParse(value, out playMode);

@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using Newtonsoft.Json;
 using WelviDor.ControlSystem;
 
@@ -29,7 +28,7 @@ namespace WelviDor.ActionSystem.Component
             {
                 case "volume":
                     {
-                        float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out volume);
+                        KeyValueSetter.Set(ref volume, value);
                         break;
                     }
                 case "playMode":

@@ -1,4 +1,3 @@
-using System.Globalization;
 using UnityEngine;
 using DG.Tweening;
 using WelviDor.ControlSystem;
@@ -35,7 +34,7 @@ namespace WelviDor.ActionSystem.Component
             {
                 case "speed":
                     {
-                        float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out speed);
+                        KeyValueSetter.Set(ref speed, value);
                         break;
                     }
                 case "returnToOrigin":

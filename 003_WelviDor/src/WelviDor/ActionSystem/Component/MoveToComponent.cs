@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using UnityEngine;
 using DG.Tweening;
 using Newtonsoft.Json;
@@ -51,7 +50,7 @@ namespace WelviDor.ActionSystem.Component
                     }
                 case "turnDuration":
                     {
-                        float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out turnDuration);
+                        KeyValueSetter.Set(ref turnDuration, value);
                         break;
                     }
                 case "toPosition":
