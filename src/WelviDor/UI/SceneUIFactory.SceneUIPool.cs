@@ -1,4 +1,3 @@
-using WelviDor.UI;
 using UniRx.Toolkit;
 using UnityEngine;
 using Unity.Linq;
@@ -6,7 +5,7 @@ using Unity.Linq;
 namespace WelviDor.UI
 {
     /// <summary>
-    /// The pool part of the SceneUIFactory singleton (UI/SceneUIFactory.cs).
+    /// The pool part of the SceneUIFactory singleton (SceneUIFactory.cs).
     /// </summary>
     public partial class SceneUIFactory
     {
