@@ -20,9 +20,9 @@ namespace WelviDor
 		/// </summary>
 		Vector2 sqrdist;
 
-		bool InRange(ModelControl firstTransform, ModelControl otherTransform, float distance)
+		bool InRange(ModelControl first, ModelControl other, float distance)
 		{
-			return (firstTransform.transform.position - otherTransform.transform.position).sqrMagnitude < distance * distance;
+			return (first.transform.position - other.transform.position).sqrMagnitude < distance * distance;
 		}
 
 		bool InRange(ModelControl target, float distance)
@@ -32,8 +32,7 @@ namespace WelviDor
 
 		void Start()
 		{
-			var wait = FindObjectsOfType<ModelControl>();
-			models.AddRange(wait);
+			models.AddRange(FindObjectsOfType<ModelControl>());
 			// Example: minClip 0.5 and maxClip 2 give (0.25, 4).
 			sqrdist = new Vector2(minClip * minClip, maxClip * maxClip);
 		}

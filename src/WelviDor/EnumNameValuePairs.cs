@@ -47,9 +47,7 @@ namespace WelviDor
             {
             }
 
-            var result = nameValuePairs == null ? new EnumNameValuePairs() : new EnumNameValuePairs(nameValuePairs);
-
-            return result;
+            return nameValuePairs == null ? new EnumNameValuePairs() : new EnumNameValuePairs(nameValuePairs);
         }
 
         /// <summary>

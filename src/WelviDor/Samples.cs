@@ -1675,8 +1675,7 @@ public class Samples : Singleton<Samples> {
         var matchId = 1;
         var total = size.total;
         
-        // A new GuidPair is allocated after each pair is added. Reusing one instance would make
-        // every entry in matchingPairs refer to the same object if GuidPair is a class.
+        // A new GuidPair is started after each pair is added, so each pair begins empty.
         var pair = new GuidPair();
         // The loop is 1-based so odd i fills pair.a and even i fills pair.b. Cards i and i+1 (i
         // odd) always share one matchId and form one pair. With a total of 4: cards 1 and 2 get

@@ -26,8 +26,7 @@ namespace WelviDor
 			{
 				// Async loading reports progress up to 0.9 before activation, so dividing by 0.9
 				// lets the bar reach 1.
-				float progress = Mathf.Clamp01(operation.progress / 0.9f);
-				this.progress.value = progress;
+				progress.value = Mathf.Clamp01(operation.progress / 0.9f);
 
 				yield return null;
 			}

@@ -72,8 +72,8 @@ namespace WelviDor
 
             if (obj is TimeContent)
             {
-                var s2 = (TimeContent) obj;
-                return Mathf.Approximately(time, s2.time);
+                var other = (TimeContent) obj;
+                return Mathf.Approximately(time, other.time);
             }
 
             return false;
@@ -135,8 +135,8 @@ namespace WelviDor
 
             if (obj is TimeContent)
             {
-                var s2 = (TimeContent) obj;
-                return time.CompareTo(s2.time);
+                var other = (TimeContent) obj;
+                return time.CompareTo(other.time);
             }
 
             return 1;
