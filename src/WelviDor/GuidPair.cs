@@ -7,9 +7,9 @@ namespace WelviDor
     [Serializable]
     public struct GuidPair : IEquatable<GuidPair>
     {
-        [DefaultValue(typeof(Guid), "00000000-0000-0000-0000-000000000000")]
+        [DefaultValue(typeof(Guid), Default.Guid)]
         public Guid a;
-        [DefaultValue(typeof(Guid), "00000000-0000-0000-0000-000000000000")]
+        [DefaultValue(typeof(Guid), Default.Guid)]
         public Guid b;
 
         public GuidPair(Guid a, Guid b)

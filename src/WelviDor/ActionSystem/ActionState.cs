@@ -12,7 +12,7 @@ namespace WelviDor.ActionSystem
     //     상태를 표현하는 단일 클래스 단위입니다.
     public class ActionState
     {
-        [JsonProperty(Order = -3), DefaultValue(typeof(System.Guid), "00000000-0000-0000-0000-000000000000")]
+        [JsonProperty(Order = -3), DefaultValue(typeof(System.Guid), Default.Guid)]
         public Guid id { get; private set; }
         // ActionState 이벤트실행이 종료되면 _OnComplete에 등록된 이벤트를 호출합니다.
         [JsonIgnore] protected System.Action onComplete;

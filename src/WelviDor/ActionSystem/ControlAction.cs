@@ -11,7 +11,7 @@ namespace WelviDor.ActionSystem
     [Serializable]
     public class ControlAction
     {
-        [JsonProperty(Order = -4), DefaultValue(typeof(Guid),"00000000-0000-0000-0000-000000000000")]
+        [JsonProperty(Order = -4), DefaultValue(typeof(Guid),Default.Guid)]
         public Guid id { get; private set; }
         [JsonProperty("triggerType", Order = -3), DefaultValue(typeof(TriggerType), "None"), JsonConverter(typeof(EnumConverter<TriggerType>))]
         private TriggerType m_triggerType;

@@ -22,7 +22,7 @@ namespace WelviDor.ActionSystem.Component
         [JsonConverter(typeof(Newtonsoft.Json.TypeConverter))]
         [JsonProperty(Order = -11)] public System.Type type { get; protected set; }
 
-        [DefaultValue(typeof(System.Guid), "00000000-0000-0000-0000-000000000000")]
+        [DefaultValue(typeof(System.Guid), Default.Guid)]
         [JsonProperty(Order = -10)] public System.Guid id { get; private set; } = System.Guid.NewGuid();
 
         [DefaultValue(false)]

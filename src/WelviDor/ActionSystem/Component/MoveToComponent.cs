@@ -18,7 +18,7 @@ namespace WelviDor.ActionSystem.Component
         [DefaultValue(0f)]
         public float turnDuration = 0f;
 
-        [DefaultValue("{ \"x\": 0, \"y\": 0, \"z\": 0 }", typeof(Vector3))]
+        [DefaultValue(Default.Vector3.Zero, typeof(Vector3))]
         public Vector3 toPosition = Vector3.zero;
 
         private Vector3 origin;

@@ -12,7 +12,7 @@ namespace WelviDor.ActionSystem.Component
     [System.Serializable]
     public class ScaleComponent : ActionComponent
     {
-        [DefaultValue("{ \"x\": 0, \"y\": 0, \"z\": 0 }", typeof(Vector3))]
+        [DefaultValue(Default.Vector3.Zero, typeof(Vector3))]
         public Vector3 speed = Vector3.zero;
         [DefaultValue(typeof(LoopType), "Incremental")]
         public LoopType loopType = LoopType.Incremental;

@@ -7,11 +7,11 @@ namespace WelviDor.Data.ActionSystem
     [Serializable]
     public class ComponentData
     {
-        [DefaultValue(typeof(Guid), "00000000-0000-0000-0000-000000000000")]
+        [DefaultValue(typeof(Guid), Default.Guid)]
         public Guid actionId;
-        [DefaultValue(typeof(Guid), "00000000-0000-0000-0000-000000000000")]
+        [DefaultValue(typeof(Guid), Default.Guid)]
         public Guid stateId;
-        [DefaultValue(typeof(Guid), "00000000-0000-0000-0000-000000000000")]
+        [DefaultValue(typeof(Guid), Default.Guid)]
         public Guid componentId;
 
         /// <summary>

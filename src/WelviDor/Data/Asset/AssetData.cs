@@ -14,7 +14,7 @@ namespace WelviDor.Data.Asset
         /// <summary>
         /// Asset id.
         /// </summary>
-        [DefaultValue(typeof(Guid), "00000000-0000-0000-0000-000000000000")]
+        [DefaultValue(typeof(Guid), Default.Guid)]
         public Guid id;
 
         /// <summary>

@@ -5,7 +5,7 @@ namespace WelviDor.Data.Backend
     [Serializable]
     public class StoryData
     {
-        [DefaultValue(typeof(Guid), "00000000-0000-0000-0000-000000000000")]
+        [DefaultValue(typeof(Guid), Default.Guid)]
         public Guid   id;
         public string name;
 

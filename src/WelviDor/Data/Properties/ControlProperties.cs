@@ -25,7 +25,7 @@ namespace WelviDor.Data.Properties
         /// <summary>
         /// Index of control.
         /// </summary>
-        [DefaultValue(typeof(Guid), "00000000-0000-0000-0000-000000000000")]
+        [DefaultValue(typeof(Guid), Default.Guid)]
         [JsonProperty(Order = 2)]
         public Guid id = Guid.NewGuid();
 

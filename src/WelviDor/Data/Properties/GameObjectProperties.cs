@@ -12,15 +12,15 @@ namespace WelviDor.Data.Properties
     [Serializable]
     public class GameObjectProperties : ObjectProperties
     {
-        [DefaultValue("{ \"x\": 0, \"y\": 0, \"z\": 0 }", typeof(Vector3))]
+        [DefaultValue(Default.Vector3.Zero, typeof(Vector3))]
         [JsonProperty(Order = 20)]
         public Vector3 position = Vector3.zero;
 
-        [DefaultValue("{ \"x\": 1, \"y\": 1, \"z\": 1 }", typeof(Vector3))]
+        [DefaultValue(Default.Vector3.One, typeof(Vector3))]
         [JsonProperty(Order = 21)]
         public Vector3 scale = Vector3.one;
 
-        [DefaultValue("{ \"x\": 0, \"y\": 0, \"z\": 0 }", typeof(Vector3))]
+        [DefaultValue(Default.Vector3.Zero, typeof(Vector3))]
         [JsonProperty(Order = 22)]
         public Vector3 rotation = Vector3.zero;
 
@@ -31,7 +31,7 @@ namespace WelviDor.Data.Properties
         /// <summary>
         /// Bool2 takes a plain bool here; the stored default is both axes off.
         /// </summary>
-        [DefaultValue("{ \"x\": false, \"y\": false }", typeof(Bool2))]
+        [DefaultValue(Default.Bool2.False, typeof(Bool2))]
         [JsonProperty(Order = 24)]
         public Bool2 rotatable = false;
 

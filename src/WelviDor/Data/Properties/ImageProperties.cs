@@ -65,7 +65,7 @@ namespace WelviDor.Data.Properties
         /// The default is written as a hex colour string that the color converter reads back as
         /// white.
         /// </summary>
-        [DefaultValue("#FFFFFFFF", typeof(Color))]
+        [DefaultValue(Default.Color.White, typeof(Color))]
         [JsonProperty(Order = 45), JsonConverter(typeof(ColorConverter))]
         public Color color = Color.white;
 
@@ -73,7 +73,7 @@ namespace WelviDor.Data.Properties
         [JsonProperty(Order = 46)]
         public bool useGradient = false;
 
-        [DefaultValue("#FFFFFFFF", typeof(Color))]
+        [DefaultValue(Default.Color.White, typeof(Color))]
         [JsonProperty(Order = 47), JsonConverter(typeof(ColorConverter))]
         public Color color2 = Color.white;
 

@@ -16,7 +16,7 @@ namespace WelviDor.Data.Properties
         [JsonProperty(Order = 30)]
         public Size size;
 
-        [DefaultValue("{ \"x\": 0, \"y\": 0 }", typeof(Vector2))]
+        [DefaultValue(Default.Vector2.Zero, typeof(Vector2))]
         [JsonProperty(Order = 31)]
         public Vector2 spacing = Vector2.zero;
 

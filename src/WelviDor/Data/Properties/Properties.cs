@@ -20,11 +20,11 @@ namespace WelviDor.Data.Properties
         [JsonConverter(typeof(EnumConverter<TransformAlignment>))]
         public TransformAlignment transformAlignment;
         
-        [DefaultValue("{ \"left\": 0, \"bottom\": 0, \"right\": 0, \"top\": 0 }", typeof(TransformMargin))]
+        [DefaultValue(Default.RectTransformOffset.Zero, typeof(TransformMargin))]
         [JsonProperty(Order = 32)]
         public TransformMargin    transformMargin;
 
-        [DefaultValue("{ \"x\": 1, \"y\": 1 }", typeof(Vector2))]
+        [DefaultValue(Default.Vector2.One, typeof(Vector2))]
         [JsonProperty(Order = 33)]
         public Vector2 size = Vector2.one;
 
@@ -93,12 +93,12 @@ namespace WelviDor.Data.Properties
         [DefaultValue(false)]
         [JsonProperty(Order = 33)]
         public bool upsideDown = false;
-        [DefaultValue("#FFFFFFFF", typeof(Color))]
+        [DefaultValue(Default.Color.White, typeof(Color))]
         [JsonProperty(Order = 34)]
 
         [JsonConverter(typeof(ColorConverter))]
         public Color frontColor = Color.white;
-        [DefaultValue("#FFFFFFFF", typeof(Color))]
+        [DefaultValue(Default.Color.White, typeof(Color))]
         [JsonProperty(Order = 35)]
         [JsonConverter(typeof(ColorConverter))]
         public Color backColor = Color.white;

@@ -48,7 +48,7 @@ namespace WelviDor.Data.Properties
         [JsonProperty(Order = 64)]
         public bool hideContent = false;
 
-        [DefaultValue("#FFFFFFFF", typeof(Color))]
+        [DefaultValue(Default.Color.White, typeof(Color))]
         [JsonProperty(Order = 65), JsonConverter(typeof(ColorConverter))]
         public Color backgroundColor = Color.white;
 

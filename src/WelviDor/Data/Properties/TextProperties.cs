@@ -45,7 +45,7 @@ namespace WelviDor.Data.Properties
         [JsonProperty(Order = 43)]
         public float fontSize;
 
-        [DefaultValue("#000000FF", typeof(Color))]
+        [DefaultValue(Default.Color.Black, typeof(Color))]
         [JsonProperty(Order = 44), JsonConverter(typeof(ColorConverter))]
         public Color fontColor;
 
