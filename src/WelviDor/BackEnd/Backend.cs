@@ -35,16 +35,16 @@ namespace WelviDor.BackEnd
                 {
                     try
                     {
-                        var x = Json.Deserialize<StoriesReturnData>(json);
+                        var result = Json.Deserialize<StoriesReturnData>(json);
                         // An empty or missing list only logs a warning; neither onComplete nor
                         // onError runs.
-                        if (x.list == null || x.list.Count <= 0)
+                        if (result.list == null || result.list.Count <= 0)
                         {
                             DevLogger.LogWarning($"{nameof(WebGLBackend)}.{nameof(GetStories)}() : no story found");
                         }
                         else
                         {
-                            onComplete?.Invoke(x.list);
+                            onComplete?.Invoke(result.list);
                         }
                     }
                     catch (Exception ex)
@@ -71,8 +71,8 @@ namespace WelviDor.BackEnd
                     {
                         try
                         {
-                            var x = Json.Deserialize<StoryProperties>(json);
-                            if (x.id == Guid.Empty)
+                            var story = Json.Deserialize<StoryProperties>(json);
+                            if (story.id == Guid.Empty)
                             {
                                 DevLogger.LogError($"{nameof(WebGLBackend)}.{nameof(LoadStory)}() :  " +
                                                $"id={data.id}, name={data.name} : invalid id");
@@ -80,7 +80,7 @@ namespace WelviDor.BackEnd
                                 return;
                             }
 
-                            onLoaded?.Invoke(x);
+                            onLoaded?.Invoke(story);
                         }
                         catch (Exception ex)
                         {
@@ -396,11 +396,11 @@ namespace WelviDor.BackEnd
                     {
                         try
                         {
-                            var x = Json.Deserialize<StoriesReturnData>(json);
+                            var result = Json.Deserialize<StoriesReturnData>(json);
                             // An empty or missing list is not written to disk, so the next call
                             // downloads again. onComplete still runs and may receive null or an
                             // empty list.
-                            if (x.list == null || x.list.Count <= 0)
+                            if (result.list == null || result.list.Count <= 0)
                             {
                                 DevLogger.LogWarning(
                                     $"{nameof(GeneralBackend)}.{nameof(GetStories)}() : no story found");
@@ -413,7 +413,7 @@ namespace WelviDor.BackEnd
                             // This call sits inside the try. A failed write skips it and reports
                             // onError instead. An exception thrown by onComplete itself also
                             // reaches the catch, so onError can run after onComplete.
-                            onComplete?.Invoke(x.list);
+                            onComplete?.Invoke(result.list);
                         }
                         catch (Exception ex)
                         {
@@ -460,10 +460,10 @@ namespace WelviDor.BackEnd
                     {
                         try
                         {
-                            var x = Json.Deserialize<StoryProperties>(json);
+                            var story = Json.Deserialize<StoryProperties>(json);
                             // A story with an empty id is rejected before the write, so it never
                             // reaches the cache.
-                            if (x.id == Guid.Empty)
+                            if (story.id == Guid.Empty)
                             {
                                 DevLogger.LogError(
                                     $"{nameof(GeneralBackend)}.{nameof(LoadStory)}() : " +
@@ -474,7 +474,7 @@ namespace WelviDor.BackEnd
 
                             // A story that came from the cache is written back with the same text.
                             File.WriteAllText(filePath.path, json);
-                            onLoaded?.Invoke(x);
+                            onLoaded?.Invoke(story);
                         }
                         catch (Exception ex)
                         {

@@ -25,13 +25,13 @@ namespace WelviDor.Data.Properties
         /// <summary>
         /// Default action.
         /// </summary>
-        [JsonProperty(Order = 2147483646)]
+        [JsonProperty(Order = int.MaxValue - 1)]
         public DefaultControlAction defaultAction;
 
         /// <summary>
         /// Collection of actions.
         /// </summary>
-        [JsonProperty(Order = 2147483647)]
+        [JsonProperty(Order = int.MaxValue)]
         public List<ControlAction> actions;
         #endregion
 
@@ -166,21 +166,21 @@ namespace WelviDor.Data.Properties
             // already copied.
             if(!(src is ObjectProperties)) return;
 
-            var temp = src as ObjectProperties;
+            var copy = src as ObjectProperties;
 
             // copy basic value
-            this.useDictionary = temp.useDictionary;
-            this.assetObject   = temp.assetObject;
+            this.useDictionary = copy.useDictionary;
+            this.assetObject   = copy.assetObject;
 
             // copy action sets
-            this.defaultAction = temp.defaultAction;
+            this.defaultAction = copy.defaultAction;
             // The setter call above has already made assetDictionary null or non-null to match the
             // source's mode. The last argument follows that mode, so order matters: swapping these
             // lines would read the old toggle state.
-            Collection<AssetObject>.Copy(temp.assetDictionary, ref this.assetDictionary, !this.useDictionary);
+            Collection<AssetObject>.Copy(copy.assetDictionary, ref this.assetDictionary, !this.useDictionary);
             // The last argument is true in both Copy and ShallowCopy. Whether this makes a deep
             // copy depends on Collection.Copy.
-            Collection.Copy(temp.actions, ref this.actions, true);
+            Collection.Copy(copy.actions, ref this.actions, true);
         }
 
         /// <summary>
