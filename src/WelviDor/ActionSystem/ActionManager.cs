@@ -169,10 +169,10 @@ namespace WelviDor.ActionSystem
             // because the default action is also a state.
             if (defaultAction != null && defaultAction.id == stateId) return defaultAction;
 
-            var state = GetAction(ref actionId);
-            if (state == null) return null;
+            var action = GetAction(ref actionId);
+            if (action == null) return null;
 
-            return state.GetState(ref stateId);
+            return action.GetState(ref stateId);
         }
 
         public ActionComponent GetComponent(ref Guid actionId, ref Guid stateId, ref Guid componentId)
@@ -431,10 +431,10 @@ namespace WelviDor.ActionSystem
         {
             // With no triggers (null or empty) every action is suppressed; otherwise only actions
             // whose triggerType is listed.
-            bool hasFlag = triggers != null && triggers.Length != 0;
+            bool hasTriggers = triggers != null && triggers.Length != 0;
             for (int i = 0; i < m_actions.Count; ++i)
             {
-                if (hasFlag)
+                if (hasTriggers)
                 {
                     if (triggers.Contains(m_actions[i].triggerType)) m_actions[i].Suppress();
                     continue;

@@ -14,7 +14,7 @@ namespace WelviDor.ActionSystem
     {
         [JsonProperty(Order = -3), DefaultValue(typeof(System.Guid), Default.Guid)]
         public Guid id { get; private set; }
-        // ActionState 이벤트실행이 종료되면 _OnComplete에 등록된 이벤트를 호출합니다.
+        // ActionState 이벤트실행이 종료되면 onComplete에 등록된 이벤트를 호출합니다.
         [JsonIgnore] protected System.Action onComplete;
 
         [JsonProperty(Order = -2)] public List<ActionComponent> components { get; private set; }

@@ -274,8 +274,8 @@ namespace WelviDor.ActionSystem
 
             for (int i = 0; i < states.Count; i++)
             {
-                var state = states[i].Find(ref id);
-                if (state != null) return state;
+                var result = states[i].Find(ref id);
+                if (result != null) return result;
             }
 
             return null;

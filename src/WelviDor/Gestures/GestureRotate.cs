@@ -178,20 +178,20 @@ namespace WelviDor.Gestures
             // because there was no target.
             if (!parent) return;
 
-            var upDown = LeanGesture.GetScaledDelta(fingers);
+            var scaledDelta = LeanGesture.GetScaledDelta(fingers);
 
             if (w2DTarget && !w2DTarget.isWorldSpace)
             {
                 // Flat canvas targets only spin around z, driven by horizontal finger movement.
-                angles.z += upDown.x * sensitivity.x;
+                angles.z += scaledDelta.x * sensitivity.x;
                 angles.x = angles.y = 0;
             }
             else
             {
                 // Vertical drag tilts around x and horizontal drag turns around y. The sign is
                 // flipped so that dragging right turns the object to the left.
-                var deltaX = upDown.y * sensitivity.x;
-                var deltaY = -upDown.x * sensitivity.y;
+                var deltaX = scaledDelta.y * sensitivity.x;
+                var deltaY = -scaledDelta.x * sensitivity.y;
 
                 if (!Mathf.Approximately(deltaX, 0f) || !Mathf.Approximately(deltaY, 0f))
                 {

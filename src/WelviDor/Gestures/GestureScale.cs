@@ -25,10 +25,10 @@ namespace WelviDor.Gestures
             if (fingers.Count == 0) return;
 
             var pinchScale = 1 - LeanGesture.GetPinchRatio(fingers, wheelSensitivity);
-            var scale = target.transform.localScale * pinchScale * sensitivity;
+            var scaleDelta = target.transform.localScale * pinchScale * sensitivity;
             // The change is proportional to the current scale, so it grows geometrically. For
             // example, pinchScale 0.1 with scale 2 adds 0.2.
-            target.transform.localScale += scale;
+            target.transform.localScale += scaleDelta;
         }
     }
 }

@@ -46,8 +46,7 @@ namespace WelviDor.TransitionSystem
             if (fromScene)
             {
                 fromScene.rectTransform.anchoredPosition = Vector2.zero;
-                var vector = direction.ToEndPosition(sizeDelta);
-                sequence.Insert(0.0f, fromScene.rectTransform.DOAnchorPos(vector, duration).SetUp());
+                sequence.Insert(0.0f, fromScene.rectTransform.DOAnchorPos(direction.ToEndPosition(sizeDelta), duration).SetUp());
             }
 
             Init(sequence);

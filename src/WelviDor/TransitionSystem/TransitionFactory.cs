@@ -10,12 +10,12 @@ namespace WelviDor.TransitionSystem
         /// </summary>
         public static SceneTransition Create(string name)
         {
-            if (!Enum.TryParse(name, out Transitions enumName))
+            if (!Enum.TryParse(name, out Transitions transition))
             {
                 return new SceneTransition();
             }
 
-            switch (enumName)
+            switch (transition)
             {
                 case Transitions.Fade:
                     return new FadeTransition();

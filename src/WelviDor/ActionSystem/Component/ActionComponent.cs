@@ -126,13 +126,13 @@ namespace WelviDor.ActionSystem.Component
             else if (control)
             {
                 this.control = null;
-                var target = control.GetParent<SceneControl, StoryControl>();
-                if (target)
+                var scene = control.GetParent<SceneControl, StoryControl>();
+                if (scene)
                 {
-                    var test = target.GetControl<ObjectControl>(customTargetId.Value);
-                    if (ActionFactory.IsSupportedComponent(test, this))
+                    var targetControl = scene.GetControl<ObjectControl>(customTargetId.Value);
+                    if (ActionFactory.IsSupportedComponent(targetControl, this))
                     {
-                        this.control = test;
+                        this.control = targetControl;
                     }
                 }
             }

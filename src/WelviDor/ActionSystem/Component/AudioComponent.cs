@@ -53,9 +53,9 @@ namespace WelviDor.ActionSystem.Component
             // The player may sit inside a scene control (a text-audio's audio), which the base
             // lookup does not reach, so it is found from the own control's scene.
             if (!control) return;
-            var target = control.GetParent<SceneControl, StoryControl>();
-            if (!target) return;
-            audioPlayer = target.Find(customTargetId.Value) as IAudioPlayer;
+            var scene = control.GetParent<SceneControl, StoryControl>();
+            if (!scene) return;
+            audioPlayer = scene.Find(customTargetId.Value) as IAudioPlayer;
             if (audioPlayer == null) return;
 
             runningTime = 0f;

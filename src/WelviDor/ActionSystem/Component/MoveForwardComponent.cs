@@ -28,9 +28,9 @@ namespace WelviDor.ActionSystem.Component
                 var toOrigin = origin - control.transform.localPosition;
 
                 // Return time keeps the move speed, e.g. 6 units at speed 2 takes 3 seconds.
-                var duration = toOrigin.magnitude / speed;
+                var returnDuration = toOrigin.magnitude / speed;
 
-                returnTweener = control.transform.DOLocalMove(origin, duration).SetDelay(delay).SetUp(Ease.Linear).SetAutoKill();
+                returnTweener = control.transform.DOLocalMove(origin, returnDuration).SetDelay(delay).SetUp(Ease.Linear).SetAutoKill();
 
                 returnTweener.OnComplete(Complete);
             }

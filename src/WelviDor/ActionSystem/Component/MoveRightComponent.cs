@@ -41,9 +41,9 @@ namespace WelviDor.ActionSystem.Component
                 }
 
                 // Return time keeps the move speed, e.g. 6 units at speed 2 takes 3 seconds.
-                var duration = toOrigin.magnitude / speed;
+                var returnDuration = toOrigin.magnitude / speed;
 
-                returnTweener = Is2DControl() ? (Tweener)w2DControl.rectTransform.DOAnchorPos(origin, duration) : control.transform.DOLocalMove(origin, duration);
+                returnTweener = Is2DControl() ? (Tweener)w2DControl.rectTransform.DOAnchorPos(origin, returnDuration) : control.transform.DOLocalMove(origin, returnDuration);
                 returnTweener.SetDelay(delay).SetUp(Ease.Linear).SetAutoKill();
                 returnTweener.OnComplete(Complete);
             }

@@ -88,8 +88,8 @@ namespace WelviDor.ActionSystem.Component
                 if (autoTurn)
                     tween.Append(this.control.transform.DOLookAt(toPosition, turnDuration).SetUp(Ease.Linear));
                 // A negative duration becomes an instant move inside the sequence.
-                var test = duration < 0 ? 0 : duration;
-                tween.Append(Is2DControl() ? (Tween)w2DControl.rectTransform.DOAnchorPos(toPosition, test).SetUp(Ease.Linear) : this.control.transform.DOLocalMove(toPosition, test).SetUp(Ease.Linear));
+                var moveDuration = duration < 0 ? 0 : duration;
+                tween.Append(Is2DControl() ? (Tween)w2DControl.rectTransform.DOAnchorPos(toPosition, moveDuration).SetUp(Ease.Linear) : this.control.transform.DOLocalMove(toPosition, moveDuration).SetUp(Ease.Linear));
                 tween.Pause();
             }
         }

@@ -32,9 +32,9 @@ namespace WelviDor.ActionSystem.Component
             // The duration is the distance to origin divided by speed; for example, a distance of
             // 10 at speed 5 gives 2 seconds.
             float distance = Is2DControl() ? ((Vector2)origin - w2DControl.rectTransform.anchoredPosition).magnitude : (origin - control.transform.localPosition).magnitude;
-            float duration = distance / speed;
-            returnTweener = Is2DControl() ? w2DControl.rectTransform.DOAnchorPos(origin, duration, false) :
-                control.transform.DOLocalMove(origin, duration, false);
+            float returnDuration = distance / speed;
+            returnTweener = Is2DControl() ? w2DControl.rectTransform.DOAnchorPos(origin, returnDuration, false) :
+                control.transform.DOLocalMove(origin, returnDuration, false);
             returnTweener.SetDelay(delay).SetUp(Ease.Linear, false).SetAutoKill(true).OnComplete(Complete);
         }
     }

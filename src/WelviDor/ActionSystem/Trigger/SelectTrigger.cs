@@ -36,10 +36,10 @@ namespace WelviDor.ActionSystem.Trigger
             // nothing for them.
             if (!(control is GameObjectControl)) return null;
 
-            var gameObject = control as GameObjectControl;
-            gameObject.interactable = true;
-            gameObject.MakeSelectable();
-            return gameObject.selectable;
+            var gameObjectControl = control as GameObjectControl;
+            gameObjectControl.interactable = true;
+            gameObjectControl.MakeSelectable();
+            return gameObjectControl.selectable;
         }
 
         private void OnSelect(LeanFinger finger)
