@@ -13,7 +13,7 @@ namespace UnityEngine
 		/// </summary>
 		/// <param name="bounds"></param>
 		/// <returns></returns>
-		public static (Polygon4 top1, Polygon4 top2) ToTopBottomRectangles(this Bounds bounds)
+		public static (Polygon4 top, Polygon4 bottom) ToTopBottomRectangles(this Bounds bounds)
 		{
 			// Corners are built around the origin from the half-sizes, then shifted to the center.
 			// With extents (1,2,3) and center (0,5,0), the top face lies at y = 7.
@@ -36,7 +36,6 @@ namespace UnityEngine
 			);
 			bottom.Translate(bounds.center);
 
-			// The tuple names say top1 and top2, but the second element is the bottom face.
 			return (top, bottom);
 		}
 
@@ -91,14 +90,14 @@ namespace UnityEngine
 		{
 			float x = bounds.extents.x, y = bounds.extents.y, z = bounds.extents.z;
 
-			Polygon4 hor = new Polygon4(
+			Polygon4 front = new Polygon4(
 				new Vector3(-x, y, z),
 				new Vector3(x, y, z),
 				new Vector3(x, -y, z),
 				new Vector3(-x, -y, z)
 			);
-			hor.Translate(bounds.center);
-			return hor;
+			front.Translate(bounds.center);
+			return front;
 		}
 	}
 }

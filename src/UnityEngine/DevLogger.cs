@@ -62,9 +62,9 @@ namespace UnityEngine
 			if (!Debug.isDebugBuild)
 				return;
 			// The JSON form has code 0, which marks a log with no code.
-			string m = Newtonsoft.Json.JsonConvert.SerializeObject(new DevLog(0, type, method, message, exception));
-			Debug.Log(m);
-			OnLog?.Invoke(m);
+			string json = Newtonsoft.Json.JsonConvert.SerializeObject(new DevLog(0, type, method, message, exception));
+			Debug.Log(json);
+			OnLog?.Invoke(json);
 		}
 
 		/// <summary>
@@ -78,9 +78,9 @@ namespace UnityEngine
 		{
 			if (!Debug.isDebugBuild)
 				return;
-			string m = Newtonsoft.Json.JsonConvert.SerializeObject(new DevLog(code, type, method, message, exception));
-			Debug.Log(m);
-			OnLog?.Invoke(m);
+			string json = Newtonsoft.Json.JsonConvert.SerializeObject(new DevLog(code, type, method, message, exception));
+			Debug.Log(json);
+			OnLog?.Invoke(json);
 		}
 
 		/// <summary>
@@ -107,9 +107,9 @@ namespace UnityEngine
 		{
 			if (!Debug.isDebugBuild)
 				return;
-			string m = Newtonsoft.Json.JsonConvert.SerializeObject(new DevLog(0, type, method, message, exception));
-			Debug.LogWarning($"WARNING: {m}");
-			OnLogWarning?.Invoke(m);
+			string json = Newtonsoft.Json.JsonConvert.SerializeObject(new DevLog(0, type, method, message, exception));
+			Debug.LogWarning($"WARNING: {json}");
+			OnLogWarning?.Invoke(json);
 		}
 
 		/// <summary>
@@ -123,9 +123,9 @@ namespace UnityEngine
 		{
 			if (!Debug.isDebugBuild)
 				return;
-			string m = Newtonsoft.Json.JsonConvert.SerializeObject(new DevLog(code, type, method, message, exception));
-			Debug.LogWarning($"WARNING: {m}");
-			OnLogWarning?.Invoke(m);
+			string json = Newtonsoft.Json.JsonConvert.SerializeObject(new DevLog(code, type, method, message, exception));
+			Debug.LogWarning($"WARNING: {json}");
+			OnLogWarning?.Invoke(json);
 		}
 
 		/// <summary>
@@ -152,9 +152,9 @@ namespace UnityEngine
 		{
 			if (!Debug.isDebugBuild)
 				return;
-			string m = Newtonsoft.Json.JsonConvert.SerializeObject(new DevLog(0, type, method, message, exception));
-			Debug.LogError($"ERROR: {m}");
-			OnLogError?.Invoke(m);
+			string json = Newtonsoft.Json.JsonConvert.SerializeObject(new DevLog(0, type, method, message, exception));
+			Debug.LogError($"ERROR: {json}");
+			OnLogError?.Invoke(json);
 		}
 
 		/// <summary>
@@ -168,9 +168,9 @@ namespace UnityEngine
 		{
 			if (!Debug.isDebugBuild)
 				return;
-			string m = Newtonsoft.Json.JsonConvert.SerializeObject(new DevLog(code, type, method, message, exception));
-			Debug.LogError($"ERROR: {m}");
-			OnLogError?.Invoke(m);
+			string json = Newtonsoft.Json.JsonConvert.SerializeObject(new DevLog(code, type, method, message, exception));
+			Debug.LogError($"ERROR: {json}");
+			OnLogError?.Invoke(json);
 		}
 	}
 }

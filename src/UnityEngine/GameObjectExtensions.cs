@@ -39,9 +39,8 @@ namespace UnityEngine
 			TParent result = gameObject.GetComponent<TParent>();
 			if (result)
 				return result;
-			// When TParent is missing, the TChild component is added. The where clause guarantees
-			// the cast succeeds.
-			return (TParent)gameObject.AddComponent<TChild>();
+			// When TParent is missing, the TChild component is added.
+			return gameObject.AddComponent<TChild>();
 		}
 
 		/// <summary>

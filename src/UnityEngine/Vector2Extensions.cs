@@ -6,7 +6,7 @@ namespace UnityEngine
 	{
 		public static Vector2 WrapAngles(this Vector2 angles)
 		{
-			// Each axis is wrapped by a single step of 360. See FloatExtensions.WrapAngle.
+			// Each axis is wrapped into -360 to 360. See FloatExtensions.WrapAngle.
 			angles.x = angles.x.WrapAngle();
 			angles.y = angles.y.WrapAngle();
 			return angles;

@@ -15,8 +15,7 @@ namespace UnityEngine
 		/// <returns>The newly wrapped angles.</returns>
 		public static Vector3 WrapAngles(this Vector3 angles)
 		{
-			// Each component is wrapped by a single step of 360. See FloatExtensions.WrapAngle for
-			// its range.
+			// Each component is wrapped into -360 to 360. See FloatExtensions.WrapAngle.
 			angles.x = angles.x.WrapAngle();
 			angles.y = angles.y.WrapAngle();
 			angles.z = angles.z.WrapAngle();

@@ -20,11 +20,11 @@ namespace Newtonsoft.Json
 
 		public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
 		{
-			TEnum type = default;
+			TEnum value = default;
 			// A name that does not match leaves the default value, which is the member with value
 			// 0. Nothing is reported.
-			Enum.TryParse((string)reader.Value, out type);
-			return type;
+			Enum.TryParse((string)reader.Value, out value);
+			return value;
 		}
 
 		public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)

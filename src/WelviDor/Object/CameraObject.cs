@@ -209,10 +209,10 @@ namespace WelviDor.Object {
         private Vector3 GetCameraFocusPosition(ref Bounds focusBounds, ref float distanceScale) {
             
         
-            float maxBoundsExtent = Mathf.Max(focusBounds.size.x, focusBounds.size.y, focusBounds.size.z);
+            float maxBoundsSize = Mathf.Max(focusBounds.size.x, focusBounds.size.y, focusBounds.size.z);
             // Distance at which the largest side fits the scaled view angle, e.g. size 2, FOV 60,
             // scale 0.8: 2 / (2·tan 48°) ≈ 0.9.
-            float cameraDistance = maxBoundsExtent / (2.0f * Mathf.Tan(distanceScale * camera.fieldOfView * Mathf.Deg2Rad));
+            float cameraDistance = maxBoundsSize / (2.0f * Mathf.Tan(distanceScale * camera.fieldOfView * Mathf.Deg2Rad));
             Vector3 focusPosition = Vector3.back * cameraDistance * 2; // plus 2 for safety / elsewise half the bounds are out of camera frustum
 
             // Pushed back a bit past the near clip plane so the nearest geometry is not clipped.
@@ -262,19 +262,19 @@ namespace WelviDor.Object {
             var points = pointListPool.Rent();
 
             for (int i = 0; i < targets.Count; i++) {
-                Vector3 target = targets[i].center;
+                Vector3 center = targets[i].center;
                 var rx = targets[i].extents.x;
                 var ry = targets[i].extents.y;
                 var rz = targets[i].extents.z;
-                points.Add(target + new Vector3(rx, ry, rz));
-                points.Add(target + new Vector3(rx, ry, -rz));
-                points.Add(target + new Vector3(-rx, ry, rz));
-                points.Add(target + new Vector3(-rx, ry, -rz));
+                points.Add(center + new Vector3(rx, ry, rz));
+                points.Add(center + new Vector3(rx, ry, -rz));
+                points.Add(center + new Vector3(-rx, ry, rz));
+                points.Add(center + new Vector3(-rx, ry, -rz));
             
-                points.Add(target + new Vector3(rx, -ry, rz));
-                points.Add(target + new Vector3(rx, -ry, -rz));
-                points.Add(target + new Vector3(-rx, -ry, rz));
-                points.Add(target + new Vector3(-rx, -ry, -rz));
+                points.Add(center + new Vector3(rx, -ry, rz));
+                points.Add(center + new Vector3(rx, -ry, -rz));
+                points.Add(center + new Vector3(-rx, -ry, rz));
+                points.Add(center + new Vector3(-rx, -ry, -rz));
             }
             
             if (points.Count <= 0) return new Bounds(Vector3.zero, Vector3.zero);

@@ -77,18 +77,17 @@ namespace WelviDor.Object
             if (!pieceOriginal) return;
 
             var half  = pieceSize / 2f;
-            // total is half the grid's extent and c the offset of the first cell centre, so cells
-            // sit symmetric about the origin: 3 columns of width 2 with spacing 1 give total.x 4,
-            // c.x 3 and x at -3, 0, 3.
-            var total = new Vector2(size.column * half.x + spacing.x / 2f * (size.column - 1), size.row * half.y + spacing.y / 2f * (size.row - 1));
-            var c     = new Vector2(total.x - half.x, total.y - half.y);
+            // Cells sit symmetric about the origin: 3 columns of width 2 with spacing 1 give
+            // halfExtent.x 4, firstCellOffset.x 3 and x at -3, 0, 3.
+            var halfExtent = new Vector2(size.column * half.x + spacing.x / 2f * (size.column - 1), size.row * half.y + spacing.y / 2f * (size.row - 1));
+            var firstCellOffset = new Vector2(halfExtent.x - half.x, halfExtent.y - half.y);
 
             for (int i = 0; i < size.row; i++)
             {
                 for (int j = 0; j < size.column; j++)
                 {
                     var go = gameObject.Add(pieceOriginal, name: $"{i} {j}");
-                    go.transform.localPosition = new Vector3(j * pieceSize.x - c.x + (spacing.x * j), (i * pieceSize.y -c.y + (spacing.y * i)) * -1);
+                    go.transform.localPosition = new Vector3(j * pieceSize.x - firstCellOffset.x + (spacing.x * j), (i * pieceSize.y -firstCellOffset.y + (spacing.y * i)) * -1);
 
                     // The piece prefab must carry a Checkerpiece, or the next line throws.
                     var piece = go.GetComponent<Checkerpiece>();
@@ -211,10 +210,10 @@ namespace WelviDor.Object
             if (row < 0 || column < 0 || row >= size.row || column >= size.column) return Vector3.zero;
 
             var half  = pieceSize / 2f;
-            var total = new Vector2(size.column * half.x + spacing.x / 2f * (size.column - 1), size.row * half.y + spacing.y / 2f * (size.row - 1));
-            var c     = new Vector2(total.x - half.x, total.y - half.y);
+            var halfExtent = new Vector2(size.column * half.x + spacing.x / 2f * (size.column - 1), size.row * half.y + spacing.y / 2f * (size.row - 1));
+            var firstCellOffset = new Vector2(halfExtent.x - half.x, halfExtent.y - half.y);
 
-            return new Vector3(column * pieceSize.x - c.x + (spacing.x * column), (row * pieceSize.y - c.y + (spacing.y * row)) * -1);
+            return new Vector3(column * pieceSize.x - firstCellOffset.x + (spacing.x * column), (row * pieceSize.y - firstCellOffset.y + (spacing.y * row)) * -1);
         }
     }
 }

@@ -168,8 +168,8 @@ namespace WelviDor.Object
             // scaling.
             boxCollider.size = new Vector3(size.x, size.y, sizeZRatio / scaleRatio);
             // The center follows the pivot so the box lines up with the rect.
-            var pivot = rectTransform.pivot.ToCenterPivot();
-            boxCollider.center = pivot * boxCollider.size;
+            var centerOffset = rectTransform.pivot.ToCenterPivot();
+            boxCollider.center = centerOffset * boxCollider.size;
         }
 
         protected void SetMaterial(Graphic graphic, bool isWorldSpace)

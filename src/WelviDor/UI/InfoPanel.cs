@@ -20,10 +20,10 @@ namespace WelviDor.UI
             m_text.text = string.Format(template, text);
         }
 
-        public void SetTemplate(string text) 
+        public void SetTemplate(string template) 
         {
             // A null template becomes empty, so the text then stays empty.
-            this.template = text ?? string.Empty;
+            this.template = template ?? string.Empty;
         }
 
         public void Show(string text)

@@ -44,8 +44,7 @@ namespace WelviDor.UI
             }
             
             // Uses the incoming scene's own transition; Complete runs when it finishes.
-            SceneTransition transition = to.transition;
-            transition.Run(canvas.sizeDelta, sceneUIForTo, sceneUIForFrom, Complete);
+            to.transition.Run(canvas.sizeDelta, sceneUIForTo, sceneUIForFrom, Complete);
         }
 
         private SceneUI InitScene(

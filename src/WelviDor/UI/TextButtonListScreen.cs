@@ -15,18 +15,18 @@ namespace WelviDor.UI
 
         protected List<TextButton> buttons { get; private set; } = new List<TextButton>();
 
-        public void Populate(List<string> list)
+        public void Populate(List<string> labels)
         {
             // Old buttons are always destroyed first, so a null list leaves the screen empty.
             Clear();
-            if (list == null) return;
+            if (labels == null) return;
             
-            for (int i = 0; i < list.Count; i++)
+            for (int i = 0; i < labels.Count; i++)
             {
                 // Each button is named after its label, so duplicate entries give buttons with the
                 // same name.
-                var button = this.list.Add(textButtonPrefab, specifiedName: list[i]);
-                button.text = list[i];
+                var button = list.Add(textButtonPrefab, specifiedName: labels[i]);
+                button.text = labels[i];
                 button.onClick += OnButtonClickHandler;
                 buttons.Add(button);
             }

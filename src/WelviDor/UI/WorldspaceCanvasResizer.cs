@@ -52,11 +52,10 @@ namespace WelviDor.UI
             Camera renderCamera = canvas.worldCamera;
             Vector3 distance = canvas.transform.position - renderCamera.transform.position;
             // Uses the canvas depth so the screen corner is projected onto the canvas plane.
-            Vector3 heightPoint = new Vector3(UnityEngine.Screen.width, UnityEngine.Screen.height, distance.z);
+            Vector3 screenCorner = new Vector3(UnityEngine.Screen.width, UnityEngine.Screen.height, distance.z);
             // Doubles the world point of the top-right screen corner, which gives full size when
             // the camera is centred at the origin.
-            Vector3 actualTagetSize = renderCamera.ScreenToWorldPoint(heightPoint) * 2f;
-            rectTransform.sizeDelta = actualTagetSize;
+            rectTransform.sizeDelta = renderCamera.ScreenToWorldPoint(screenCorner) * 2f;
         }
 
         private bool IsWorldSpace()
