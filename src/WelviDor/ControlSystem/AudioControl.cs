@@ -261,8 +261,7 @@ namespace WelviDor.ControlSystem
 		protected override void ApplyProperties()
 		{
 			base.ApplyProperties();
-			var properties = audioProperties;
-            targetId = properties.targetId;
+            targetId = audioProperties.targetId;
 		}
 
         #region Alternative Player

@@ -116,15 +116,15 @@ namespace WelviDor.ControlSystem
             switch (key)
             {
                 case "position":
-                    if(KeyValueParser.Parse(value,out var posX, out var posY))
+                    if(KeyValueParser.Parse(value,out var positionKey, out var positionValue))
                     {
-                        camera.position = KeyValueSetter.Set(ref cameraProperties.position, posX, posY);
+                        camera.position = KeyValueSetter.Set(ref cameraProperties.position, positionKey, positionValue);
                     }
                     break;
                 case "rotation":
-                    if (KeyValueParser.Parse(value, out var rotX, out var rotY))
+                    if (KeyValueParser.Parse(value, out var rotationKey, out var rotationValue))
                     {
-                        camera.rotation = KeyValueSetter.Set(ref cameraProperties.rotation, rotX, rotY);
+                        camera.rotation = KeyValueSetter.Set(ref cameraProperties.rotation, rotationKey, rotationValue);
                     }
                     break;
                 case "zoom":

@@ -216,7 +216,7 @@ namespace WelviDor.ControlSystem
         {
             var story = root.Add<StoryControl>(GetName(properties ,"Story"));
             // Any non-null properties are assigned to the story.
-            if (properties != null && (properties is StoryProperties || properties is ControlProperties))
+            if (properties != null)
             {
                 story.properties = properties;
             }
@@ -288,7 +288,7 @@ namespace WelviDor.ControlSystem
             // The asset must be registered as a SingleAsset that holds a live Texture2D; bundle
             // assets are not used for scene backgrounds.
             if (single == null || !single.unityObject || !(single.unityObject is Texture2D texture)) return false;
-            scene.backgroundControl.AddImage(single.unityObject as Texture2D);
+            scene.backgroundControl.AddImage(texture);
             return true;
         }
 
@@ -510,7 +510,7 @@ namespace WelviDor.ControlSystem
                 if (bundle?.bundle)
                 {
                     var font = Backend.Instance.GetBundleObject<TMPro.TMP_FontAsset>(bundle, assetObject);
-                    if (font && font as TMPro.TMP_FontAsset)
+                    if (font)
                     {
                         if (string.IsNullOrEmpty(lang)) control.AddFont(font); else control.AddFont(lang, font);
                     }
@@ -587,7 +587,7 @@ namespace WelviDor.ControlSystem
                 if (bundle?.bundle)
                 {
                     var font = Backend.Instance.GetBundleObject<TMPro.TMP_FontAsset>(bundle, assetObject);
-                    if (font && font as TMPro.TMP_FontAsset)
+                    if (font)
                     {
                         if (string.IsNullOrEmpty(language)) control.AddFont(font); else control.AddFont(language, font);
                     }
@@ -776,19 +776,19 @@ namespace WelviDor.ControlSystem
 
         // GameObject Control
 
-        public T CreateControlWithGameObject<T>(SceneControl scene, GameObject model, ObjectProperties properties = null,
+        public T CreateControlWithGameObject<T>(SceneControl scene, GameObject prefab, ObjectProperties properties = null,
             bool autoAddToScene = true) where T : ObjectControl
         {
-            var control = CreateControlWithPrefab<T>(model, properties);
+            var control = CreateControlWithPrefab<T>(prefab, properties);
             OnCreateObjectControl(control, properties, scene, autoAddToScene);
             return control;
         }
 
         public T CreateControlWithGameObject<T>(FlipCardControl flipCard, bool frontSide,
-            bool destroyUnneededComponents, GameObject particle, ObjectProperties properties = null,
+            bool destroyUnneededComponents, GameObject prefab, ObjectProperties properties = null,
             bool autoAddToScene = true) where T : ObjectControl
         {
-            var control = CreateControlWithPrefab<T>(particle, properties);
+            var control = CreateControlWithPrefab<T>(prefab, properties);
             OnCreateObjectControl(control, properties, flipCard, frontSide, destroyUnneededComponents, autoAddToScene);
             return control;
         }
@@ -801,10 +801,10 @@ namespace WelviDor.ControlSystem
         {
             if (properties?.assetObject != null && GetAsset(properties.assetObject.assetId) is BundleAsset bundle && bundle.bundle)
             {
-                var modelPrefab = Backend.Instance.GetBundleObject(bundle, properties.assetObject);
-                if (modelPrefab is GameObject model)
+                var bundleObject = Backend.Instance.GetBundleObject(bundle, properties.assetObject);
+                if (bundleObject is GameObject prefab)
                 {
-                    return model;
+                    return prefab;
                 }
             }
 
@@ -900,9 +900,9 @@ namespace WelviDor.ControlSystem
             // dictionary flags, so each language's entry is kept for ChangeLanguage.
             ApplyAssetContent(control, properties as ObjectProperties);
 
-            if (storyProperties != null && control is ObjectControl obj)
+            if (storyProperties != null && control is ObjectControl objectControl)
             {
-                obj.UpdateLanguageList(storyProperties.languages);
+                objectControl.UpdateLanguageList(storyProperties.languages);
             }
             // This runs last, so the game object is renamed to the control id after an incremental
             // name may have been given just above.

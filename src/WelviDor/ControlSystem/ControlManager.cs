@@ -397,8 +397,7 @@ namespace WelviDor.ControlSystem
 
         public void CopyTo<T>(List<T> dest, bool defaultNull = false) where T : ObjectProperties
         {
-            // Lists are searched only when both lists are empty. If just one is empty, the code
-            // goes on.
+            // With both lists empty nothing is searched. If just one is empty, the code goes on.
             if (audios.Count <= 0 && controls.Count <= 0)
             {
                 if (defaultNull) dest = null;

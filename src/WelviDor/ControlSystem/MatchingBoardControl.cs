@@ -236,20 +236,20 @@ namespace WelviDor.ControlSystem
         protected override void UpdateProperties()
         {
             base.UpdateProperties();
-            MatchingBoardProperties m_properties = m_data.properties as MatchingBoardProperties;
-            m_properties.size = checkerboard.size;
-            m_properties.spacing = checkerboard.spacing;
-            controlManager.CopyTo(m_properties.controls);
+            MatchingBoardProperties properties = m_data.properties as MatchingBoardProperties;
+            properties.size = checkerboard.size;
+            properties.spacing = checkerboard.spacing;
+            controlManager.CopyTo(properties.controls);
             // An empty pair list is saved as null. ApplyProperties reads null as no pairs.
             if (matchingPairs.Count <= 0)
             {
-                m_properties.matchingPairs = null;
+                properties.matchingPairs = null;
             }
             else
             {
-                if (m_properties.matchingPairs == null) m_properties.matchingPairs = new List<GuidPair>();
-                else m_properties.matchingPairs.Clear();
-                m_properties.matchingPairs.AddRange(matchingPairs);
+                if (properties.matchingPairs == null) properties.matchingPairs = new List<GuidPair>();
+                else properties.matchingPairs.Clear();
+                properties.matchingPairs.AddRange(matchingPairs);
             }
         }
 
@@ -261,12 +261,12 @@ namespace WelviDor.ControlSystem
         protected override void ApplyProperties()
         {
             base.ApplyProperties();
-            MatchingBoardProperties m_properties = m_data.properties as MatchingBoardProperties;
-            checkerboard.size = m_properties.size;
-            checkerboard.spacing = m_properties.spacing;
+            MatchingBoardProperties properties = m_data.properties as MatchingBoardProperties;
+            checkerboard.size = properties.size;
+            checkerboard.spacing = properties.spacing;
             matchingPairs.Clear();
-            if (m_properties.matchingPairs != null)
-                matchingPairs.AddRange(m_properties.matchingPairs);
+            if (properties.matchingPairs != null)
+                matchingPairs.AddRange(properties.matchingPairs);
         }
 
         private void OnTapHandler(FlipCardControl flipCard)

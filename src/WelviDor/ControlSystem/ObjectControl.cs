@@ -11,7 +11,7 @@ namespace WelviDor.ControlSystem
 {
 	public class ObjectControl : Control, IDefaultTrigger
 	{
-		#region Field
+		#region Property
 
 		public bool isSelectable { get; set; }
 
@@ -29,7 +29,7 @@ namespace WelviDor.ControlSystem
 
 		#endregion
 
-		#region Property
+		#region Field
 
 		protected readonly ActionManager actionManager = new ActionManager();
 
@@ -275,16 +275,16 @@ namespace WelviDor.ControlSystem
 		{
 			base.ApplyProperties();
 
-			var target = objectProperties;
+			var properties = objectProperties;
 			// Clears the current actions first so applying the same properties twice does not add
 			// them twice.
 			actionManager.Clear();
 
-			actionManager.Attach(target.defaultAction);
+			actionManager.Attach(properties.defaultAction);
 
-			if (target.actions != null)
+			if (properties.actions != null)
 			{
-				actionManager.AddRange(target.actions);
+				actionManager.AddRange(properties.actions);
 			}
 		}
 

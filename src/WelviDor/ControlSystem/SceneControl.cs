@@ -134,9 +134,9 @@ namespace WelviDor.ControlSystem
             }
             control.parent = this;
 
-            if (control is GameObjectControl gameObject)
+            if (control is GameObjectControl gameObjectControl)
             {
-                gameObject.onSelect += SelectControl;
+                gameObjectControl.onSelect += SelectControl;
             }
             controlManager.Add(control);
 
@@ -372,14 +372,14 @@ namespace WelviDor.ControlSystem
         protected override void UpdateValueSets()
         {
             base.UpdateValueSets();
-            var value = m_data.valueSets as SceneValueSets;
+            var valueSets = m_data.valueSets as SceneValueSets;
 
-            EnumNameList.SetTo<BackgroundType>(ref value.backgroundTypes);
-            EnumNameList.SetTo<Transitions>(ref value.transitions);
-            EnumNameList.SetTo<TransitionDirection>(ref value.transitionDirections);
+            EnumNameList.SetTo<BackgroundType>(ref valueSets.backgroundTypes);
+            EnumNameList.SetTo<Transitions>(ref valueSets.transitions);
+            EnumNameList.SetTo<TransitionDirection>(ref valueSets.transitionDirections);
 
-            EnumNameList.SetTo<GradientDir>(ref value.gradientDirections);
-            EnumNameList.SetTo<ImageFit>(ref value.imageFits);
+            EnumNameList.SetTo<GradientDir>(ref valueSets.gradientDirections);
+            EnumNameList.SetTo<ImageFit>(ref valueSets.imageFits);
         }
 
         protected override void UpdateProperties()

@@ -222,10 +222,9 @@ namespace WelviDor.ControlSystem
 					text.text.fontStyle = KeyValueSetter.SetEnum(out textProperties.fontStyles, KeyValueParser.ToArray(value), textProperties.fontStyles).ToFontStyle();
 					break;
 				case "textAlignment":
-					// A value that does not parse into horizontal and vertical parts leaves
-					// alignment unchanged.
-					if (KeyValueParser.Parse(value, out var horizontal, out var vertical))
-						text.text.alignment = KeyValueSetter.Set(ref textProperties.textAlignment, horizontal, vertical).ToTextAlignmentOptions();
+					// A value that does not parse into a key and a value leaves alignment unchanged.
+					if (KeyValueParser.Parse(value, out var alignmentKey, out var alignmentValue))
+						text.text.alignment = KeyValueSetter.Set(ref textProperties.textAlignment, alignmentKey, alignmentValue).ToTextAlignmentOptions();
 					break;
 				case "wrappingMode":
 					text.text.overflowMode = KeyValueSetter.SetEnum(ref textProperties.wrappingMode, value);

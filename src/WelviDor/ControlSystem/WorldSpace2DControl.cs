@@ -54,11 +54,11 @@ namespace WelviDor.ControlSystem
 				// The world centre shifts away from the pivot. Example: pivot (0,0), size
 				// (100,50), scale 1 gives an offset of (+50,+25) from position.
 				Vector2 size = rectTransform.sizeDelta;
-				Vector3 localScale = transform.lossyScale;
+				Vector3 lossyScale = transform.lossyScale;
 				Vector2 offset = new Vector2(0.5f, 0.5f) - rectTransform.pivot;
 				// The z size of the bounds is 0, because only the 2D size is scaled.
-				Vector3 adjust = new Vector3(offset.x * size.x * localScale.x, offset.y * size.y * localScale.y);
-				return new Bounds(transform.position + adjust, (Vector3)(size * (Vector2)localScale));
+				Vector3 adjust = new Vector3(offset.x * size.x * lossyScale.x, offset.y * size.y * lossyScale.y);
+				return new Bounds(transform.position + adjust, (Vector3)(size * (Vector2)lossyScale));
 			}
 		}
 		#endregion
@@ -154,10 +154,10 @@ namespace WelviDor.ControlSystem
             switch(key)
             {
 				case "position":
-					if(KeyValueParser.Parse(value, out string x, out string y))
+					if(KeyValueParser.Parse(value, out string positionKey, out string positionValue))
 					{
 						var properties = worldSpace2DProperties;
-						this.localPosition = KeyValueSetter.Set(ref properties.position, x, y);
+						this.localPosition = KeyValueSetter.Set(ref properties.position, positionKey, positionValue);
 
 						// On the flat canvas, depth is always forced to 0 in both the transform
 						// and the stored properties.
@@ -170,12 +170,12 @@ namespace WelviDor.ControlSystem
 					}
 					break;
 				case "scale":
-					if(KeyValueParser.Parse(value, out string x2, out string y2))
+					if(KeyValueParser.Parse(value, out string scaleKey, out string scaleValue))
 					{
 						// The transform scale is reset to one so that scale lives only in
 						// worldSpace2D and is not applied twice.
 						transform.localScale = Vector3.one;
-						worldSpace2D.localScale = KeyValueSetter.Set(ref worldSpace2DProperties.scale, x2, y2);
+						worldSpace2D.localScale = KeyValueSetter.Set(ref worldSpace2DProperties.scale, scaleKey, scaleValue);
 					}
 					break;
 				case "worldSpace":
@@ -188,12 +188,12 @@ namespace WelviDor.ControlSystem
 					SetAlignment(KeyValueSetter.SetEnum<TransformAlignment>(ref worldSpace2DProperties.transformAlignment, value));
 					break;
 				case "transformMargin":
-					if(KeyValueParser.Parse(value, out string x4, out string y4))
-						worldSpace2D.transformMargin = KeyValueSetter.Set(ref worldSpace2DProperties.transformMargin, x4, y4);
+					if(KeyValueParser.Parse(value, out string marginKey, out string marginValue))
+						worldSpace2D.transformMargin = KeyValueSetter.Set(ref worldSpace2DProperties.transformMargin, marginKey, marginValue);
 					break;
 				case "size":
-					if(KeyValueParser.Parse(value, out string x5, out string y5))
-						worldSpace2D.sizeDelta = KeyValueSetter.Set(ref worldSpace2DProperties.size, x5, y5);
+					if(KeyValueParser.Parse(value, out string sizeKey, out string sizeValue))
+						worldSpace2D.sizeDelta = KeyValueSetter.Set(ref worldSpace2DProperties.size, sizeKey, sizeValue);
 					break;
 				default    : base.SetProperty(ref key, ref value); break;
 			}
