@@ -46,7 +46,7 @@ namespace WelviDor.Player
         public static PlayerScene Build(bool useSamples)
         {
             EngineLoop.Reset();
-            Polyglot.Localization.documentPath = RepoFile("002_WelviDor/Localization/Localization.tsv");
+            Polyglot.Localization.documentPath = RepoFile("Localization/Localization.tsv");
 
             PlayerScene scene = new PlayerScene();
             scene.root = new GameObject("Scene");
