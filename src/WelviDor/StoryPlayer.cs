@@ -254,8 +254,7 @@ namespace WelviDor
             // Only one completion handler is held, so a later transition request replaces this
             // one.
             StoryUIController.Instance.onShowCompleted = OnShowNextSceneCompleted;
-            SceneControl current = storyControl.currentScene;
-            StoryUIController.Instance.ShowScene(next, current);
+            StoryUIController.Instance.ShowScene(next, storyControl.currentScene);
         }
 
         public void PreviousScene()
@@ -268,8 +267,7 @@ namespace WelviDor
                 return;
 
             StoryUIController.Instance.onShowCompleted = OnShowPreviousSceneCompleted;
-            SceneControl current = storyControl.currentScene;
-            StoryUIController.Instance.ShowScene(previous, current);
+            StoryUIController.Instance.ShowScene(previous, storyControl.currentScene);
         }
 
         public void CustomScene(Guid id)
@@ -283,8 +281,7 @@ namespace WelviDor
 
             StoryUIController.Instance.onShowCompleted = OnShowCustomSceneCompleted;
             customSceneId = id;
-            SceneControl current = storyControl.currentScene;
-            StoryUIController.Instance.ShowScene(custom, current);
+            StoryUIController.Instance.ShowScene(custom, storyControl.currentScene);
         }
 
         public void FocusOnControls()

@@ -51,13 +51,9 @@ namespace WelviDor.UI
             Services.Analytics.Instance.LogContentView("Settings Screen");
         }
 
-        /// <summary>
-        /// The cast makes the call use Screen's Open, so any non-virtual Open declared on
-        /// LanguageScreen is skipped.
-        /// </summary>
         public void OpenLanguageScreen(Screen prev)
         {
-            ((Screen)languageScreen).Open(prev);
+            languageScreen.Open(prev);
             Services.Analytics.Instance.LogContentView("Languages Screen");
         }
 
