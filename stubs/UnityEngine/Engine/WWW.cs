@@ -1,4 +1,4 @@
-// Stand-in for the engine half of Unity's WWW; the other half is the project's 001_UnityEngine/src file.
+// Stand-in for the engine half of Unity's WWW; the other half is the project's src/UnityEngine/WWW.cs.
 using UnityEngine.Networking;
 
 namespace UnityEngine
